@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class UICandyCollection : MonoBehaviour 
+{
+    public GameObject prf;
+    public Transform prfHolder;
+	void Start () 
+    {
+	    
+	}
+
+    /// <summary>
+    /// Rebuilds the grid every time the panel is enabled; cells from earlier openings are not
+    /// removed here.
+    /// </summary>
+    void OnEnable()
+    {
+        Init();
+    }
+    void Init()
+    {
+        GetComponent<Animation>().Play("Show");
+        float xStart = -120;
+        float yStart = 150;
+        // Index 0 of candyData is skipped, so cells are built for candy types 1 to Length-1.
+        for (int i = 1; i < PlayerControl.instance.candyData.Length; i++)
+        {
+            GameObject obj = Instantiate(prf);
+            obj.transform.SetParent(prfHolder);
+            obj.transform.localScale = Vector3.one;
+            obj.transform.localPosition = new Vector3(xStart, yStart, 0);
+            obj.GetComponent<CandyColectionPrfComp>().Init(i);
+            // Cells fill columns from top to bottom at y = 150, 0, -150, then wrap to a new column
+            // 120 to the right.
+            yStart -= 150;
+            if (yStart < -150)
+            {
+                yStart = 150;
+                xStart += 120;
+            }
+        }
+    }
+}
