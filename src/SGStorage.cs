@@ -1,5 +1,4 @@
 using Pathfinding.Serialization.JsonFx;
-using Soomla;
 using SeltaDor.Encryption;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;

@@ -90,7 +90,7 @@ namespace SeltaDor.RestfulClient
         protected void Awake()
         {
             if (instance == null)
-                instance    = (T)this;
+                instance    = (T)(object)this;
         }
 
         protected virtual void OnDestroy()

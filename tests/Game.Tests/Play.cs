@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts a scene on a fresh PlayerPrefs file and drives it with the start's typed commands.</summary>
+public static class Play
+{
+    public static string NewPrefsFile()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".json");
+        Environment.SetEnvironmentVariable("GAME_PREFS", path);
+        return path;
+    }
+
+    public static void Start(string scene)
+    {
+        NewPrefsFile();
+        Host.Start(scene);
+    }
+
+    public static string Do(params string[] commands)
+    {
+        string output = "";
+        foreach (string c in commands) output += Host.Execute(c);
+        return output;
+    }
+}
