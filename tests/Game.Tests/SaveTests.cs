@@ -19,9 +19,9 @@ public class SaveTests
         SGStorage.Save();
 
         // A copy of the written file under a new path makes PlayerPrefs read it from disk.
+        string written = PlayerPrefsPath();
         string copy = Play.NewPrefsFile();
-        File.Copy(PlayerPrefsPath(), copy, true);
-        Environment.SetEnvironmentVariable("GAME_PREFS", copy);
+        File.Copy(written, copy, true);
         Assert.DoesNotContain("1750", File.ReadAllText(copy));
         SGStorage.Load();
 
