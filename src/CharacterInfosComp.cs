@@ -269,7 +269,7 @@ public class CharacterInfosComp : MonoBehaviour
 		{
 			// First view of a character stores level 0 (locked), except Rin, who starts unlocked
 			// at level 1.
-			if (type != CharacterType.Rin)
+			if (type != CharacterType.Laku)
 			{
 				SGStorage.charactersLevel.Add(typeOfChar, 0);
 			}
@@ -502,7 +502,7 @@ public class CharacterInfosComp : MonoBehaviour
 
 			// Show current skin
 			if (chara.Value.skinName == PlayerPrefs.GetString("CurrentSkin", "Default") &&
-				(int)type == PlayerPrefs.GetInt("CharType", (int)CharacterType.Rin))
+				(int)type == PlayerPrefs.GetInt("CharType", (int)CharacterType.Laku))
 			{
 				// The saved skin is preselected only when the saved character type matches this
 				// character.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using Soomla.Profile;
-using Facebook.MiniJSON;
 using Pathfinding.Serialization.JsonFx;
 
 /// <summary>

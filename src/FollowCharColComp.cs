@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using JsonFx.Json;
 /// <summary>
 /// FollowCharColComp belong FollowChar: used to check if there any coin, item. enemy in that path
 /// </summary>
@@ -170,7 +169,7 @@ public class FollowCharColComp : MonoBehaviour
 			MainMenu.instance.starText.GetComponent<Animation> ().Play ();
 			AudioManager.instance.PlaySoundCollectStar ();
 
-			if (DailyQuestComp.instance.qType == QuestType.StarCollect) {
+			if (DailyQuestComp.instance.qType == QuestType.Star) {
 				DailyQuestComp.instance.IncreaseCurQuestState (1);
 			}
 			if (DailyQuestComp.instance.qType == QuestType.FLyWithoutStar) {

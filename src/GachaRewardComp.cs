@@ -4,7 +4,6 @@ using Facebook;
 
 using DG.Tweening;
 using SeltaDor.RestfulClient;
-using MiniJSON;
 using UnityEngine;
 using UnityEngine.UI;
 //eof:import

@@ -6,11 +6,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Advertisements;
 using DG.Tweening;
-using MiteNix.Core;
-using MiteNix.Core.Modules.CandyUser;
-using MiteNix.Core.Modules.CandyPlayerPrefs;
-using MiteNix.Core.Modules.CandyBilling;
-using SecureType;
 using CodeStage.AntiCheat.Detectors;
 
 public class GameController : MonoBehaviour

@@ -57,7 +57,7 @@ public class GiftComp : MonoBehaviour
             btnTake.SetActive(false);
             btnAction.SetActive(false);
             check.SetActive(true);
-            if (type == GiftType.Login)
+            if (type == GiftType.FacebookLogin)
             {
                 // A claimed login gift is hidden rather than shown as checked.
                 gameObject.SetActive(false);

@@ -117,7 +117,7 @@ public class IAPShop : MonoBehaviour
             {
                 // Items are granted only after the server accepts the purchase; on failure nothing
                 // is added.
-                if (rs.StatusCode != RequestStatus.SUCCESS)
+                if (rs.StatusCode != ResponseStatus.SUCCESS)
                 {
                     UIController.instance.ShowMessageDialog(result => true, false, "Invalid purchase");
                     return;

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using JsonFx.Json;
 using Soomla.Profile;
-using UnityEngine.iOS;
 using SeltaDor.RestfulClient.Game;
 using UnityEngine.Advertisements;
 
@@ -128,7 +126,7 @@ public class MainMenu : UIDialog, Bee7.Bee7GameWallPlugin.IEventListener
                 UIController.IsLoading = false;
                 // A failed version check does not block play. It falls through to
                 // CheckFacebookState in the else branch.
-                if (rs.StatusCode == SeltaDor.Core.SGStatusCode.OK)
+                if (rs.StatusCode == SeltaDor.RestfulClient.ResponseStatus.SUCCESS)
                 {
                     // An invalid build gets a dialog whose callback always opens the store page,
                     // whatever answer is given.
@@ -502,7 +500,7 @@ public class MainMenu : UIDialog, Bee7.Bee7GameWallPlugin.IEventListener
                         // The local save wins when its version is at least the server's. For
                         // example, local 5 against server 5 is uploaded and the scene reloads.
                         // With server 6, nothing is uploaded and no reload happens here.
-                        if (dlRs.StatusCode == SeltaDor.Core.SGStatusCode.OK && SGStorage.Data.Version >= dlRs.GameData.Version)
+                        if (dlRs.StatusCode == SeltaDor.RestfulClient.ResponseStatus.SUCCESS && SGStorage.Data.Version >= dlRs.GameData.Version)
                         {
                             UIController.IsLoading = true;
                             MiteNixModule.UploadGameData((upRs) =>

@@ -40,7 +40,7 @@ public class NearMissColComp : MonoBehaviour {
 
                 MainMenu.instance.starText.GetComponent<Animation>().Play();
                 AudioManager.instance.PlaySoundCollectStar();
-                if (DailyQuestComp.instance.qType == QuestType.CollectStar)
+                if (DailyQuestComp.instance.qType == QuestType.Star)
                     DailyQuestComp.instance.IncreaseCurQuestState(1);
                 // Collecting any star breaks the fly-without-star quest, so its progress starts
                 // over.

@@ -94,7 +94,7 @@ public class RandomGeneratePlatform : MonoBehaviour
     /// Picks an available platform that matches the road type (cross, connect or plain) and moves
     /// it to the road. If no platform qualifies, nothing is placed and road.curPlf stays unchanged.
     /// </summary>
-    public void PutPlatformToScene(Vector3 pos, RoadController road, bool isPutStartPlatform)
+    public void PutPlatformToScene(Vector3 pos, RoadController road, bool isPutStartPlatform = false)
     {
         int area = GameController.instance.area;
 

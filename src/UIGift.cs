@@ -6,7 +6,6 @@ using UnityEngine.Analytics;
 using DG.Tweening;
 using System.Linq;
 using Facebook;
-using Facebook.MiniJSON;
 using Soomla.Profile;
 using UnityEngine.Advertisements;
 using Pathfinding.Serialization.JsonFx;

@@ -1,5 +1,3 @@
-using FBLeaderBoardExtension;
-using IFacebook;
 using SeltaDor;
 using SeltaDor.RestfulClient;
 using Soomla;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using DG.Tweening;
 
-using JsonFx.Json;
 using System;
 
 public class UITrail : MonoBehaviour {

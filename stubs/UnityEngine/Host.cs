@@ -55,6 +55,7 @@ namespace UnityEngine
         static void Load(string scene)
         {
             SceneName = scene;
+            RenderSettings.Reset();
             Views.LoadScene(scene);
         }
 
@@ -96,6 +97,8 @@ namespace UnityEngine
             Time.Advance();
             Input.NextFrame();
             if (inputSteps.Count > 0) inputSteps.Dequeue()();
+            Physics.TriggerPass();
+            Physics.MousePass();
             var list = Behaviours();
             foreach (Behaviour b in list)
                 if (!b.started && !b.destroyed && b.isActiveAndEnabled) { b.started = true; Messages.Send(b, "Start", null, false); }
@@ -103,7 +106,9 @@ namespace UnityEngine
             Invokes.Run();
             Coroutines.Run(false);
             Each(Behaviours(), "LateUpdate");
+            IMGUI.BeginFrame();
             Each(Behaviours(), "OnGUI");
+            IMGUI.EndFrame();
             Coroutines.Run(true);
             Scene.FlushDestroyed();
             if (pendingLoad != null)
@@ -139,6 +144,22 @@ namespace UnityEngine
                     inputSteps.Enqueue(() => Input.Release(key));
                     RunInput();
                     return "";
+                case "click":
+                    Component pressable = FindShown(arg, o => (Component)o.GetComponent<UI.Button>() ?? o.GetComponent<UI.Toggle>());
+                    inputSteps.Enqueue(() => { if (pressable is UI.Button) ((UI.Button)pressable).Press(); else ((UI.Toggle)pressable).Press(); });
+                    RunInput();
+                    return "";
+                case "drag":
+                    string[] d = arg.Split(' ');
+                    Drag(FindShown(string.Join(" ", d.Take(d.Length - 2)), o => o.transform),
+                        float.Parse(d[d.Length - 2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(d[d.Length - 1], System.Globalization.CultureInfo.InvariantCulture));
+                    return "";
+                case "gui":
+                    int eq = arg.IndexOf('=');
+                    if (eq < 0) IMGUI.pressed = arg;
+                    else { IMGUI.typedLabel = arg.Substring(0, eq); IMGUI.typedText = arg.Substring(eq + 1); }
+                    Frame();
+                    return "";
                 case "screen":
                     return ScreenText();
                 case "quit":
@@ -147,6 +168,50 @@ namespace UnityEngine
                 default:
                     return "unknown command: " + parts[0] + "\n";
             }
+        }
+
+        /// <summary>The frontmost (last drawn) active object named so, or whose name path ends so, that has the wanted part.</summary>
+        static T FindShown<T>(string name, Func<GameObject, T> part) where T : Component
+        {
+            T found = Scene.AllObjects().Where(go => go.activeInHierarchy && (go.name == name || Scene.PathOf(go).EndsWith("/" + name)))
+                .Select(part).LastOrDefault(p => p != null);
+            if (found == null) throw new ArgumentException("nothing shown is named " + name);
+            return found;
+        }
+
+        /// <summary>Moves the pointer over the object by dx, dy in six steps: begin, drag each frame, end.</summary>
+        static void Drag(Transform target, float dx, float dy)
+        {
+            var handlers = new List<Component>();
+            for (Transform t = target; t != null && handlers.Count == 0; t = t.parent)
+                handlers.AddRange(t.GetComponents<Component>().Where(c => c is EventSystems.IEventSystemHandler));
+            const int steps = 6;
+            Vector2 step = new Vector2(dx / steps, dy / steps);
+            var data = new EventSystems.PointerEventData { pointerDrag = target.gameObject };
+            inputSteps.Enqueue(() =>
+            {
+                Input.mousePosition = target.position + new Vector3(Screen.width / 2f, Screen.height / 2f);
+                Input.mouseDown[0] = Input.mouseHeld[0] = true;
+                data.position = data.pressPosition = Input.mousePosition;
+                foreach (var h in handlers.OfType<EventSystems.IBeginDragHandler>()) h.OnBeginDrag(data);
+            });
+            for (int i = 0; i < steps; i++)
+                inputSteps.Enqueue(() =>
+                {
+                    Input.mouseHeld[0] = true;
+                    Input.mousePosition += (Vector3)step;
+                    data.position = Input.mousePosition;
+                    data.delta = step;
+                    foreach (var h in handlers.OfType<EventSystems.IDragHandler>()) h.OnDrag(data);
+                });
+            inputSteps.Enqueue(() =>
+            {
+                Input.mouseHeld[0] = false;
+                Input.mouseUp[0] = true;
+                data.delta = Vector2.zero;
+                foreach (var h in handlers.OfType<EventSystems.IEndDragHandler>()) h.OnEndDrag(data);
+            });
+            RunInput();
         }
 
         static void RunInput()
@@ -169,6 +234,7 @@ namespace UnityEngine
                     if (!string.IsNullOrEmpty(text)) sb.AppendLine(text);
                 }
             }
+            if (IMGUI.shown.Count > 0) sb.AppendLine("-- GUI --").AppendLine(string.Join(Environment.NewLine, IMGUI.shown));
             return sb.ToString();
         }
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ARC.Core;
 using UnityEngine.UI;
 using System.Collections.Generic;
 

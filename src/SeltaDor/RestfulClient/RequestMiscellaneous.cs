@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ARC.Core;
 
 namespace SeltaDor.RestfulClient
 {

@@ -52,7 +52,7 @@ namespace SeltaDor.RestfulClient.Game
 		public override void ReceivedData ()
 		{
 			base.ReceivedData ();
-			if(StatusCode == ARC.Core.ResultCode.SUCCESS)
+			if(StatusCode == ResponseStatus.SUCCESS)
 			{
 				// The threshold is stored on every successful response, even when the game data
 				// below is not applied.

@@ -1,0 +1,78 @@
+// Stand-in for the Nextpeer SDK (multiplayer tournaments): supported; launching the dashboard starts a tournament, reporting it over (or forfeiting) ends it and returns to the game.
+using System;
+
+public class NPGameSettings
+{
+}
+
+public class NPTournamentStartDataContainer
+{
+}
+
+public static class Nextpeer
+{
+    static bool inTournament;
+
+    public static event Action DashboardWillAppear;
+    public static event Action DashboardDidAppear;
+    public static event Action DashboardDidDisappear;
+    public static event Action DashboardDidReturnToGame;
+    public static event Action<NPTournamentStartDataContainer> WillTournamentStartWithDetails;
+    public static event Action<NPTournamentStartDataContainer> DidTournamentStartWithDetails;
+    public static event Action DidTournamentEnd;
+
+    public static void Init(string gameKey, NPGameSettings settings)
+    {
+    }
+
+    public static bool IsNextpeerSupported()
+    {
+        return true;
+    }
+
+    public static bool IsCurrentlyInTournament()
+    {
+        return inTournament;
+    }
+
+    // The dashboard opens, the player picks a tournament, and the dashboard closes as it starts.
+    public static void LaunchDashboard()
+    {
+        DashboardWillAppear?.Invoke();
+        DashboardDidAppear?.Invoke();
+        NPTournamentStartDataContainer details = new NPTournamentStartDataContainer();
+        WillTournamentStartWithDetails?.Invoke(details);
+        inTournament = true;
+        DashboardDidDisappear?.Invoke();
+        DidTournamentStartWithDetails?.Invoke(details);
+    }
+
+    // The score goes to the opponents, of which there are none here.
+    public static void ReportScoreForCurrentTournament(uint score)
+    {
+    }
+
+    public static void ReportControlledTournamentOverWithScore(uint score)
+    {
+        EndTournament();
+    }
+
+    public static void ReportForfeitForCurrentTournament()
+    {
+        EndTournament();
+    }
+
+    // The dashboard shows the result, then the player goes back to the game.
+    static void EndTournament()
+    {
+        if (!inTournament)
+        {
+            return;
+        }
+        inTournament = false;
+        DidTournamentEnd?.Invoke();
+        DashboardWillAppear?.Invoke();
+        DashboardDidAppear?.Invoke();
+        DashboardDidReturnToGame?.Invoke();
+    }
+}
