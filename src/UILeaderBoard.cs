@@ -4,7 +4,6 @@ using Soomla;
 using Soomla.Profile;
 using System;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 public class UILeaderBoard : UIDialog

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -36,12 +37,18 @@ namespace UnityEngine
             return 0;
         }
 
-        /// <summary>Clears everything (DontDestroyOnLoad objects, time, input) and loads the scene.</summary>
+        /// <summary>
+        /// A new start of the program: clears everything (DontDestroyOnLoad objects, time, input, the
+        /// scripts' and stand-ins' static fields), starts the game-server stand-in on the port
+        /// RestfulSettings names and loads the scene.
+        /// </summary>
         public static void Start(string scene)
         {
+            GameServer.Server.Start(SeltaDor.RestfulClient.SGRestfulSettings.Instance.RemotePort);
             Scene.Clear(true);
             Coroutines.Clear();
             Invokes.Clear();
+            ResetStatics();
             Time.Reset();
             Input.Reset();
             Random.InitState(1);
@@ -50,6 +57,29 @@ namespace UnityEngine
             pendingLoad = null;
             QuitRequested = false;
             Load(scene);
+        }
+
+        static List<KeyValuePair<FieldInfo, object>> freshStatics;
+
+        /// <summary>
+        /// Sets the static fields of the scripts and stand-ins (not the host's own) back to the values
+        /// they had before anything ran, as a new process would have them.
+        /// </summary>
+        static void ResetStatics()
+        {
+            if (freshStatics != null)
+            {
+                foreach (var f in freshStatics) f.Key.SetValue(null, f.Value);
+                return;
+            }
+            var types = new HashSet<Type>();
+            foreach (Type t in typeof(Host).Assembly.GetTypes())
+                for (Type b = t; b != null && b.Assembly == typeof(Host).Assembly; b = b.BaseType)
+                    if (!b.ContainsGenericParameters && !(b.Namespace ?? "").StartsWith("UnityEngine") && b.Namespace != "GameServer") types.Add(b);
+            foreach (Type t in types) System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+            freshStatics = types.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly)
+                .Select(f => new KeyValuePair<FieldInfo, object>(f, f.GetValue(null))).ToList();
         }
 
         static void Load(string scene)

@@ -21,6 +21,13 @@ public static class Play
         Host.Start(scene);
     }
 
+    /// <summary>Runs frames until the condition holds, for at most the given simulated seconds.</summary>
+    public static bool Until(Func<bool> condition, float seconds = 10)
+    {
+        for (int i = 0; i < seconds * 60 && !condition(); i++) Host.Frame();
+        return condition();
+    }
+
     public static string Do(params string[] commands)
     {
         string output = "";
