@@ -22,6 +22,7 @@ namespace UnityEngine
         /// <summary>Exceptions that scripts threw inside messages and coroutines (logged, as Unity does).</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
         static string pendingLoad;
+        static Vector2 swipeStep;
         static readonly Queue<Action> inputSteps = new Queue<Action>();
 
         public static int Main(string[] args)
@@ -190,6 +191,19 @@ namespace UnityEngine
                     else { IMGUI.typedLabel = arg.Substring(0, eq); IMGUI.typedText = arg.Substring(eq + 1); }
                     Frame();
                     return "";
+                case "swipe":
+                    Vector2 dir = arg == "left" ? Vector2.left : arg == "right" ? Vector2.right : arg == "up" ? Vector2.up : arg == "down" ? Vector2.down
+                        : throw new ArgumentException("swipe left|right|up|down");
+                    swipeStep = dir * 40;
+                    Touches(TouchPhase.Began, TouchPhase.Moved, TouchPhase.Moved, TouchPhase.Moved, TouchPhase.Ended);
+                    swipeStep = Vector2.zero;
+                    return "";
+                case "tap":
+                    Touches(TouchPhase.Began, TouchPhase.Ended);
+                    return "";
+                case "doubletap":
+                    Touches(TouchPhase.Began, TouchPhase.Ended, TouchPhase.Stationary, TouchPhase.Began, TouchPhase.Ended);
+                    return "";
                 case "screen":
                     return ScreenText();
                 case "quit":
@@ -241,6 +255,20 @@ namespace UnityEngine
                 data.delta = Vector2.zero;
                 foreach (var h in handlers.OfType<EventSystems.IEndDragHandler>()) h.OnEndDrag(data);
             });
+            RunInput();
+        }
+
+        /// <summary>One touch phase a frame for the first finger from the middle of the screen; each Moved goes 40 px along the swipe.</summary>
+        static void Touches(params TouchPhase[] phases)
+        {
+            Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            foreach (TouchPhase phase in phases)
+            {
+                if (phase == TouchPhase.Moved) at += swipeStep;
+                Vector2 pos = at;
+                if (phase == TouchPhase.Stationary) inputSteps.Enqueue(() => { });
+                else inputSteps.Enqueue(() => Input.SetTouch(phase, pos));
+            }
             RunInput();
         }
 

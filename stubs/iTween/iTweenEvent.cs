@@ -34,9 +34,6 @@ public class iTweenEvent : MonoBehaviour
     Dictionary<string, object> valuesTable;
     GameObject objectTarget;
 
-    // A view sets the type under this name, as "type" names the component there.
-    TweenType tweenType { set { type = value; } }
-
     public Dictionary<string, object> Values
     {
         get
