@@ -68,8 +68,6 @@ namespace UnityEngine.Events
                     hasArgument = call["arg"] != null
                 });
         }
-
-        public int GetPersistentEventCount() { return persistentCalls.Count; }
     }
 
     [Serializable]

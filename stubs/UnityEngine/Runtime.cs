@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float unscaledTime { get { return realtimeSinceStartup; } }
         public static int frameCount { get; internal set; }
 
         internal static void Advance()
@@ -39,14 +38,11 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static int targetFrameRate = -1;
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isMobilePlatform { get { return true; } }
         /// <summary>The addresses the game asked to open, in order; nothing is opened.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
         public static void OpenURL(string url) { OpenedUrls.Add(url); }
         public static void Quit() { Host.RequestQuit(); }
         public static void LoadLevel(string name) { Host.RequestLoad(name); }
-        public static string loadedLevelName { get { return Host.SceneName; } }
-        public static string persistentDataPath { get { return System.IO.Path.GetTempPath(); } }
     }
 
     public static class Screen

@@ -71,7 +71,6 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -94,7 +93,6 @@ namespace UnityEngine
             }
             Scene.RefreshActivation(gameObject);
         }
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 
         List<Transform> Siblings { get { return parentTransform != null ? parentTransform.children : Scene.RootTransforms(); } }
         public int GetSiblingIndex() { return Siblings.IndexOf(this); }
@@ -106,7 +104,6 @@ namespace UnityEngine
             s.Insert(Mathf.Clamp(index, 0, s.Count), this);
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         /// <summary>Finds a descendant by a name path such as "Header/Coin".</summary>
         public Transform Find(string path)

@@ -52,20 +52,14 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public Camera worldCamera;
-        public int sortingOrder;
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
     }
 
@@ -105,7 +99,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public Material material;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
@@ -124,24 +117,20 @@ namespace UnityEngine.UI
     {
         public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
         public Sprite sprite;
-        public Sprite overrideSprite;
         public Type type;
         public float fillAmount = 1;
-        public bool preserveAspect;
         public Texture mainTexture { get { return sprite == null ? null : new Texture2D(1, 1); } }
     }
 
     public class RawImage : MaskableGraphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0, 0, 1, 1);
     }
 
     [RequireComponent(typeof(RectTransform))]
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
 
         /// <summary>False also when a CanvasGroup above it is not interactable, as in Unity.</summary>
         public bool IsInteractable()
@@ -198,7 +187,6 @@ namespace UnityEngine.UI
         {
             foreach (Toggle t in Toggles) if (t != toggle && t.isOn) { t.group = null; t.isOn = false; t.group = this; }
         }
-        public bool AnyTogglesOn() { return Toggles.Any(t => t.isOn); }
     }
 
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
@@ -258,8 +246,6 @@ namespace UnityEngine.UI
             onValueChanged.Invoke(normalizedPosition);
         }
 
-        public void StopMovement() { velocity = Vector2.zero; }
-
         public void OnBeginDrag(PointerEventData eventData) { dragging = true; velocity = Vector2.zero; }
         public void OnDrag(PointerEventData eventData)
         {
@@ -301,25 +287,12 @@ namespace UnityEngine.UI
         public float value { get { return current; } set { current = Mathf.Clamp01(value); onValueChanged.Invoke(current); } }
     }
 
-    public class GridLayoutGroup : UIBehaviour
-    {
-        public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
-        public Vector2 cellSize = new Vector2(100, 100);
-        public Vector2 spacing;
-        public Constraint constraint;
-        public int constraintCount = 2;
-    }
+    public class GridLayoutGroup : UIBehaviour { }
 
-    public class ContentSizeFitter : UIBehaviour
-    {
-        public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
-        public FitMode horizontalFit;
-        public FitMode verticalFit;
-    }
+    public class ContentSizeFitter : UIBehaviour { }
 
     public class CanvasScaler : UIBehaviour
     {
         public Vector2 referenceResolution = new Vector2(800, 600);
-        public float matchWidthOrHeight;
     }
 }
