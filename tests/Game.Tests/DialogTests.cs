@@ -80,9 +80,10 @@ public class DialogTests
         Play.Do("wait 1");
         Assert.Equal(hidden - 80, bar.localPosition.y, 1);
         Assert.Contains("AlertMessages.Count: 1", Play.Do("wait 0.5", "screen"));
-        Assert.Contains("AlertMessages.Count: 0", Play.Do("gui HideAllAlert", "wait 0.02", "screen"));
-        Play.Do("wait 1.5");
+        Assert.Contains("AlertMessages.Count: 0", Play.Do("wait 2.5", "screen"));
         Assert.Equal(hidden, bar.localPosition.y, 1);
+
+        Assert.Contains("AlertMessages.Count: 0", Play.Do("gui Add Alert Message", "gui Add Alert Message", "gui HideAllAlert", "wait 0.02", "screen"));
     }
 
     [Fact]
