@@ -30,7 +30,9 @@ public class MiteNixModule
 
     public static void PushScore(int score, Action<ResponseScoreInWeek> callback = null)
     {
-        if (score <= 0) return;
+        // Nothing to push: the callback still gets the week's standing, so a caller waiting on it
+        // (UILeaderBoard's loading state) ends.
+        if (score <= 0) { GetScore(callback); return; }
         SGRestRequestManager.Instance.SendRequest(new RequestPushScore(score), callback);
     }
 

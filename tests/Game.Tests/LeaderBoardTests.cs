@@ -1,0 +1,58 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LeaderBoardTests
+{
+    static UILeaderBoard Board()
+    {
+        return UIController.instance.uiHolder.Find("UILeaderBoard").GetComponent<UILeaderBoard>();
+    }
+
+    [Fact]
+    public void LoggedOutTheFriendsTabShowsNoDataWithTheLocalHighScore()
+    {
+        OptionTests.StartMenu();
+        SGStorage.HighScore = 345;
+        string friends = Play.Do("click Ranking", "wait 0.5", "screen");
+        Assert.Contains("[x] Friends", friends);
+        Assert.Contains("NoData: No data", friends);
+        Assert.Contains("Score: 345", friends);
+        Assert.Contains("Title: Top Fly In Week", Play.Do("click Weekly", "wait 0.5", "screen"));
+        Assert.False(Board().IsContentLoading);
+    }
+
+    [Fact]
+    public void ARunScoreGoesToTheServerAndWhenHigherToFacebook()
+    {
+        OptionTests.StartMenu();
+        Play.Do("click Facebook", "wait 2", "click Ranking", "wait 0.5");
+        // As UIGameOver hands a run's result on.
+        Board().Init(null, 120, 30, 100, 20);
+        Play.Do("wait 0.5");
+        Board().Init(null, 80, 20, 70, 10);
+        string friends = Play.Do("wait 0.5", "screen");
+        Assert.Contains("Rank: 1", friends);
+        Assert.Contains("Name: Local Player", friends);
+        Assert.Contains("Score: 120", friends);
+        Assert.DoesNotContain("No data", friends);
+        UILeaderBoardRecord mine = Board().gridLayout.GetComponentsInChildren<UILeaderBoardRecord>().Single();
+        Assert.True(mine.IsMySelf);
+        Assert.Equal(Board().colSelfRecord, mine.imgBackground.color);
+
+        // The week's list, then the player's own rank after it.
+        string weekly = Play.Do("click Weekly", "wait 0.5", "screen");
+        Assert.Equal(2, Board().gridLayout.GetComponentsInChildren<UILeaderBoardRecord>().Count(r => r.lblScore.text == "120" && r.IsMySelf));
+        Assert.Contains("Title: Top Fly In Week", weekly);
+        Assert.False(UIController.IsLoading);
+    }
+
+    [Fact]
+    public void ARunThatScoresNothingDoesNotLeaveTheBoardLoading()
+    {
+        OptionTests.StartMenu();
+        Play.Do("click Ranking", "wait 0.5");
+        Board().Init(null, 0, 0, 0, 0);
+        Assert.True(Play.Until(() => !UIController.IsLoading, 2));
+    }
+}
