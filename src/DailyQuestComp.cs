@@ -18,6 +18,8 @@ public class DailyQuestComp : MonoBehaviour {
     public bool isComplete;
 
     private string key;
+    // Run distance seen in the last frame.
+    private int lastDistance;
 
     public Dictionary<int, string> configDailyQuest = new Dictionary<int, string>();
     private int totalQuest;
@@ -44,8 +46,15 @@ public class DailyQuestComp : MonoBehaviour {
     void Update () {
         if (qType == QuestType.Fly || qType == QuestType.FLyWithoutStar)
         {
-            // Fly quests take the run distance directly rather than adding to it.
-            curQuestState = (int) PlayerStats.instance.distance;// increase based on distance
+            // A fly quest takes the run distance. A fly-without-star quest adds the distance run
+            // since the last frame (a new run starts it at its own distance), so the reset that a
+            // star pickup makes holds.
+            int distance = (int) PlayerStats.instance.distance;
+            if (qType == QuestType.Fly || distance < lastDistance)
+                curQuestState = distance;
+            else
+                curQuestState += distance - lastDistance;
+            lastDistance = distance;
             if (curQuestState >= goal)
             {
                 CompleteQuest();
