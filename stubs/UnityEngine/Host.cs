@@ -98,11 +98,12 @@ namespace UnityEngine
             Debug.LogException(e);
         }
 
-        /// <summary>Ends the run as Application.Quit does: OnApplicationQuit, then the prefs are written.</summary>
+        /// <summary>Ends the run as Application.Quit does: OnApplicationQuit, the objects are destroyed (OnDisable, OnDestroy), then the prefs are written.</summary>
         public static void Quit()
         {
             QuitRequested = true;
             foreach (Behaviour b in Behaviours()) Messages.Send(b, "OnApplicationQuit", null, false);
+            Scene.Clear(true);
             PlayerPrefs.Save();
         }
 

@@ -10,8 +10,8 @@ public class GiftTests
     /// <summary>A start past the tutorial, so the menu shows its buttons.</summary>
     internal static void StartAtMenu(string prefs = "")
     {
-        // The last test's scene is ended first, so that what it saves on destroy stays in its own file.
-        Host.Start("DialogTest");
+        // The last test's run ends first, as Play.Start ends it.
+        if (Host.SceneName != null) Host.Quit();
         File.WriteAllText(Play.NewPrefsFile(), "{\"Tutorial\":0" + prefs + "}");
         Host.Start("MainScene");
         Play.Do("wait 2");
