@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +46,10 @@ public class DailyQuestTests
         Assert.Equal(1, PlayerPrefs.GetInt("Quest-14"));
         Assert.DoesNotContain("QuestBadge", Play.Do("wait 10", "screen"));
 
+        // Quitting writes today's record as done.
+        Play.Do("quit");
+        JObject saved = JObject.Parse(File.ReadAllText(Environment.GetEnvironmentVariable("GAME_PREFS")));
+        Assert.StartsWith("1,", (string)saved[DateTime.Today.Year + "-" + DateTime.Today.DayOfYear]);
         Host.Start("MainScene");
         Play.Do("wait 2", "click DailyQuest", "wait 1");
         Assert.True(DailyQuestComp.instance.isComplete);
