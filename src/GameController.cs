@@ -294,8 +294,9 @@ public class GameController : MonoBehaviour
 			}
 		}
 
-		// Escape pauses during a run (not in the tutorial) and otherwise asks to quit the app.
-		if (Input.GetKeyUp (KeyCode.Escape)) {
+		// Escape pauses during a run (not in the tutorial) and otherwise asks to quit the app; while
+		// the game wall is open it is left to MainMenu, which closes the wall.
+		if (Input.GetKeyUp (KeyCode.Escape) && !MainMenu.instance.Bee7GameWall.GameWallVisible) {
 			if (MainMenu.instance.inGameBtn.activeSelf) {
 				if (!this.isTutorialOn) {
 					UIController.instance.ShowDialog ("UIPause", true);

@@ -12,6 +12,8 @@ public class NPTournamentStartDataContainer
 public static class Nextpeer
 {
     static bool inTournament;
+    // The player's score as last reported to the tournament.
+    static uint score;
 
     public static event Action DashboardWillAppear;
     public static event Action DashboardDidAppear;
@@ -43,17 +45,23 @@ public static class Nextpeer
         NPTournamentStartDataContainer details = new NPTournamentStartDataContainer();
         WillTournamentStartWithDetails?.Invoke(details);
         inTournament = true;
+        score = 0;
         DashboardDidDisappear?.Invoke();
         DidTournamentStartWithDetails?.Invoke(details);
     }
 
-    // The score goes to the opponents, of which there are none here.
-    public static void ReportScoreForCurrentTournament(uint score)
+    // The score goes to the opponents, of which there are none here; the tournament keeps it.
+    public static void ReportScoreForCurrentTournament(uint newScore)
     {
+        if (inTournament)
+        {
+            score = newScore;
+        }
     }
 
-    public static void ReportControlledTournamentOverWithScore(uint score)
+    public static void ReportControlledTournamentOverWithScore(uint finalScore)
     {
+        ReportScoreForCurrentTournament(finalScore);
         EndTournament();
     }
 
