@@ -1,4 +1,4 @@
-// Stand-in for the Nextpeer SDK (multiplayer tournaments): supported; launching the dashboard starts a tournament, reporting it over (or forfeiting) ends it and returns to the game.
+// Stand-in for the Nextpeer SDK (multiplayer tournaments): supported; launching the dashboard starts a tournament, it keeps the score last reported in it; reporting it over (or forfeiting) ends it and returns to the game.
 using System;
 
 public class NPGameSettings
