@@ -45,7 +45,9 @@ namespace UnityEngine
         public static void Start(string scene)
         {
             GameServer.Server.Start(SeltaDor.RestfulClient.SGRestfulSettings.Instance.RemotePort);
+            PlayerPrefs.ending = true;
             Scene.Clear(true);
+            PlayerPrefs.ending = false;
             Coroutines.Clear();
             Invokes.Clear();
             ResetStatics();

@@ -11,9 +11,8 @@ public class ServicesTests
     /// <summary>The menu after the start, with the tutorial done so its buttons show.</summary>
     static void StartAtTheMenu()
     {
-        Play.NewPrefsFile();
+        Play.Start("MainScene");
         PlayerPrefs.SetInt("Tutorial", 0);
-        Host.Start("MainScene");
     }
 
     static uint TournamentScore()
