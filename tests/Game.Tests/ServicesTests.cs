@@ -20,9 +20,9 @@ public class ServicesTests
         return (uint)typeof(Nextpeer).GetField("score", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
     }
 
-    static bool Everyplay(string state)
+    static bool EveryplayState(string state)
     {
-        return (bool)typeof(global::Everyplay).GetField(state, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        return (bool)typeof(Everyplay).GetField(state, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
     }
 
     [Fact]
@@ -87,20 +87,20 @@ public class ServicesTests
     {
         StartAtTheMenu();
         string recording = Play.Do("wait 1", "click Record", "screen");
-        Assert.True(Everyplay("recording"));
+        Assert.True(EveryplayState("recording"));
         Assert.True(MainMenu.instance.iconRecording.activeSelf);
         Assert.DoesNotContain("[Record]", recording);
 
         Play.Do("click Play", "wait 3", "click Pause");
-        Assert.True(Everyplay("paused"));
+        Assert.True(EveryplayState("paused"));
         Play.Do("click Resume", "wait 2");
-        Assert.True(Everyplay("paused"));
+        Assert.True(EveryplayState("paused"));
         Play.Do("wait 1.5");
-        Assert.False(Everyplay("paused"));
-        Assert.True(Everyplay("recording"));
+        Assert.False(EveryplayState("paused"));
+        Assert.True(EveryplayState("recording"));
 
         string menu = Play.Do("click Pause", "click Exit", "wait 0.5", "screen");
-        Assert.False(Everyplay("recording"));
+        Assert.False(EveryplayState("recording"));
         Assert.Contains("[Record]", menu);
         Assert.False(MainMenu.instance.iconRecording.activeSelf);
     }
