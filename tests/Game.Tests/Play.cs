@@ -17,8 +17,6 @@ public static class Play
 
     public static void Start(string scene)
     {
-        // The last test's run ends first, as a quit, so that what it saves goes to its own prefs file.
-        if (Host.SceneName != null) Host.Quit();
         NewPrefsFile();
         Host.Start(scene);
     }
