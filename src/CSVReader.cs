@@ -49,6 +49,7 @@ public class CSVReader : MonoBehaviour
         string path = "Configs/" + fileName;
         TextAsset fileDataasset = Resources.Load(path) as TextAsset;
         Dictionary<T, string> dictionary = new Dictionary<T, string>();
+        isNull = fileDataasset == null;
         if (fileDataasset == null)
         {
             isNull = true;

@@ -179,13 +179,13 @@ public class FollowCharColComp : MonoBehaviour
 
 			// Increase Bonus Coin
 			if (PlayerControl.instance.magnetEnable)
-				PlayerControl.instance.bonusStarDuringGame += stars * (PlayerControl.instance.magnetStarBonus / 100);
+				PlayerControl.instance.bonusStarDuringGame += stars * PlayerControl.instance.magnetStarBonus / 100f;
 			if (PlayerControl.instance.isOnSuperSpeed)
-				PlayerControl.instance.bonusStarDuringGame += stars * (PlayerControl.instance.fastForwardStarBonus / 100);
+				PlayerControl.instance.bonusStarDuringGame += stars * PlayerControl.instance.fastForwardStarBonus / 100f;
 			if (PlayerControl.instance.shieldEffect.activeSelf)
-				PlayerControl.instance.bonusStarDuringGame += stars * (PlayerControl.instance.armorBonus / 100);
+				PlayerControl.instance.bonusStarDuringGame += stars * PlayerControl.instance.armorBonus / 100f;
 			if (PlayerControl.instance.godModeEnable)
-				PlayerControl.instance.bonusStarDuringGame += stars * (PlayerControl.instance.godBonus / 100);
+				PlayerControl.instance.bonusStarDuringGame += stars * PlayerControl.instance.godBonus / 100f;
 
 		}
 		else if (other.tag == "Item") {

@@ -324,9 +324,15 @@ public class GameController : MonoBehaviour
 			v = area2;
 		}
 
-		// Null is accepted so a caller can request a piece without freeing one.
+		// Null is accepted so a caller can request a piece without freeing one. A freed piece's
+		// platform goes back to the pool (PlatformComp becomes available when disabled).
 		if(road != null)
-		road.GetComponent<RoadController>().isInScene = false;
+		{
+			road.GetComponent<RoadController>().isInScene = false;
+			if(road.GetComponent<RoadController>().curPlf != null)
+				road.GetComponent<RoadController>().curPlf.SetActive(false);
+			road.GetComponent<RoadController>().curPlf = null;
+		}
 		List<GameObject> roads = new List<GameObject> ();
 		foreach (var g in v) {
 			// Only pieces that are off screen and are not the start road are candidates; during

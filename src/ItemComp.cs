@@ -150,10 +150,9 @@ public class ItemComp : MonoBehaviour
                 {
                     if (entry.Key == candyIndex)
                     {
-                        // If the rolled candy's character is already owned according to
-                        // PlayerPrefs, the method rerolls by recursion. If every unowned character
-                        // fails this check, the recursion never ends.
-                        if (PlayerPrefs.GetInt(entry.Value.ToString()) >= 1)
+                        // If the rolled candy's character is already owned, the method rerolls by
+                        // recursion; the check above guarantees an unowned one to end on.
+                        if (SGStorage.charactersLevel[entry.Value.ToString()] >= 1)
                         {
                             InitItem(ItemType.Candy);
                             return;

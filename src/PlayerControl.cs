@@ -248,8 +248,9 @@ public class PlayerControl : MonoBehaviour
 	void Awake()
 	{
 		instance = this; 
-		// The middle lane is index 3.
+		// The middle lane is index 3, also the lane a near miss sends back to before the first swipe.
 		curDirectPos = 3; 
+		preDirectPos = 3; 
 		controller = GameObject.Find("GameController").GetComponent<GameController>();
 		directMove = GetComponentInChildren<PlayerStats>(); 
 		canControl = false;
@@ -1290,7 +1291,7 @@ public class PlayerControl : MonoBehaviour
 		directMove.isOnMask = !isOnMask; 
 		
 		directMove.curModel = directMove.model.transform.GetChild(transformChar).gameObject;
-		directMove.transform.GetChild(transformChar).gameObject.SetActive(true); 
+		directMove.model.transform.GetChild(transformChar).gameObject.SetActive(true); 
 		directMove.model.transform.GetChild(oriChar).GetComponentInChildren<SkinnedMeshRenderer>().enabled = true; 
     	directMove.model.transform.GetChild(oriChar).gameObject.SetActive(false);
 
@@ -1630,6 +1631,7 @@ public class PlayerControl : MonoBehaviour
 		directMove.speed = PlayerStats.instance.oriSpeed; 
 		directMove.totalItem = (ObscuredInt)0; 
 		curDirectPos = 3; 
+		preDirectPos = 3; 
 		trail.gameObject.SetActive(true); 
 		directMove.totalEnemyKill = (ObscuredInt)0; 
 		directMove.skillCharge = 0; 

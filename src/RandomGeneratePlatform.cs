@@ -79,6 +79,16 @@ public class RandomGeneratePlatform : MonoBehaviour
     }
     private void Start()
     {
+        // The combo tables are Configs/PlatformsCombo/Combo1, Combo2 ... up to the first missing one.
+        for (int i = 1; ; i++)
+        {
+            ConfigPlatformCombo combo = new ConfigPlatformCombo();
+            combo.Init(i);
+            if (combo.isNull)
+                break;
+            combos.Add(combo);
+        }
+        numOfCombo = combos.Count;
     }
 
     /// <summary>
@@ -257,6 +267,10 @@ public class RandomGeneratePlatform : MonoBehaviour
         // The behind-enemy roll is first made after one interval and then repeats at the same
         // interval; Update cancels it once the runner dies.
         InvokeRepeating("GenerateEnemy", ConfigGameplay.instance.timeRandomBehindEnemy, ConfigGameplay.instance.timeRandomBehindEnemy);
+        // The first combo comes after the same 5 to 10 whole seconds that RandomGenerateCombo puts
+        // between the later ones.
+        timeNextCombo = UnityEngine.Random.Range(5, 11);
+        InvokeRepeating("RandomGenerateCombo", timeNextCombo, timeNextCombo);
     }
 
     private void RandomGenerateCombo()
@@ -278,6 +292,7 @@ public class RandomGeneratePlatform : MonoBehaviour
         if(!PlayerStats.instance.isAlive)
         {
             CancelInvoke("GenerateEnemy");
+            CancelInvoke("RandomGenerateCombo");
         }
     }
     public IEnumerator GeneratePlatformCombo(int combo)
@@ -791,7 +806,7 @@ public class RandomGeneratePlatform : MonoBehaviour
             }
 
             if (enemyIns == null)
-                enemyIns = InstancePrefap(enemyPrf[0]);
+                enemyIns = InstancePrefap(enemyPrf[(int)type]);
 
             switch (type)
             {

@@ -1,0 +1,210 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RunTests
+{
+    static PlayerControl Player { get { return PlayerControl.instance; } }
+    static PlayerStats Stats { get { return PlayerStats.instance; } }
+
+    /// <summary>A start past the first-run tutorial, then Play; the combos' random pieces are held back unless wanted.</summary>
+    internal static void StartRun(bool combos = false, System.Action<ConfigGameplay> config = null)
+    {
+        File.WriteAllText(Play.NewPrefsFile(), "{\"Tutorial\":0}");
+        Host.Start("MainScene");
+        if (config != null) config(ConfigGameplay.instance);
+        Play.Do("wait 1", "click Play");
+        if (!combos) Play.Until(() => Player.canControl, 2);
+        if (!combos) RandomGeneratePlatform.instance.CancelInvoke("RandomGenerateCombo");
+    }
+
+    /// <summary>
+    /// Makes the next item slot ahead in the runner's lane hold the type and runs until the runner picks it up;
+    /// with an obstacle, the generator puts one 60 past the slot (350 ahead of the runner, as it places them).
+    /// </summary>
+    static void PickUp(ItemType type, bool obstacle = false)
+    {
+        float x = Player.directionPos[Player.curDirectPos].x;
+        ItemComp slot = Object.FindObjectsOfType<ItemComp>()
+            .Where(i => Mathf.Abs(i.transform.position.x - x) < 1 && i.transform.position.z > Player.transform.position.z + 30)
+            .OrderBy(i => i.transform.position.z).First();
+        slot.InitItem(type);
+        if (obstacle)
+        {
+            Play.Until(() => Player.transform.position.z >= slot.transform.position.z - 290, 8);
+            RandomGeneratePlatform.instance.GenerateObstruction(ObstructionType.ChocoFence, Vector3.zero);
+        }
+        int before = Stats.totalItem;
+        Assert.True(Play.Until(() => Stats.totalItem > before, 8));
+    }
+
+    static bool ShowsCooldown(string icon)
+    {
+        return MainMenu.instance.CdArr.Any(c => c.activeSelf && c.GetComponent<SkillCooldownComp>().skillIcon.sprite.name == icon);
+    }
+
+    [Fact]
+    public void TheRunStartsAfterTheAnimationAndSpeedsUp()
+    {
+        StartRun();
+        Assert.True(GameController.instance.isGameStart);
+        string early = Play.Do("screen");
+        float speed = Stats.oriSpeed;
+        string later = Play.Do("wait 4", "screen");
+        Assert.True(Stats.distance > 20);
+        Assert.True(Stats.oriSpeed > speed);
+        Assert.Contains("[Pause]", later);
+        Assert.NotEqual(early.Split('\n').First(l => l.StartsWith("Distance:")), later.Split('\n').First(l => l.StartsWith("Distance:")));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void SwipesChangeLanesWithinTheOuterOnesJumpAndSlide()
+    {
+        StartRun();
+        Play.Do("swipe left", "wait 1");
+        Assert.Equal(1, Player.curDirectPos);
+        Assert.InRange(Player.playerMover.transform.localPosition.x, -21, -17);
+        Play.Do("swipe left", "wait 0.2");
+        Assert.Equal(1, Player.curDirectPos);
+        Play.Do("swipe right", "wait 0.2", "swipe right", "wait 0.2", "swipe right", "wait 0.2");
+        Assert.Equal(5, Player.curDirectPos);
+        Play.Do("swipe left", "wait 0.2");
+
+        Play.Do("swipe up");
+        Assert.True(Player.flyUp);
+        Assert.True(Player.modelAnim.IsPlaying("TurnUp"));
+        Play.Do("wait 0.8");
+        Assert.False(Player.flyUp);
+        Play.Do("swipe down");
+        Assert.True(Player.slideDown);
+        Play.Do("wait 0.8");
+        Assert.False(Player.slideDown);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void StarsAndItemsCountAndTheirEffectsEnd()
+    {
+        StartRun(config: c => c.rateItem = 100);
+        Assert.True(Play.Until(() => Stats.stars > 0, 8));
+        Assert.Contains("Stars: " + (int)Stats.stars, Play.Do("screen"));
+
+        PickUp(ItemType.DoubleStar);
+        Assert.True(ShowsCooldown("DoubleStar"));
+        int stars = Stats.stars;
+        Play.Until(() => Stats.stars > stars, 5);
+        Assert.Equal(stars + 2, (int)Stats.stars);
+
+        PickUp(ItemType.BigStar);
+        Assert.True(ShowsCooldown("BigStar"));
+        stars = Stats.stars;
+        Play.Until(() => Stats.stars > stars, 5);
+        Assert.Equal(stars + 3, (int)Stats.stars);
+
+        PickUp(ItemType.Magnet);
+        Assert.True(Player.magnetEnable);
+        Assert.True(ShowsCooldown("Magnet"));
+        int[] candies = (int[])SGStorage.Candies.Clone();
+        PickUp(ItemType.Candy);
+        Assert.Equal(candies.Sum() + 1, SGStorage.Candies.Sum());
+        Assert.True(Play.Until(() => !Player.magnetEnable, Player.itemData["Magnet"]));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ShieldTakesOneHitGodAllAndBoomClearsThePlatforms()
+    {
+        StartRun(config: c => c.rateItem = 100);
+        PickUp(ItemType.Shield, true);
+        Assert.Equal(1, Stats.armor);
+        Assert.True(Play.Until(() => Stats.armor == 0, 2));
+        Assert.True(Stats.isAlive);
+        Assert.All(Player.shieldArr, s => Assert.False(s.activeSelf));
+
+        PickUp(ItemType.God, true);
+        Play.Do("wait 1.5");
+        Assert.True(Stats.isAlive);
+
+        PickUp(ItemType.Boom);
+        var cleared = RandomGeneratePlatform.instance.platformsVillage.Where(p => p.activeSelf)
+            .SelectMany(p => p.GetComponent<PlatformComp>().objectHolder.Cast<Transform>()).Where(t => t.tag == "Obstruction" || t.tag == "Enemy").ToList();
+        Assert.NotEmpty(cleared);
+        Assert.Equal(cleared.Count, (int)Stats.totalEnemyKill);
+        Play.Do("wait 1.2");
+        Assert.All(cleared, t => Assert.False(t.gameObject.activeSelf));
+
+        PickUp(ItemType.Mask);
+        Play.Do("wait 0.5");
+        Assert.True(Stats.isOnMask);
+        Assert.NotEqual("Laku", Stats.curModel.name);
+
+        PickUp(ItemType.SuperSpeed);
+        Play.Do("wait 1");
+        Assert.True(Player.isOnSuperSpeed);
+        Assert.True(Player.transform.position.y > 5);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheSkillChargesWithStarsAndADoubleTapUsesIt()
+    {
+        StartRun(config: c => c.skillCharging = 20);
+        Play.Do("doubletap");
+        Assert.False(Player.skillInUse);
+        Assert.True(Play.Until(() => Stats.skillCharge >= 100, 8));
+        Play.Do("doubletap", "wait 0.1");
+        Assert.True(Player.skillInUse);
+        Assert.Equal(1, Stats.armor);
+        Assert.True(Player.shieldEffect.activeSelf);
+    }
+
+    [Fact]
+    public void TheGatesSpeedUpThrowUpAndGas()
+    {
+        StartRun();
+        bool speed = false, jump = false, gas = false;
+        GameObject poison = MainCameraController.instance.transform.Find("PoisonGas").gameObject;
+        Play.Until(() =>
+        {
+            speed |= Player.ssSpeedEnable;
+            jump |= Player.isOnSky && Player.transform.position.y > 20;
+            gas |= poison.activeSelf;
+            return speed && jump && gas;
+        }, 25);
+        Assert.True(speed && jump && gas);
+        Assert.True(Stats.isAlive);
+    }
+
+    [Fact]
+    public void AChaserWarnsComesFromBehindAndRaisesTheMultiplier()
+    {
+        StartRun();
+        RandomGeneratePlatform.instance.GenerateEnemy(EnemyType.ComeFromBehind, RandomGeneratePlatform.instance.upGeneratePos[0]);
+        Assert.Equal(2, Player.multiplier);
+        Assert.Contains("Multiplier: x2", Play.Do("wait 0.1", "screen"));
+        Assert.True(MainMenu.instance.warnings[0].activeSelf);
+        EnemyControl chaser = Object.FindObjectsOfType<EnemyControl>().Single(e => e.type == EnemyType.ComeFromBehind);
+        Assert.True(chaser.transform.position.z < Player.transform.position.z);
+        Assert.True(Play.Until(() => !chaser.gameObject.activeSelf, 15));
+        Assert.Contains(chaser.gameObject, RandomGeneratePlatform.instance.enemyCache);
+        Assert.True(Stats.isAlive);
+
+        RandomGeneratePlatform.instance.GenerateEnemy(EnemyType.ComeFromBehind, RandomGeneratePlatform.instance.upGeneratePos[1]);
+        Assert.True(Play.Until(() => !Stats.isAlive, 10));
+    }
+
+    [Fact]
+    public void HittingAnObstacleKillsTheRunner()
+    {
+        StartRun();
+        Play.Do("swipe left");
+        Assert.True(Play.Until(() => !Stats.isAlive, 10));
+        Assert.False(Player.canControl);
+        Assert.True(Stats.GetComponent<Animation>().IsPlaying("Crash"));
+        float z = Player.transform.position.z;
+        Play.Do("wait 1");
+        Assert.Equal(z, Player.transform.position.z);
+    }
+}
