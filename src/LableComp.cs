@@ -37,8 +37,8 @@ public class LableComp : MonoBehaviour
                 label.transform.SetParent(labelHolder);
                 label.transform.localPosition = Vector3.zero;
                 label.transform.localScale = Vector3.one;
-                //turn off all label
-                foreach (Transform child in labelHolder)
+                //turn off every label of the new label set
+                foreach (Transform child in label.transform)
                 {
                     child.gameObject.SetActive(false);
                 }

@@ -21,7 +21,7 @@ public class SelectedColComp : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         curChooseChar = other.gameObject;
-        charInfo.Init(other.GetComponent<CharSelectedComp>().type);
+        main.OnCharSelectClick(other.GetComponent<CharSelectedComp>());
         other.GetComponent<CharSelectedComp>().objToHide.gameObject.SetActive(true);
         // The animation name differs only in case for this one character, so its clip is looked up
         // with a lower-case suffix.

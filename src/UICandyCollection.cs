@@ -22,8 +22,8 @@ public class UICandyCollection : MonoBehaviour
         GetComponent<Animation>().Play("Show");
         float xStart = -120;
         float yStart = 150;
-        // Index 0 of candyData is skipped, so cells are built for candy types 1 to Length-1.
-        for (int i = 1; i < PlayerControl.instance.candyData.Length; i++)
+        // Index 0 of candyData is skipped, so cells are built for the named candy types 1 to 5.
+        for (int i = 1; i <= UIController.instance.candyNameList.Length; i++)
         {
             GameObject obj = Instantiate(prf);
             obj.transform.SetParent(prfHolder);

@@ -43,8 +43,10 @@ namespace UnityEngine.Events
 
         static void Call(object target, MethodInfo m, object arg)
         {
-            object[] args = m.GetParameters().Length == 0 ? new object[0]
-                : new[] { arg == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(arg) ? arg : Convert.ChangeType(arg, m.GetParameters()[0].ParameterType) };
+            Type pt = m.GetParameters().Length == 0 ? null : m.GetParameters()[0].ParameterType;
+            if (arg is GameObject && typeof(Component).IsAssignableFrom(pt)) arg = ((GameObject)arg).GetComponent(pt);
+            object[] args = pt == null ? new object[0]
+                : new[] { arg == null || pt.IsInstanceOfType(arg) ? arg : Convert.ChangeType(arg, pt) };
             try { m.Invoke(target, args); }
             catch (TargetInvocationException e) { Host.ReportException(e.InnerException); }
         }
@@ -55,7 +57,7 @@ namespace UnityEngine.Events
     {
         public List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
-        /// <summary>A view gives [ { "target": "@path", "method": "Name", "arg": value } ].</summary>
+        /// <summary>A view gives [ { "target": "@path", "method": "Name", "arg": value } ]; an "@path" arg is that object.</summary>
         public void FromView(JToken value, Func<JToken, Type, object> convert)
         {
             persistentCalls.Clear();
@@ -64,7 +66,7 @@ namespace UnityEngine.Events
                 {
                     target = (GameObject)convert(call["target"], typeof(GameObject)),
                     method = (string)call["method"],
-                    argument = call["arg"] == null ? null : ((JValue)call["arg"]).Value,
+                    argument = call["arg"] == null ? null : ((string)call["arg"] ?? "").StartsWith("@") ? convert(call["arg"], typeof(Object)) : ((JValue)call["arg"]).Value,
                     hasArgument = call["arg"] != null
                 });
         }
