@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class GachaTests
+public class GachaTests : EndsItsGame
 {
     static string OpenGacha()
     {

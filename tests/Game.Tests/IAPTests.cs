@@ -5,7 +5,7 @@ using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-public class IAPTests
+public class IAPTests : EndsItsGame
 {
     static IAPPanelComp Row(string title)
     {

@@ -1,14 +1,21 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ShopTests
+/// <summary>The game saves itself as it ends: a test of it ends it under its own prefs file.</summary>
+public abstract class EndsItsGame : IDisposable
+{
+    public void Dispose() { Host.Start("DialogTest"); }
+}
+
+public class ShopTests : EndsItsGame
 {
     /// <summary>A started game past its tutorial, at the menu.</summary>
     public static void StartAtMenu()
     {
-        // The last game saves itself as it ends: it ends here, before the new prefs file is set.
+        // A game left by another test ends under its own prefs file.
         Host.Start("DialogTest");
         Play.NewPrefsFile();
         PlayerPrefs.SetInt("Tutorial", 0);
@@ -18,12 +25,12 @@ public class ShopTests
 
     static MenuItemComp Item(string name)
     {
-        return Object.FindObjectsOfType<MenuItemComp>().First(i => i.nameText.text == name);
+        return UnityEngine.Object.FindObjectsOfType<MenuItemComp>().First(i => i.nameText.text == name);
     }
 
     static SkinBtnComp Skin(string name)
     {
-        return Object.FindObjectsOfType<SkinBtnComp>().First(s => s.skinName == name);
+        return UnityEngine.Object.FindObjectsOfType<SkinBtnComp>().First(s => s.skinName == name);
     }
 
     [Fact]
@@ -182,7 +189,7 @@ public class ShopTests
         SGStorage.AddGold(1000);
         string fire = Play.Do("click Character", "wait 0.5", "click TrailBtn", "wait 0.2", "click 3", "wait 0.2", "screen");
         Assert.Contains("[Buy]\nPrice: 2000", fire);
-        Assert.Equal("Fire(Clone)", Object.FindObjectOfType<UITrail>().trailReview.GetChild(0).name);
+        Assert.Equal("Fire(Clone)", UnityEngine.Object.FindObjectOfType<UITrail>().trailReview.GetChild(0).name);
 
         Assert.Contains("Equipped: Equipped", Play.Do("click Buy", "wait 0.2", "screen"));
         Assert.Equal(500, (int)SGStorage.Gold);
