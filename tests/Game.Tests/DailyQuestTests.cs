@@ -17,7 +17,7 @@ public class DailyQuestTests
     {
         string done = "";
         for (int i = 1; i <= 14; i++) done += ",\"Quest-" + i + "\":1";
-        GiftTests.StartAtMenu(done);
+        Play.StartAtMenu(done);
         Assert.Equal(15, DailyQuestComp.instance.questId);
         Assert.Equal(QuestType.ActiveSkill, DailyQuestComp.instance.qType);
 
@@ -31,7 +31,7 @@ public class DailyQuestTests
     [Fact]
     public void ReachingTheGoalPaysOnceAndShowsTheNotice()
     {
-        GiftTests.StartAtMenu(Today(QuestType.SaveMe, 14));
+        Play.StartAtMenu(Today(QuestType.SaveMe, 14));
         int stars = PlayerControl.instance.Coin;
         // Each revive of a run reports one save-me.
         DailyQuestComp.instance.IncreaseCurQuestState(1);
@@ -59,7 +59,7 @@ public class DailyQuestTests
     [Fact]
     public void AStarPickupRestartsTheFlyWithoutStarQuest()
     {
-        GiftTests.StartAtMenu(Today(QuestType.FLyWithoutStar, 13));
+        Play.StartAtMenu(Today(QuestType.FLyWithoutStar, 13));
         Transform player = PlayerStats.instance.playerControl.transform;
         player.position = new Vector3(0, 0, 2000);
         Play.Do("wait 0.1");

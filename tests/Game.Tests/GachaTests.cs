@@ -2,11 +2,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class GachaTests : EndsItsGame
+public class GachaTests
 {
     static string OpenGacha()
     {
-        ShopTests.StartAtMenu();
+        Play.StartAtMenu();
         return Play.Do("click Shop", "wait 0.5", "click GachaTab", "wait 0.2", "click OpenGacha", "wait 0.5", "screen");
     }
 
@@ -91,7 +91,7 @@ public class GachaTests : EndsItsGame
     [Fact]
     public void FreeRollsComeOnceWithoutCharge()
     {
-        ShopTests.StartAtMenu();
+        Play.StartAtMenu();
         GameController.instance.isFreeGacha = true;
         GameController.instance.numOfFreeGacha = 3;
         Play.Do("click Shop", "wait 0.5", "click GachaTab", "wait 0.2", "click OpenGacha", "wait 3");

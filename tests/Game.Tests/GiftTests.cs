@@ -7,33 +7,23 @@ using Xunit;
 
 public class GiftTests
 {
-    /// <summary>A start past the tutorial, so the menu shows its buttons.</summary>
-    internal static void StartAtMenu(string prefs = "")
-    {
-        // The last test's run ends first, as Play.Start ends it.
-        if (Host.SceneName != null) Host.Quit();
-        File.WriteAllText(Play.NewPrefsFile(), "{\"Tutorial\":0" + prefs + "}");
-        Host.Start("MainScene");
-        Play.Do("wait 2");
-    }
-
     static GiftComp Row(GiftType type)
     {
         UIGift gift = UIController.instance.uiHolder.Find("UIGift").GetComponent<UIGift>();
         return gift.grid.GetComponentsInChildren<GiftComp>(true).Single(g => g.type == type);
     }
 
-    /// <summary>The gacha was asked for: its dialog is shown, or its loading failed while the shop view is not there.</summary>
+    /// <summary>The free rolls opened the shop on its gacha tab.</summary>
     static bool GachaAsked()
     {
-        return (UIController.instance.curDlg != null && UIController.instance.curDlg.name == "UIShop")
-            || Host.Exceptions.Any(e => e.StackTrace.Contains("MainMenu.OnGachaClick"));
+        GameObject shop = UIController.instance.curDlg;
+        return shop != null && shop.name == "UIShop" && !shop.GetComponent<UIShop>().gachaBtn.interactable;
     }
 
     [Fact]
     public void AGiftIsTakenOnceAfterItsLinkIsOpened()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         GameConst.NOT_IN_REVIEW = false;
         string gifts = Play.Do("click Gift", "wait 1", "screen");
         Assert.Contains("Follow us on Twitter.", gifts);
@@ -60,7 +50,7 @@ public class GiftTests
     [Fact]
     public void LoggedInTheFacebookGiftsAreTakenAndUploaded()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         Play.Do("click Gift", "wait 1");
         Assert.False(Row(GiftType.FacebookLogin).btnTake.activeSelf);
         Assert.False(Row(GiftType.FanpageLike).btnTake.activeSelf);
@@ -89,7 +79,7 @@ public class GiftTests
     [Fact]
     public void AFinishedAdGrantsAFreeRollUntilTheCooldown()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         Assert.Contains("GiftBadge: !", Play.Do("screen"));
         Play.Do("click Gift", "wait 1", "click Ad", "wait 0.5");
         Assert.True(GameController.instance.isFreeGacha);
@@ -110,7 +100,7 @@ public class GiftTests
     [Fact]
     public void EachFriendInvitedForTheFirstTimeGrantsARoll()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         SNSController.LoginFacebook();
         Play.Do("wait 2");
         try

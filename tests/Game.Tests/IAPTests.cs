@@ -5,7 +5,7 @@ using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-public class IAPTests : EndsItsGame
+public class IAPTests
 {
     static IAPPanelComp Row(string title)
     {
@@ -14,14 +14,14 @@ public class IAPTests : EndsItsGame
 
     static string OpenGems()
     {
-        ShopTests.StartAtMenu();
+        Play.StartAtMenu();
         return Play.Do("click Shop", "wait 0.5", "click GemsTab", "wait 0.2", "screen");
     }
 
     [Fact]
     public void ThePacksAreListedAndAnUnpaidPurchaseGrantsNothing()
     {
-        ShopTests.StartAtMenu();
+        Play.StartAtMenu();
         bool loaderShown = false;
         StoreEvents.OnMarketPurchaseCancelled += item => loaderShown = UIController.IsLoading;
         string list = Play.Do("click Shop", "wait 0.5", "click GemsTab", "wait 0.2", "screen");

@@ -21,6 +21,14 @@ public static class Play
         Host.Start(scene);
     }
 
+    /// <summary>A start past the first-run tutorial, at the menu; prefs adds members to the seeded PlayerPrefs file.</summary>
+    public static void StartAtMenu(string prefs = "")
+    {
+        File.WriteAllText(NewPrefsFile(), "{\"Tutorial\":0" + prefs + "}");
+        Host.Start("MainScene");
+        Do("wait 2");
+    }
+
     /// <summary>Runs frames until the condition holds, for at most the given simulated seconds.</summary>
     public static bool Until(Func<bool> condition, float seconds = 10)
     {

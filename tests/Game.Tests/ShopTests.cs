@@ -4,25 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The game saves itself as it ends: a test of it ends it under its own prefs file.</summary>
-public abstract class EndsItsGame : IDisposable
+public class ShopTests
 {
-    public void Dispose() { Host.Start("DialogTest"); }
-}
-
-public class ShopTests : EndsItsGame
-{
-    /// <summary>A started game past its tutorial, at the menu.</summary>
-    public static void StartAtMenu()
-    {
-        // A game left by another test ends under its own prefs file.
-        Host.Start("DialogTest");
-        Play.NewPrefsFile();
-        PlayerPrefs.SetInt("Tutorial", 0);
-        Host.Start("MainScene");
-        Play.Do("wait 1");
-    }
-
     static MenuItemComp Item(string name)
     {
         return UnityEngine.Object.FindObjectsOfType<MenuItemComp>().First(i => i.nameText.text == name);
@@ -36,7 +19,7 @@ public class ShopTests : EndsItsGame
     [Fact]
     public void UpgradingAnItemTakesItsPriceAndLengthensItsDuration()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         string shop = Play.Do("click Shop", "wait 0.5", "screen");
         Assert.Contains("[GachaTab]\nHot: HOT\n[GemsTab]\nSale: SALE", shop);
         Assert.Contains("Name: Magnet\nInfo: Pulls in nearby stars for 5s.\nFill: *\n[Upgrade]\nPrice: 500", shop);
@@ -57,7 +40,7 @@ public class ShopTests : EndsItsGame
     [Fact]
     public void AnItemAtItsLastLevelShowsMax()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         SGStorage.Items["Magnet"] = 5;
         SGStorage.AddGold(10000);
         Play.Do("click Shop", "wait 0.5");
@@ -73,7 +56,7 @@ public class ShopTests : EndsItsGame
     [Fact]
     public void TheCarouselSelectsAndCandiesUnlock()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         string laku = Play.Do("click Character", "wait 0.5", "screen");
         Assert.Contains("Name: Laku\nLevel: LV 1/20", laku);
 
@@ -94,7 +77,7 @@ public class ShopTests : EndsItsGame
     [Fact]
     public void MissingCandiesArePaidInGemsAfterAsking()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         SGStorage.Candies[2] = 5;
         Play.Do("click Character", "wait 0.5", "drag Carousel -200 0", "wait 0.5");
 
@@ -109,7 +92,7 @@ public class ShopTests : EndsItsGame
     [Fact]
     public void AGemPricedLevelAsksFirstAndSendsToTheShopWithoutGems()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         Play.Do("click Character", "wait 0.5", "drag Carousel -600 0", "wait 0.5");
         Assert.Contains("Need: 100", Play.Do("screen"));
 
@@ -126,7 +109,7 @@ public class ShopTests : EndsItsGame
     [Fact]
     public void UpgradesCostTheirLevelsStarsUpToLevelTwenty()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         Play.Do("click Character", "wait 0.5");
         Assert.Contains("Level: LV 2/20", Play.Do("click Upgrade", "wait 0.5", "screen"));
         Assert.Equal(1000, (int)SGStorage.Gold);
@@ -146,7 +129,7 @@ public class ShopTests : EndsItsGame
     [Fact]
     public void SkinsPreviewAndAreBoughtWithStarsOrGems()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         Play.Do("click Character", "wait 0.5");
         Skin("Gold").toggle.isOn = true;
         string gold = Play.Do("wait 0.2", "screen");
@@ -172,7 +155,7 @@ public class ShopTests : EndsItsGame
     [Fact]
     public void ALockedCharactersSkinsCannotBeBought()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         Play.Do("click Character", "wait 0.5", "drag Carousel -100 0", "wait 0.5");
         string shown = Play.Do("click SkinBtn(Clone)", "wait 0.2", "screen");
         Assert.Contains("Notice: Unlock this character to buy its skins.", shown);
@@ -185,7 +168,7 @@ public class ShopTests : EndsItsGame
     [Fact]
     public void TrailsPreviewAndAreBoughtAndEquipped()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         SGStorage.AddGold(1000);
         string fire = Play.Do("click Character", "wait 0.5", "click TrailBtn", "wait 0.2", "click 3", "wait 0.2", "screen");
         Assert.Contains("[Buy]\nPrice: 2000", fire);
@@ -211,7 +194,7 @@ public class ShopTests : EndsItsGame
     [Fact]
     public void TheCandyCollectionShowsTheCandiesHeld()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         SGStorage.Candies[3] = 7;
         string shown = Play.Do("click Character", "wait 0.5", "click Collections", "wait 0.5", "screen");
         Assert.Contains("Name: Strawberry Candy\nAmount: 0", shown);
@@ -223,7 +206,7 @@ public class ShopTests : EndsItsGame
     [Fact]
     public void LeavingAfterAChangeSavesAndUploads()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         SNSController.LoginFacebook();
         Play.Do("wait 1", "click Shop", "wait 0.5", "click Upgrade", "wait 0.2");
         Assert.True(SGStorage.CHANGED);
@@ -243,7 +226,7 @@ public class ShopTests : EndsItsGame
     [Fact]
     public void LeavingWithoutAChangeClosesAtOnce()
     {
-        StartAtMenu();
+        Play.StartAtMenu();
         Assert.Contains("[Play]", Play.Do("click Shop", "wait 0.5", "click Home", "screen"));
     }
 }
