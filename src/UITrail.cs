@@ -155,6 +155,7 @@ public class UITrail : MonoBehaviour {
 				
 				AnalyticsController.AnalyticsTrail (name);
 				SGStorage.SubGem(priceGem, "Buy Trail");
+				SGStorage.Commit();
 			}else{
 				UIController.instance.ShowMessageDialog(new Callback((bool result) => {
 					if(result){

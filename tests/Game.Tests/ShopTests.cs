@@ -170,7 +170,12 @@ public class ShopTests
     {
         Play.StartAtMenu();
         SGStorage.AddGold(1000);
-        string fire = Play.Do("click Character", "wait 0.5", "click TrailBtn", "wait 0.2", "click 3", "wait 0.2", "screen");
+        Play.Do("click Character", "wait 0.5", "click TrailBtn", "wait 0.2", "click 4", "wait 0.2", "click Buy", "wait 0.2");
+        Assert.Equal(5, (int)SGStorage.Gem);
+        Assert.Equal("Ice", PlayerPrefs.GetString("CurrentTrail"));
+        Assert.True(SGStorage.CHANGED);
+
+        string fire = Play.Do("click 3", "wait 0.2", "screen");
         Assert.Contains("[Buy]\nPrice: 2000", fire);
         Assert.Equal("Fire(Clone)", UnityEngine.Object.FindObjectOfType<UITrail>().trailReview.GetChild(0).name);
 
@@ -179,10 +184,6 @@ public class ShopTests
         Assert.Equal(1, SGStorage.Trails["Fire"]);
         Assert.Equal("Fire", PlayerPrefs.GetString("CurrentTrail"));
         Assert.NotNull(PlayerControl.instance.curModel.transform.Find("FollowChar/Trail/Fire"));
-
-        Play.Do("click 4", "wait 0.2", "click Buy", "wait 0.2");
-        Assert.Equal(5, (int)SGStorage.Gem);
-        Assert.Equal("Ice", PlayerPrefs.GetString("CurrentTrail"));
 
         string iap = Play.Do("click 2", "wait 0.2", "screen");
         Assert.Contains("AltText: Get it in the Starter Pack.", iap);
