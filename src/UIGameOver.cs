@@ -200,9 +200,6 @@ public class UIGameOver : UIDialog
         float fbTotal = (int)totalScore;
         float fbCoin = baseStar + bonusStar;
         _fb_distance = (int)distance;
-        // bonusScore still holds the previous run's value here, because it is only worked out
-        // further down.
-        _fb_bonus = (int)bonusScore;
         _fb_total = (int)fbTotal;
         _fb_coin = (int)fbCoin;
 
@@ -211,6 +208,7 @@ public class UIGameOver : UIDialog
         this.bonusStar = bonusStar;
         this.totalScore = (int)totalScore;
         bonusScore = totalScore - baseScore;
+        _fb_bonus = (int)bonusScore;
         // Since bonusScore is totalScore minus baseScore, this gives back the total, cut to whole
         // numbers part by part.
         this.totalScore = (int)baseScore + (int)bonusScore;
@@ -227,6 +225,12 @@ public class UIGameOver : UIDialog
 
         int charType = PlayerPrefs.GetInt("CharType", 0);
         string curSkinKey = PlayerPrefs.GetString("CurrentSkin", "Default");
+        // As in PlayerControl.SettingSkin, a skin this character lacks or has locked shows as Default.
+        int skinId = 0;
+        if (!SGStorage.Skins.TryGetValue(((CharacterType)charType).ToString() + curSkinKey, out skinId) || skinId <= 0)
+        {
+            curSkinKey = "Default";
+        }
         // The child index is the saved character type, so modelHolder's children must follow the
         // CharacterType order.
         Transform pref = modelHolder.GetChild(charType);

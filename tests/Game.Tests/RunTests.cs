@@ -3,27 +3,30 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class RunTests
+public class RunTests : System.IDisposable
 {
     static PlayerControl Player { get { return PlayerControl.instance; } }
     static PlayerStats Stats { get { return PlayerStats.instance; } }
 
-    /// <summary>A start past the first-run tutorial, then Play; the combos' random pieces are held back unless wanted.</summary>
-    internal static void StartRun(bool combos = false, System.Action<ConfigGameplay> config = null)
+    /// <summary>The game saves itself as it ends: it ends here, under this test's prefs file.</summary>
+    public void Dispose() { Host.Start("DialogTest"); }
+
+    /// <summary>A start past the first-run tutorial, then Play; the combos' random pieces are held back.</summary>
+    internal static void StartRun(System.Action<ConfigGameplay> config = null)
     {
         File.WriteAllText(Play.NewPrefsFile(), "{\"Tutorial\":0}");
         Host.Start("MainScene");
         if (config != null) config(ConfigGameplay.instance);
         Play.Do("wait 1", "click Play");
-        if (!combos) Play.Until(() => Player.canControl, 2);
-        if (!combos) RandomGeneratePlatform.instance.CancelInvoke("RandomGenerateCombo");
+        Play.Until(() => Player.canControl, 2);
+        RandomGeneratePlatform.instance.CancelInvoke("RandomGenerateCombo");
     }
 
     /// <summary>
     /// Makes the next item slot ahead in the runner's lane hold the type and runs until the runner picks it up;
     /// with an obstacle, the generator puts one 60 past the slot (350 ahead of the runner, as it places them).
     /// </summary>
-    static void PickUp(ItemType type, bool obstacle = false)
+    internal static void PickUp(ItemType type, bool obstacle = false)
     {
         float x = Player.directionPos[Player.curDirectPos].x;
         ItemComp slot = Object.FindObjectsOfType<ItemComp>()
@@ -164,16 +167,21 @@ public class RunTests
     public void TheGatesSpeedUpThrowUpAndGas()
     {
         StartRun();
-        bool speed = false, jump = false, gas = false;
         GameObject poison = MainCameraController.instance.transform.Find("PoisonGas").gameObject;
-        Play.Until(() =>
-        {
-            speed |= Player.ssSpeedEnable;
-            jump |= Player.isOnSky && Player.transform.position.y > 20;
-            gas |= poison.activeSelf;
-            return speed && jump && gas;
-        }, 25);
-        Assert.True(speed && jump && gas);
+        RandomGeneratePlatform.instance.GenerateMics(MiscType.PoisonGas, Vector3.zero);
+        Assert.True(Play.Until(() => poison.activeSelf, 6));
+        Assert.True(Play.Until(() => !poison.activeSelf, 3.5f));
+
+        RandomGeneratePlatform.instance.GenerateMics(MiscType.SpeedGate, Vector3.zero);
+        float speed = Stats.oriSpeed;
+        Assert.True(Play.Until(() => Player.ssSpeedEnable, 6));
+        Assert.True(Stats.speed > speed * 1.4f);
+        Assert.True(Play.Until(() => !Player.ssSpeedEnable, 1.5f));
+
+        RandomGeneratePlatform.instance.GenerateMics(MiscType.JumpGate, Vector3.zero);
+        Assert.True(Play.Until(() => Player.isOnSky && Player.transform.position.y > 40, 7));
+        Assert.True(Play.Until(() => !Player.isOnSky, 5));
+        Assert.Equal(0, Player.transform.position.y);
         Assert.True(Stats.isAlive);
     }
 
