@@ -59,9 +59,11 @@ public class EndTests : System.IDisposable
         RunTests.PickUp(ItemType.Candy);
         RunTests.PickUp(ItemType.Candy);
         int kinds = Player.candyEatingOnOneRun.Count;
+        int first = Player.candyEatingOnOneRun.Keys.First();
+        Player.candyData[first] = 100;
         DieAndScreen();
         string notice = Play.Do("click Skip", "wait 0.5", "screen");
-        Assert.Contains("more candies to unlock", notice);
+        Assert.Contains("You can unlock " + GameController.instance.configStrings[193 + (int)Player.candyAndChar[first]] + " now!", notice);
         if (kinds > 1)
             Assert.Contains("more candies to unlock", Play.Do("click Tap", "wait 0.5", "screen"));
         Assert.Contains("[Replay]", Play.Do("click Tap", "wait 0.5", "screen"));
@@ -101,6 +103,25 @@ public class EndTests : System.IDisposable
         Assert.Contains("[Play]", Play.Do("click Home", "wait 0.5", "screen"));
         Assert.False(GameController.instance.isGameStart);
         Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void SignedInTheGameOverUploadsTheSave()
+    {
+        File.WriteAllText(Play.NewPrefsFile(), "{\"Tutorial\":0}");
+        Host.Start("MainScene");
+        Play.Do("wait 1", "click Facebook", "wait 3", "click Play");
+        Play.Until(() => Player.canControl, 2);
+        RandomGeneratePlatform.instance.CancelInvoke("RandomGenerateCombo");
+        DieAndScreen();
+        Play.Do("click Skip", "wait 2");
+        float high = SGStorage.HighScore;
+        SGStorage.DeleteGameData();
+        SeltaDor.RestfulClient.Game.ResponseGetGameData got = null;
+        MiteNixModule.DownloadGameData(r => got = r);
+        Assert.True(Play.Until(() => got != null));
+        Assert.True(high > 0);
+        Assert.Equal(high, SGStorage.HighScore);
     }
 
     [Fact]

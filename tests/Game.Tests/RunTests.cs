@@ -212,7 +212,8 @@ public class RunTests : System.IDisposable
         Assert.False(Player.canControl);
         Assert.True(Stats.GetComponent<Animation>().IsPlaying("Crash"));
         float z = Player.transform.position.z;
-        Play.Do("wait 1");
+        Assert.Contains("[Skip]", Play.Do("wait 1", "screen"));
         Assert.Equal(z, Player.transform.position.z);
+        Assert.Equal("UISaveMe", UIController.instance.curDlg.name);
     }
 }
