@@ -251,6 +251,8 @@ public class RandomGeneratePlatform : MonoBehaviour
 
     public void ResetToBeginning()
     {
+        // A run left alive (exit from the pause menu) ends its combos here; StartGame schedules them again.
+        CancelInvoke("RandomGenerateCombo");
         foreach (GameObject plf in platformsJungle)
         {
             plf.SetActive(false);

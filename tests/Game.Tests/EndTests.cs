@@ -77,6 +77,7 @@ public class EndTests : System.IDisposable
         Assert.True(Play.Until(() => Stats.stars >= 5, 8));
         int gold = SGStorage.Gold;
         SGStorage.HighScore = 1;
+        PlayerPrefs.SetString("CurrentSkin", "Pink");
         string prefs = System.Environment.GetEnvironmentVariable("GAME_PREFS");
         string saved = File.Exists(prefs) ? File.ReadAllText(prefs) : "";
         DieAndScreen();
