@@ -109,6 +109,10 @@ public class RunTests : System.IDisposable
         PickUp(ItemType.Magnet);
         Assert.True(Player.magnetEnable);
         Assert.True(ShowsCooldown("Magnet"));
+        GameObject aside = Object.Instantiate(Resources.Load<GameObject>("Prefaps/Stars"));
+        aside.transform.position = new Vector3(20, 0, Player.transform.position.z + 40);
+        stars = Stats.stars;
+        Assert.True(Play.Until(() => Stats.stars >= stars + 5, 2));
         int[] candies = (int[])SGStorage.Candies.Clone();
         PickUp(ItemType.Candy);
         Assert.Equal(candies.Sum() + 1, SGStorage.Candies.Sum());
@@ -142,6 +146,7 @@ public class RunTests : System.IDisposable
         Play.Do("wait 0.5");
         Assert.True(Stats.isOnMask);
         Assert.NotEqual("Laku", Stats.curModel.name);
+        Assert.True(Stats.curModel.activeInHierarchy);
 
         PickUp(ItemType.SuperSpeed);
         Play.Do("wait 1");
