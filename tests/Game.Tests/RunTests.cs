@@ -63,6 +63,18 @@ public class RunTests : System.IDisposable
     }
 
     [Fact]
+    public void CombosFromTheTablesComeAfterAFewSeconds()
+    {
+        File.WriteAllText(Play.NewPrefsFile(), "{\"Tutorial\":0}");
+        Host.Start("MainScene");
+        Play.Do("wait 1", "click Play");
+        Assert.True(RandomGeneratePlatform.instance.numOfCombo > 0);
+        Transform holder = RandomGeneratePlatform.instance.plfHolder.transform;
+        Assert.DoesNotContain(holder.Cast<Transform>(), t => !t.GetComponent<PlatformComp>());
+        Assert.True(Play.Until(() => holder.Cast<Transform>().Any(t => !t.GetComponent<PlatformComp>()), 12));
+    }
+
+    [Fact]
     public void SwipesChangeLanesWithinTheOuterOnesJumpAndSlide()
     {
         StartRun();
@@ -114,8 +126,11 @@ public class RunTests : System.IDisposable
         stars = Stats.stars;
         Assert.True(Play.Until(() => Stats.stars >= stars + 5, 2));
         int[] candies = (int[])SGStorage.Candies.Clone();
+        foreach (string owned in new[] { "Merry", "Teemo", "Daisy", "Kkosom" })
+            SGStorage.charactersLevel[owned] = 1;
         PickUp(ItemType.Candy);
         Assert.Equal(candies.Sum() + 1, SGStorage.Candies.Sum());
+        Assert.Equal(candies[5] + 1, SGStorage.Candies[5]);
         Assert.True(Play.Until(() => !Player.magnetEnable, Player.itemData["Magnet"]));
         Assert.Empty(Host.Exceptions);
     }
@@ -131,6 +146,7 @@ public class RunTests : System.IDisposable
         Assert.All(Player.shieldArr, s => Assert.False(s.activeSelf));
 
         PickUp(ItemType.God, true);
+        Assert.True(Player.bonusStarDuringGame > 0);
         Play.Do("wait 1.5");
         Assert.True(Stats.isAlive);
 
