@@ -3,27 +3,30 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class RunTests
+public class RunTests : System.IDisposable
 {
     static PlayerControl Player { get { return PlayerControl.instance; } }
     static PlayerStats Stats { get { return PlayerStats.instance; } }
 
-    /// <summary>A start past the first-run tutorial, then Play; the combos' random pieces are held back unless wanted.</summary>
-    internal static void StartRun(bool combos = false, System.Action<ConfigGameplay> config = null)
+    /// <summary>The game saves itself as it ends: it ends here, under this test's prefs file.</summary>
+    public void Dispose() { Host.Start("DialogTest"); }
+
+    /// <summary>A start past the first-run tutorial, then Play; the combos' random pieces are held back.</summary>
+    internal static void StartRun(System.Action<ConfigGameplay> config = null)
     {
         File.WriteAllText(Play.NewPrefsFile(), "{\"Tutorial\":0}");
         Host.Start("MainScene");
         if (config != null) config(ConfigGameplay.instance);
         Play.Do("wait 1", "click Play");
-        if (!combos) Play.Until(() => Player.canControl, 2);
-        if (!combos) RandomGeneratePlatform.instance.CancelInvoke("RandomGenerateCombo");
+        Play.Until(() => Player.canControl, 2);
+        RandomGeneratePlatform.instance.CancelInvoke("RandomGenerateCombo");
     }
 
     /// <summary>
     /// Makes the next item slot ahead in the runner's lane hold the type and runs until the runner picks it up;
     /// with an obstacle, the generator puts one 60 past the slot (350 ahead of the runner, as it places them).
     /// </summary>
-    static void PickUp(ItemType type, bool obstacle = false)
+    internal static void PickUp(ItemType type, bool obstacle = false)
     {
         float x = Player.directionPos[Player.curDirectPos].x;
         ItemComp slot = Object.FindObjectsOfType<ItemComp>()
@@ -57,6 +60,18 @@ public class RunTests
         Assert.Contains("[Pause]", later);
         Assert.NotEqual(early.Split('\n').First(l => l.StartsWith("Distance:")), later.Split('\n').First(l => l.StartsWith("Distance:")));
         Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void CombosFromTheTablesComeAfterAFewSeconds()
+    {
+        File.WriteAllText(Play.NewPrefsFile(), "{\"Tutorial\":0}");
+        Host.Start("MainScene");
+        Play.Do("wait 1", "click Play");
+        Assert.True(RandomGeneratePlatform.instance.numOfCombo > 0);
+        Transform holder = RandomGeneratePlatform.instance.plfHolder.transform;
+        Assert.DoesNotContain(holder.Cast<Transform>(), t => !t.GetComponent<PlatformComp>());
+        Assert.True(Play.Until(() => holder.Cast<Transform>().Any(t => !t.GetComponent<PlatformComp>()), 12));
     }
 
     [Fact]
@@ -106,9 +121,16 @@ public class RunTests
         PickUp(ItemType.Magnet);
         Assert.True(Player.magnetEnable);
         Assert.True(ShowsCooldown("Magnet"));
+        GameObject aside = Object.Instantiate(Resources.Load<GameObject>("Prefaps/Stars"));
+        aside.transform.position = new Vector3(20, 0, Player.transform.position.z + 40);
+        stars = Stats.stars;
+        Assert.True(Play.Until(() => Stats.stars >= stars + 5, 2));
         int[] candies = (int[])SGStorage.Candies.Clone();
+        foreach (string owned in new[] { "Merry", "Teemo", "Daisy", "Kkosom" })
+            SGStorage.charactersLevel[owned] = 1;
         PickUp(ItemType.Candy);
         Assert.Equal(candies.Sum() + 1, SGStorage.Candies.Sum());
+        Assert.Equal(candies[5] + 1, SGStorage.Candies[5]);
         Assert.True(Play.Until(() => !Player.magnetEnable, Player.itemData["Magnet"]));
         Assert.Empty(Host.Exceptions);
     }
@@ -124,6 +146,7 @@ public class RunTests
         Assert.All(Player.shieldArr, s => Assert.False(s.activeSelf));
 
         PickUp(ItemType.God, true);
+        Assert.True(Player.bonusStarDuringGame > 0);
         Play.Do("wait 1.5");
         Assert.True(Stats.isAlive);
 
@@ -139,6 +162,7 @@ public class RunTests
         Play.Do("wait 0.5");
         Assert.True(Stats.isOnMask);
         Assert.NotEqual("Laku", Stats.curModel.name);
+        Assert.True(Stats.curModel.activeInHierarchy);
 
         PickUp(ItemType.SuperSpeed);
         Play.Do("wait 1");
@@ -164,16 +188,21 @@ public class RunTests
     public void TheGatesSpeedUpThrowUpAndGas()
     {
         StartRun();
-        bool speed = false, jump = false, gas = false;
         GameObject poison = MainCameraController.instance.transform.Find("PoisonGas").gameObject;
-        Play.Until(() =>
-        {
-            speed |= Player.ssSpeedEnable;
-            jump |= Player.isOnSky && Player.transform.position.y > 20;
-            gas |= poison.activeSelf;
-            return speed && jump && gas;
-        }, 25);
-        Assert.True(speed && jump && gas);
+        RandomGeneratePlatform.instance.GenerateMics(MiscType.PoisonGas, Vector3.zero);
+        Assert.True(Play.Until(() => poison.activeSelf, 6));
+        Assert.True(Play.Until(() => !poison.activeSelf, 3.5f));
+
+        RandomGeneratePlatform.instance.GenerateMics(MiscType.SpeedGate, Vector3.zero);
+        float speed = Stats.oriSpeed;
+        Assert.True(Play.Until(() => Player.ssSpeedEnable, 6));
+        Assert.True(Stats.speed > speed * 1.4f);
+        Assert.True(Play.Until(() => !Player.ssSpeedEnable, 1.5f));
+
+        RandomGeneratePlatform.instance.GenerateMics(MiscType.JumpGate, Vector3.zero);
+        Assert.True(Play.Until(() => Player.isOnSky && Player.transform.position.y > 40, 7));
+        Assert.True(Play.Until(() => !Player.isOnSky, 5));
+        Assert.Equal(0, Player.transform.position.y);
         Assert.True(Stats.isAlive);
     }
 
@@ -204,7 +233,8 @@ public class RunTests
         Assert.False(Player.canControl);
         Assert.True(Stats.GetComponent<Animation>().IsPlaying("Crash"));
         float z = Player.transform.position.z;
-        Play.Do("wait 1");
+        Assert.Contains("[Skip]", Play.Do("wait 1", "screen"));
         Assert.Equal(z, Player.transform.position.z);
+        Assert.Equal("UISaveMe", UIController.instance.curDlg.name);
     }
 }
