@@ -3,12 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class EndTests : System.IDisposable
+public class EndTests
 {
     static PlayerControl Player { get { return PlayerControl.instance; } }
     static PlayerStats Stats { get { return PlayerStats.instance; } }
-
-    public void Dispose() { Host.Start("DialogTest"); }
 
     /// <summary>
     /// Steers into the left lane, where each platform has a fence at 60 (past the one beside the runner, which would

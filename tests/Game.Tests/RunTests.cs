@@ -3,13 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class RunTests : System.IDisposable
+public class RunTests
 {
     static PlayerControl Player { get { return PlayerControl.instance; } }
     static PlayerStats Stats { get { return PlayerStats.instance; } }
-
-    /// <summary>The game saves itself as it ends: it ends here, under this test's prefs file.</summary>
-    public void Dispose() { Host.Start("DialogTest"); }
 
     /// <summary>A start past the first-run tutorial, then Play; the combos' random pieces are held back.</summary>
     internal static void StartRun(System.Action<ConfigGameplay> config = null)
