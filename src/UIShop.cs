@@ -174,6 +174,7 @@ public class UIShop : UIDialog
     public void OnGachaClick()
     {
         UIController.instance.ShowDialog("UIGacha", true);
+        UIController.instance.curDlg.GetComponent<UIGacha>().main = this;
     }
 
     public void OnIAPClick()

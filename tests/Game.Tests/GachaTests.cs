@@ -15,9 +15,9 @@ public class GachaTests
     [Fact]
     public void ARollTakesItsPriceAndGivesACandyForALockedCharacter()
     {
-        Assert.Contains("[Roll]\nPrice: 1000\n[Roll10]\nPrice: 9000", OpenGacha());
+        Assert.Contains("[Roll]\nPrice: 500\n[Roll10]\nPrice: 4500", OpenGacha());
         string egg = Play.Do("click Roll", "wait 0.5", "screen");
-        Assert.Equal(500, (int)SGStorage.Gold);
+        Assert.Equal(1000, (int)SGStorage.Gold);
         Assert.DoesNotContain("[Take]", egg);
         Assert.DoesNotContain("[Roll]", egg);
 
@@ -32,7 +32,7 @@ public class GachaTests
         Play.Do("click Close", "wait 0.5", "click Home", "wait 1");
         SGStorage.Load();
         Assert.Equal(1, Candies());
-        Assert.Equal(500, (int)SGStorage.Gold);
+        Assert.Equal(1000, (int)SGStorage.Gold);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -51,7 +51,7 @@ public class GachaTests
         foreach (var c in PlayerControl.instance.candyAndChar.Values) SGStorage.charactersLevel[c.ToString()] = 1;
         int gold = SGStorage.Gold, gem = SGStorage.Gem;
         string reward = Play.Do("click Roll", "wait 2", "screen");
-        int won = (SGStorage.Gold - gold + 1000) + (SGStorage.Gem - gem);
+        int won = (SGStorage.Gold - gold + 500) + (SGStorage.Gem - gem);
         Assert.Contains(new[] { 100, 300, 1000, 1, 5 }, n => n == won);
         Assert.Contains("CandyName: " + won, reward);
         Assert.Equal(0, Candies());
@@ -61,7 +61,7 @@ public class GachaTests
     public void TenRollsTakeNinePricesAndFillTenSlotsOneAfterAnother()
     {
         OpenGacha();
-        SGStorage.AddGold(8000);
+        SGStorage.AddGold(3500);
         Play.Do("click Roll10", "wait 1.6");
         Assert.Equal(500, (int)SGStorage.Gold);
         UIGacha gacha = Object.FindObjectOfType<UIGacha>();
@@ -81,10 +81,10 @@ public class GachaTests
     public void WithoutEnoughStarsTheShopIsOffered()
     {
         OpenGacha();
-        Play.Do("click Roll", "wait 2", "click Take", "wait 1");
+        for (int i = 0; i < 3; i++) Play.Do("click Roll", "wait 2", "click Take", "wait 1");
         string asked = Play.Do("click Roll", "wait 0.5", "screen");
         Assert.Contains("Not enough stars. Buy more?", asked);
-        Assert.Equal(500, (int)SGStorage.Gold);
+        Assert.Equal(0, (int)SGStorage.Gold);
         Assert.Contains("Title: Starter Pack", Play.Do("click Yes", "wait 0.5", "screen"));
     }
 
