@@ -670,6 +670,7 @@ public class GameController : MonoBehaviour
 				if (ping.isDone) {
 					NextpeerController.LaunchNextpeer ();
 				} else {
+					isOnlineGame = false;
 					StartGame ();
 				}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Everyplay SDK (gameplay recording): supported; it keeps its recording state and metadata but records nothing, so there is nothing to play or share.
+// Stand-in for the Everyplay SDK (gameplay recording): supported; it keeps its recording state and metadata but records nothing; the last recording stopped is kept as state, and playing it back or opening its sharing is kept too.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,6 +8,10 @@ public static class Everyplay
 {
     static bool recording;
     static bool paused;
+    // A recording was stopped, and it was played back, or its sharing opened, since.
+    static bool recorded;
+    static bool playedBack;
+    static bool sharing;
     static readonly Dictionary<string, object> metadata = new Dictionary<string, object>();
 
     public static bool IsSupported()
@@ -28,11 +32,13 @@ public static class Everyplay
     {
         recording = true;
         paused = false;
+        recorded = playedBack = sharing = false;
         metadata.Clear();
     }
 
     public static void StopRecording()
     {
+        recorded |= recording;
         recording = false;
         paused = false;
     }
@@ -49,10 +55,12 @@ public static class Everyplay
 
     public static void PlayLastRecording()
     {
+        playedBack = recorded;
     }
 
     public static void ShowSharingModal()
     {
+        sharing = recorded;
     }
 
     public static void SetMetadata(string key, object val)

@@ -1,5 +1,6 @@
-// Stand-in for the Soomla Profile SDK: one local Facebook user (GAME_FB_USER_ID, GAME_FB_USER_NAME) that logs in and out at once, raising the profile events.
+// Stand-in for the Soomla Profile SDK: one local Facebook user (GAME_FB_USER_ID, GAME_FB_USER_NAME) that logs in and out at once, raising the profile events; images it uploads are kept.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Soomla.Profile
@@ -117,9 +118,21 @@ namespace Soomla.Profile
             ProfileEvents.OnLogoutFinished(provider);
         }
 
-        // The image is posted to the user's feed, which nothing here reads back.
+        // Images the users posted to their feeds, by user id: the message, the file name and the image.
+        static readonly Dictionary<string, List<Tuple<string, string, Texture2D>>> uploads = new Dictionary<string, List<Tuple<string, string, Texture2D>>>();
+
+        // The image goes to the signed-in user's feed; no one signed in, nothing is posted. No code listens to the social action events.
         public static void UploadImage(Provider provider, string message, string fileName, Texture2D tex2D, string payload = "", Reward reward = null)
         {
+            if (loggedIn == null)
+            {
+                return;
+            }
+            if (!uploads.ContainsKey(loggedIn.ProfileId))
+            {
+                uploads[loggedIn.ProfileId] = new List<Tuple<string, string, Texture2D>>();
+            }
+            uploads[loggedIn.ProfileId].Add(Tuple.Create(message, fileName, tex2D));
         }
     }
 }
