@@ -125,7 +125,7 @@ public class ShareTests
         Assert.Equal(gold + 10, (int)SGStorage.Gold);
         var uploads = (Dictionary<string, List<Tuple<string, string, Texture2D>>>)StandIn(typeof(Soomla.Profile.SoomlaProfile), "uploads");
         Tuple<string, string, Texture2D> upload = uploads[FB.UserId].Last();
-        Assert.Equal(over.shareText.text, upload.Item1);
+        Assert.Equal("Come and run with me! Can you beat my score?", upload.Item1);
         Assert.Same(creator.CurrentScreenshot, upload.Item3);
         Assert.Empty(Host.Exceptions);
     }
