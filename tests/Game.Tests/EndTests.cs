@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +49,35 @@ public class EndTests
         Play.Do("click No", "wait 0.5");
         Assert.Contains("[Home]", Play.Do("click Skip", "wait 0.5", "screen"));
         Assert.Equal(1, (int)SGStorage.Gem);
+    }
+
+    [Fact]
+    public void GemsBoughtFromTheSaveMeOfferPayForTheRevive()
+    {
+        RunTests.StartRun();
+        SGStorage.SubGem(10, "test");
+        DieAndScreen();
+        Assert.Contains("Not enough gems. Go to the shop?", Play.Do("click Pay", "wait 0.5", "click Yes", "wait 0.5", "screen"));
+        Assert.Contains("Title: Bag of Gems", Play.Do("click Yes", "wait 0.5", "screen"));
+        SoomlaStore.StandInPays = true;
+        try
+        {
+            Object.FindObjectsOfType<IAPPanelComp>().First(r => r.lblTitle.text == "Bag of Gems")
+                .GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(Play.Until(() => Play.Do("screen").Contains("Purchase successful!")));
+        }
+        finally
+        {
+            SoomlaStore.StandInPays = false;
+        }
+        string back = Play.Do("click OK", "wait 0.5", "click Home", "wait 0.5", "screen");
+        Assert.Contains("[Pay]\nPrice: 1", back);
+        Assert.DoesNotContain("Title: Bag of Gems", back);
+        Assert.Contains("Revive for 1 gems?", Play.Do("click Pay", "wait 0.5", "screen"));
+        Play.Do("click Yes", "wait 0.5");
+        Assert.Equal(119, (int)SGStorage.Gem);
+        Assert.True(Stats.isAlive && Player.canControl);
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
