@@ -13,7 +13,7 @@ public class EndTests
     /// Steers into the left lane, where each platform has a fence at 60 (past the one beside the runner, which would
     /// send it back as a near miss), and runs until the save-me offer is up.
     /// </summary>
-    static string DieAndScreen()
+    internal static string DieAndScreen()
     {
         Play.Until(() => Player.transform.position.z % 300 > 80 && Player.transform.position.z % 300 < 200, 5);
         Play.Do("swipe left");

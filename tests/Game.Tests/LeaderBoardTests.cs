@@ -55,4 +55,35 @@ public class LeaderBoardTests
         Board().Init(null, 0, 0, 0, 0);
         Assert.True(Play.Until(() => !UIController.IsLoading, 2));
     }
+
+    [Fact]
+    public void AfterARunTheGameOverListsTheBoardsAndTheScoreReachesTheServerAndFacebook()
+    {
+        RunTests.StartRun();
+        EndTests.DieAndScreen();
+        string loggedOut = Play.Do("click Skip", "wait 0.5", "screen");
+        Assert.Contains("[x] HighScores\n[ ] TopRun\nNoData: No data\nScore: " + SGStorage.HighScore, loggedOut);
+
+        Play.Do("click Home", "wait 0.5", "click Facebook", "wait 3");
+        FBLeaderBoard.SetScore(1);
+        SGStorage.HighScore = 0;
+        Play.Do("click Play");
+        Play.Until(() => PlayerControl.instance.canControl, 2);
+        RandomGeneratePlatform.instance.CancelInvoke("RandomGenerateCombo");
+        EndTests.DieAndScreen();
+        Play.Do("click Skip", "wait 0.5");
+        string total = SGStorage.HighScore.ToString();
+        UILeaderBoard board = UIController.instance.curDlg.GetComponent<UIGameOver>().uiLeaderBoard;
+        Assert.Contains("[x] HighScores\n[ ] TopRun\nRank: 1\nName: Local Player\nScore: " + total, Play.Do("screen"));
+        Assert.Equal(board.colSelfRecord, board.gridLayout.GetComponentsInChildren<UILeaderBoardRecord>().Single(r => r.IsMySelf).imgBackground.color);
+        int posted = 0;
+        FBLeaderBoard.GetScore(s => posted = s);
+        Assert.Equal(total, posted.ToString());
+
+        Assert.Contains("[x] TopRun\nRank: 1\nName: Local Player\nScore: " + total + "\nRank: 1\nName: Local Player\nScore: " + total,
+            Play.Do("click TopRun", "wait 0.5", "screen"));
+        Assert.Equal(2, board.gridLayout.GetComponentsInChildren<UILeaderBoardRecord>().Count(r => r.IsMySelf));
+        Assert.False(UIController.IsLoading);
+        Assert.Empty(Host.Exceptions);
+    }
 }
