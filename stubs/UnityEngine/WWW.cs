@@ -1,4 +1,6 @@
-// Stand-in for Unity's WWW, WWWForm and Ping: real HTTP through HttpClient; Ping checks the host in GAME_PING_HOST, never the address in the code.
+// Stand-in for Unity's WWW, WWWForm and Ping: real HTTP through HttpClient, except to Facebook's graph, which the
+// Facebook stand-in serves (a user's picture is art: blank, with no request); Ping checks the host in GAME_PING_HOST,
+// never the address in the code.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -23,6 +25,11 @@ namespace UnityEngine
 
         public WWW(string url)
         {
+            if (new Uri(url).Host == "graph.facebook.com")
+            {
+                request = Task.CompletedTask;
+                return;
+            }
             Send(() => new HttpRequestMessage(HttpMethod.Get, url));
         }
 
