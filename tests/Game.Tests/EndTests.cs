@@ -137,9 +137,8 @@ public class EndTests
     [Fact]
     public void SignedInTheGameOverUploadsTheSave()
     {
-        File.WriteAllText(Play.NewPrefsFile(), "{\"Tutorial\":0}");
-        Host.Start("MainScene");
-        Play.Do("wait 1", "click Facebook", "wait 3", "click Play");
+        Play.StartAtMenu(wait: 1);
+        Play.Do("click Facebook", "wait 3", "click Play");
         Play.Until(() => Player.canControl, 2);
         RandomGeneratePlatform.instance.CancelInvoke("RandomGenerateCombo");
         DieAndScreen();

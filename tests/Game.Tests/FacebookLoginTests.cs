@@ -23,7 +23,7 @@ public class FacebookLoginTests
     [Fact]
     public void LoginFromTheMenuGreetsUploadsTheSaveAndReloads()
     {
-        OptionTests.StartMenu();
+        Play.StartAtMenu();
         MainMenu menu = MainMenu.instance;
         Play.Do("click Facebook");
         Assert.True(Shows("Welcome, <i>Local Player</i>"));
@@ -40,7 +40,7 @@ public class FacebookLoginTests
     [Fact]
     public void LogoutUploadsAndClearsAndAHigherServerSaveWinsAtTheNextLogin()
     {
-        OptionTests.StartMenu();
+        Play.StartAtMenu();
         Play.Do("click Facebook", "wait 2");
         SGStorage.AddGold(700);
         SGStorage.Commit();
@@ -60,7 +60,7 @@ public class FacebookLoginTests
     [Fact]
     public void AFailedLoginSaysSo()
     {
-        OptionTests.StartMenu();
+        Play.StartAtMenu();
         ProfileEvents.OnLoginFailed(Provider.FACEBOOK, "denied", "");
         Assert.True(Shows("Login failed. Please try again."));
         Assert.False(UIController.IsLoading);

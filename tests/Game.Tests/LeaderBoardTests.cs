@@ -12,7 +12,7 @@ public class LeaderBoardTests
     [Fact]
     public void LoggedOutTheFriendsTabShowsNoDataWithTheLocalHighScore()
     {
-        OptionTests.StartMenu();
+        Play.StartAtMenu();
         SGStorage.HighScore = 345;
         string friends = Play.Do("click Ranking", "wait 0.5", "screen");
         Assert.Contains("[x] Friends", friends);
@@ -25,7 +25,7 @@ public class LeaderBoardTests
     [Fact]
     public void ARunScoreGoesToTheServerAndWhenHigherToFacebook()
     {
-        OptionTests.StartMenu();
+        Play.StartAtMenu();
         Play.Do("click Facebook", "wait 2", "click Ranking", "wait 0.5");
         // As UIGameOver hands a run's result on.
         Board().Init(null, 120, 30, 100, 20);
@@ -50,7 +50,7 @@ public class LeaderBoardTests
     [Fact]
     public void ARunThatScoresNothingDoesNotLeaveTheBoardLoading()
     {
-        OptionTests.StartMenu();
+        Play.StartAtMenu();
         Play.Do("click Ranking", "wait 0.5");
         Board().Init(null, 0, 0, 0, 0);
         Assert.True(Play.Until(() => !UIController.IsLoading, 2));

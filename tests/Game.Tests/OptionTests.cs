@@ -3,19 +3,10 @@ using Xunit;
 
 public class OptionTests
 {
-    /// <summary>Starts MainScene once more with the tutorial off, so the menu shows all its buttons.</summary>
-    internal static void StartMenu()
-    {
-        Play.Start("MainScene");
-        PlayerPrefs.SetInt("Tutorial", 0);
-        Host.Start("MainScene");
-        Play.Do("wait 3");
-    }
-
     [Fact]
     public void TogglesAreStoredAndTakeEffect()
     {
-        StartMenu();
+        Play.StartAtMenu();
         AudioSource music = AudioManager.instance.musicSource;
         Assert.True(music.isPlaying);
         string options = Play.Do("click Options", "wait 0.5", "screen");
@@ -38,7 +29,7 @@ public class OptionTests
     [Fact]
     public void LanguageHoldsForTheNextLoadAndTheFacebookButtonFollowsTheLogin()
     {
-        StartMenu();
+        Play.StartAtMenu();
         Play.Do("click Options", "wait 0.5", "click Vietnamese");
         Assert.Equal(1, PlayerPrefs.GetInt("Language"));
         Assert.Contains("Label: Log out", Play.Do("click UIOption/Facebook", "screen"));

@@ -21,12 +21,12 @@ public static class Play
         Host.Start(scene);
     }
 
-    /// <summary>A start past the first-run tutorial, at the menu; prefs adds members to the seeded PlayerPrefs file.</summary>
-    public static void StartAtMenu(string prefs = "")
+    /// <summary>A start past the first-run tutorial, run for the given seconds; prefs adds members to the seeded PlayerPrefs file.</summary>
+    public static void StartAtMenu(string prefs = "", float wait = 2)
     {
         File.WriteAllText(NewPrefsFile(), "{\"Tutorial\":0" + prefs + "}");
         Host.Start("MainScene");
-        Do("wait 2");
+        Do("wait " + wait);
     }
 
     /// <summary>Runs frames until the condition holds, for at most the given simulated seconds.</summary>

@@ -11,8 +11,7 @@ public class RunTests
     /// <summary>A start past the first-run tutorial, then Play; the combos' random pieces are held back.</summary>
     internal static void StartRun(System.Action<ConfigGameplay> config = null)
     {
-        File.WriteAllText(Play.NewPrefsFile(), "{\"Tutorial\":0}");
-        Host.Start("MainScene");
+        Play.StartAtMenu(wait: 0);
         if (config != null) config(ConfigGameplay.instance);
         Play.Do("wait 1", "click Play");
         Play.Until(() => Player.canControl, 2);
@@ -62,9 +61,8 @@ public class RunTests
     [Fact]
     public void CombosFromTheTablesComeAfterAFewSeconds()
     {
-        File.WriteAllText(Play.NewPrefsFile(), "{\"Tutorial\":0}");
-        Host.Start("MainScene");
-        Play.Do("wait 1", "click Play");
+        Play.StartAtMenu(wait: 1);
+        Play.Do("click Play");
         Assert.True(RandomGeneratePlatform.instance.numOfCombo > 0);
         Transform holder = RandomGeneratePlatform.instance.plfHolder.transform;
         Assert.DoesNotContain(holder.Cast<Transform>(), t => !t.GetComponent<PlatformComp>());

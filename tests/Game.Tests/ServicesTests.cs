@@ -8,13 +8,6 @@ using Xunit;
 /// <summary>Multiplayer tournaments, gameplay recording, the menu's ad and the more-games wall.</summary>
 public class ServicesTests
 {
-    /// <summary>The menu after the start, with the tutorial done so its buttons show.</summary>
-    static void StartAtTheMenu()
-    {
-        Play.Start("MainScene");
-        PlayerPrefs.SetInt("Tutorial", 0);
-    }
-
     static uint TournamentScore()
     {
         return (uint)typeof(Nextpeer).GetField("score", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
@@ -28,8 +21,8 @@ public class ServicesTests
     [Fact]
     public void MultiplayRunsATournamentThatReportsTheScoreEveryThreeSecondsAndExitForfeitsIt()
     {
-        StartAtTheMenu();
-        Assert.DoesNotContain("[Multiplay]", Play.Do("wait 0.05", "screen"));
+        Play.StartAtMenu(wait: 0);
+        Assert.DoesNotContain("[Multiplay]", Play.Do("screen"));
         Assert.Contains("[Multiplay]", Play.Do("wait 1", "screen"));
 
         Play.Do("click Multiplay");
@@ -69,7 +62,7 @@ public class ServicesTests
         Environment.SetEnvironmentVariable("GAME_PING_HOST", "nohost.invalid");
         try
         {
-            StartAtTheMenu();
+            Play.StartAtMenu(wait: 0);
             Play.Do("wait 1", "click Multiplay");
             Assert.True(Play.Until(() => GameController.instance.isGameStart, 5));
             Assert.False(NextpeerController.IsInTournament);
@@ -85,7 +78,7 @@ public class ServicesTests
     [Fact]
     public void RecordShowsTheIconAndPauseHoldsTheRecordingUntilExitStopsIt()
     {
-        StartAtTheMenu();
+        Play.StartAtMenu(wait: 0);
         string recording = Play.Do("wait 1", "click Record", "screen");
         Assert.True(EveryplayState("recording"));
         Assert.True(MainMenu.instance.iconRecording.activeSelf);
@@ -108,7 +101,7 @@ public class ServicesTests
     [Fact]
     public void AWatchedAdAddsOneGachaEgg()
     {
-        StartAtTheMenu();
+        Play.StartAtMenu(wait: 0);
         Play.Do("wait 1");
         int eggs = SGStorage.GachaEgg;
         Play.Do("click WatchAd");
@@ -118,7 +111,7 @@ public class ServicesTests
     [Fact]
     public void TheGameWallShowsLoadingUntilEscapeClosesItAndItsRewardIsSaved()
     {
-        StartAtTheMenu();
+        Play.StartAtMenu(wait: 0);
         Assert.Contains("[MoreGame]", Play.Do("wait 1", "screen"));
         int gold = SGStorage.Gold;
 

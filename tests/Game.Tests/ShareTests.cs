@@ -29,9 +29,7 @@ public class ShareTests
     /// <summary>The menu past the tutorial, then the typed commands and a run with the combos' random pieces held back.</summary>
     static void StartRun(params string[] commands)
     {
-        File.WriteAllText(Play.NewPrefsFile(), "{\"Tutorial\":0}");
-        Host.Start("MainScene");
-        Play.Do("wait 1");
+        Play.StartAtMenu(wait: 1);
         Play.Do(commands);
         Assert.True(Play.Until(() => Player.canControl, 5));
         RandomGeneratePlatform.instance.CancelInvoke("RandomGenerateCombo");
