@@ -233,12 +233,12 @@ namespace UnityEngine
                 handlers.AddRange(t.GetComponents<Component>().Where(c => c is EventSystems.IEventSystemHandler));
             const int steps = 6;
             Vector2 step = new Vector2(dx / steps, dy / steps);
-            var data = new EventSystems.PointerEventData { pointerDrag = target.gameObject };
+            var data = new EventSystems.PointerEventData();
             inputSteps.Enqueue(() =>
             {
                 Input.mousePosition = target.position + new Vector3(Screen.width / 2f, Screen.height / 2f);
                 Input.mouseDown[0] = Input.mouseHeld[0] = true;
-                data.position = data.pressPosition = Input.mousePosition;
+                data.position = Input.mousePosition;
                 foreach (var h in handlers.OfType<EventSystems.IBeginDragHandler>()) h.OnBeginDrag(data);
             });
             for (int i = 0; i < steps; i++)

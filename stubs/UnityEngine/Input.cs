@@ -14,11 +14,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public static class Input
@@ -51,8 +48,7 @@ namespace UnityEngine
         /// <summary>One frame of a touch by the first finger, mirrored on mouse button 0 as Unity does.</summary>
         internal static void SetTouch(TouchPhase phase, Vector2 position)
         {
-            Vector2 last = mousePosition;
-            touchList.Add(new Touch { fingerId = 0, position = position, deltaPosition = position - last, phase = phase, tapCount = 1 });
+            touchList.Add(new Touch { position = position, phase = phase });
             mousePosition = position;
             if (phase == TouchPhase.Began) { mouseDown[0] = true; mouseHeld[0] = true; }
             if (phase == TouchPhase.Ended) { mouseUp[0] = true; mouseHeld[0] = false; }

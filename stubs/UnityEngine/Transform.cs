@@ -120,15 +120,6 @@ namespace UnityEngine
         }
         public Transform FindChild(string path) { return Find(path); }
 
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 d = (worldPosition - position).normalized;
-            if (d == Vector3.zero) return;
-            float yaw = Mathf.Rad2Deg * (float)Math.Atan2(d.x, d.z);
-            float pitch = -Mathf.Rad2Deg * (float)Math.Asin(d.y);
-            rotation = Quaternion.Euler(pitch, yaw, 0);
-        }
-        public void LookAt(Transform target) { LookAt(target.position); }
 
         /// <summary>Swaps this transform for one of a subclass (as adding a RectTransform does in Unity).</summary>
         internal Transform ReplaceWith(Type type)

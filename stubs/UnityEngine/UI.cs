@@ -60,7 +60,6 @@ namespace UnityEngine
     {
         public float alpha = 1;
         public bool interactable = true;
-        public bool ignoreParentGroups;
     }
 
     public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
@@ -83,8 +82,6 @@ namespace UnityEngine.EventSystems
     {
         public Vector2 position;
         public Vector2 delta;
-        public Vector2 pressPosition;
-        public GameObject pointerDrag;
     }
 
     public interface IEventSystemHandler { }
@@ -140,7 +137,6 @@ namespace UnityEngine.UI
             {
                 CanvasGroup g = t.GetComponent<CanvasGroup>();
                 if (g != null && g.enabled && !g.interactable) return false;
-                if (g != null && g.ignoreParentGroups) break;
             }
             return true;
         }

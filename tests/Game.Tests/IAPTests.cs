@@ -18,6 +18,22 @@ public class IAPTests
         return Play.Do("click Shop", "wait 0.5", "click GemsTab", "wait 0.2", "screen");
     }
 
+    /// <summary>Buys the row's pack with the store stand-in paying; checks before the server's answer, then waits for the grant.</summary>
+    static void BuyPaid(string title, Action beforeGrant)
+    {
+        SoomlaStore.StandInPays = true;
+        try
+        {
+            Row(title).GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            beforeGrant();
+            Assert.True(Play.Until(() => Play.Do("screen").Contains("Purchase successful!")));
+        }
+        finally
+        {
+            SoomlaStore.StandInPays = false;
+        }
+    }
+
     [Fact]
     public void ThePacksAreListedAndAnUnpaidPurchaseGrantsNothing()
     {
@@ -41,17 +57,7 @@ public class IAPTests
     public void APaidGemPackIsGrantedAfterTheServersCheckAndKept()
     {
         OpenGems();
-        SoomlaStore.StandInPays = true;
-        try
-        {
-            Row("Bag of Gems").GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
-            Assert.Equal(10, (int)SGStorage.Gem);
-            Assert.True(Play.Until(() => Play.Do("screen").Contains("Purchase successful!")));
-        }
-        finally
-        {
-            SoomlaStore.StandInPays = false;
-        }
+        BuyPaid("Bag of Gems", () => Assert.Equal(10, (int)SGStorage.Gem));
         Assert.Contains("Message: Purchase successful! | Bag of Gems. | You received 120 gems", Play.Do("screen"));
         Assert.Equal(130, (int)SGStorage.Gem);
 
@@ -64,16 +70,7 @@ public class IAPTests
     public void TheStarterPackIsGrantedOnce()
     {
         OpenGems();
-        SoomlaStore.StandInPays = true;
-        try
-        {
-            Row("Starter Pack").GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
-            Assert.True(Play.Until(() => Play.Do("screen").Contains("Purchase successful!")));
-        }
-        finally
-        {
-            SoomlaStore.StandInPays = false;
-        }
+        BuyPaid("Starter Pack", () => { });
         Assert.Equal(6500, (int)SGStorage.Gold);
         Assert.Equal(60, (int)SGStorage.Gem);
         Assert.Equal(1, SGStorage.Trails["Rainbow"]);
