@@ -193,13 +193,13 @@ public class RandomGeneratePlatform : MonoBehaviour
             {
                 PlatformComp plf = rdPlatform[j].GetComponent<PlatformComp>();
 
-                // If every rate sums to 0, this divides by zero and no band matches, so nothing is
-                // picked.
+                // If every rate sums to 0, this divides by zero and no band matches; the last
+                // candidate then takes the draw, so a road with a candidate always gets a platform.
                 float percent = (plf.rate * 100) / sumUp;
 
                 float variable = min + percent;
 
-                if (multiplerRate >= min && multiplerRate < variable)
+                if (j == rdPlatform.Count - 1 || multiplerRate >= min && multiplerRate < variable)
                 {
                     // The pick loses 5 of its rate, and the 5 is shared out among the others. With
                     // 4 candidates, each of the other 3 gains 1.25, so the total drops by 1.25.

@@ -146,12 +146,12 @@ public class RunTests
         Assert.True(Stats.isAlive);
 
         PickUp(ItemType.Boom);
-        var cleared = RandomGeneratePlatform.instance.platformsVillage.Where(p => p.activeSelf)
-            .SelectMany(p => p.GetComponent<PlatformComp>().objectHolder.Cast<Transform>()).Where(t => t.tag == "Obstruction" || t.tag == "Enemy").ToList();
+        var holders = RandomGeneratePlatform.instance.platformsVillage.Where(p => p.activeSelf).Select(p => p.GetComponent<PlatformComp>().objectHolder).ToList();
+        var cleared = holders.SelectMany(h => h.Cast<Transform>()).Where(t => t.tag == "Obstruction" || t.tag == "Enemy").ToList();
         Assert.NotEmpty(cleared);
         Assert.Equal(cleared.Count, (int)Stats.totalEnemyKill);
         Play.Do("wait 1.2");
-        Assert.All(cleared, t => Assert.False(t.gameObject.activeSelf));
+        Assert.Empty(holders.SelectMany(h => h.GetComponentsInChildren<EnemyControl>().Cast<Component>().Concat(h.GetComponentsInChildren<ObstructionComp>())));
 
         PickUp(ItemType.Mask);
         Play.Do("wait 0.5");
@@ -164,6 +164,16 @@ public class RunTests
         Assert.True(Player.isOnSuperSpeed);
         Assert.True(Player.transform.position.y > 5);
         Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ANewRoadGetsAPlatformWhenTheRatesSumToZero()
+    {
+        StartRun();
+        foreach (GameObject p in RandomGeneratePlatform.instance.platformsVillage) p.GetComponent<PlatformComp>().rate = 0;
+        GameObject road = GameController.instance.preInstanceRoad;
+        Assert.True(Play.Until(() => GameController.instance.preInstanceRoad != road, 10));
+        Assert.NotNull(GameController.instance.preInstanceRoad.GetComponent<RoadController>().curPlf);
     }
 
     [Fact]
@@ -195,9 +205,14 @@ public class RunTests
         Assert.True(Play.Until(() => !Player.ssSpeedEnable, 1.5f));
 
         RandomGeneratePlatform.instance.GenerateMics(MiscType.JumpGate, Vector3.zero);
+        Transform[] skyStars = Player.skyStar.transform.Cast<Transform>().ToArray();
+        Assert.NotEmpty(skyStars);
+        int stars = Stats.stars;
         Assert.True(Play.Until(() => Player.isOnSky && Player.transform.position.y > 40, 7));
         Assert.True(Play.Until(() => !Player.isOnSky, 5));
         Assert.Equal(0, Player.transform.position.y);
+        Assert.All(skyStars, s => Assert.False(s.gameObject.activeSelf));
+        Assert.True(Stats.stars >= stars + skyStars.Length);
         Assert.True(Stats.isAlive);
     }
 
