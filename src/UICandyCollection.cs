@@ -10,8 +10,7 @@ public class UICandyCollection : MonoBehaviour
 	}
 
     /// <summary>
-    /// Rebuilds the grid every time the panel is enabled; cells from earlier openings are not
-    /// removed here.
+    /// Rebuilds the grid every time the panel is enabled.
     /// </summary>
     void OnEnable()
     {
@@ -19,6 +18,10 @@ public class UICandyCollection : MonoBehaviour
     }
     void Init()
     {
+        foreach (Transform child in prfHolder)
+        {
+            Destroy(child.gameObject);
+        }
         GetComponent<Animation>().Play("Show");
         float xStart = -120;
         float yStart = 150;

@@ -1,4 +1,4 @@
-// Stand-in for the Everyplay SDK (gameplay recording): supported; it keeps its recording state and metadata but records nothing; the last recording stopped is kept as state, and playing it back or opening its sharing is kept too.
+// Stand-in for the Everyplay SDK (gameplay recording): supported; it keeps its recording state and metadata but records nothing; the last recording stopped is kept as state, and playing it back or opening its sharing is kept too, as is the replays hub being shown.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,6 +12,8 @@ public static class Everyplay
     static bool recorded;
     static bool playedBack;
     static bool sharing;
+    // The replays hub was opened.
+    static bool shown;
     static readonly Dictionary<string, object> metadata = new Dictionary<string, object>();
 
     public static bool IsSupported()
@@ -26,6 +28,7 @@ public static class Everyplay
 
     public static void Show()
     {
+        shown = true;
     }
 
     public static void StartRecording()

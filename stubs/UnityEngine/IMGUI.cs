@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout): a control drawn in OnGUI becomes a line
 // of `screen`; a button, toggle or toolbar reports a press in the frame after the start's
-// `gui LABEL` named it, and `gui LABEL=TEXT` types into the text field after that label.
+// `gui LABEL` named it, and `gui LABEL=TEXT` types into the text field after that label (a typed
+// label matches with the surrounding spaces of either ignored).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -53,14 +54,14 @@ namespace UnityEngine
             if (row != null) row.Add(text); else lines.Add(text);
         }
 
-        internal static bool Pressed(string label) { return label != null && pressed == label; }
+        internal static bool Pressed(string label) { return label != null && pressed == label.Trim(); }
 
         internal static void BeginRow() { row = new List<string>(); }
         internal static void EndRow() { if (row != null && row.Count > 0) lines.Add(string.Join("  ", row)); row = null; }
 
         internal static string Field(string text)
         {
-            if (typedLabel != null && typedLabel == lastLabel) text = typedText;
+            if (typedLabel != null && lastLabel != null && typedLabel.Trim() == lastLabel.Trim()) text = typedText;
             Add("<" + text + ">");
             return text;
         }

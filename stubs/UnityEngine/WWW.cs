@@ -17,7 +17,8 @@ namespace UnityEngine
     /// </summary>
     public class WWW
     {
-        private static readonly HttpClient client = new HttpClient();
+        // Each request closes its connection, so none outlives the server stand-in of the start that sent it.
+        private static readonly HttpClient client = new HttpClient { DefaultRequestHeaders = { ConnectionClose = true } };
 
         private Task request;
         private string body = string.Empty;

@@ -96,6 +96,8 @@ public class ServicesTests
         Assert.False(EveryplayState("recording"));
         Assert.Contains("[Record]", menu);
         Assert.False(MainMenu.instance.iconRecording.activeSelf);
+        Play.Do("click Replays");
+        Assert.True(EveryplayState("shown"));
     }
 
     [Fact]

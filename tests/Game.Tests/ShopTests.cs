@@ -201,6 +201,10 @@ public class ShopTests
         Assert.Contains("Name: Strawberry Candy\nAmount: 0", shown);
         Assert.Contains("Name: Lemon Candy\nAmount: 7", shown);
         Assert.Contains("Name: Grape Candy\nAmount: 0", shown);
+        SGStorage.Candies[3] = 8;
+        string again = Play.Do("click Close", "click Collections", "wait 0.5", "screen");
+        Assert.Contains("Name: Lemon Candy\nAmount: 8", again);
+        Assert.Equal(5, again.Split('\n').Count(l => l.StartsWith("Amount: ")));
         Assert.Empty(Host.Exceptions);
     }
 

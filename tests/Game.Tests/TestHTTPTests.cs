@@ -28,5 +28,6 @@ public class TestHTTPTests
         string iap = Play.Do("gui Test IAP", "gui Purchase Token=never-issued", "gui Test IAP Purchase", "wait 0.5", "screen");
         Assert.Contains("Purcharse Validate Result: FAIL", iap);
         Assert.Contains("[Login Facebook]", Play.Do("gui Logout Facebook", "wait 0.1", "screen"));
+        Assert.Contains("[ ] Debug? ", Play.Do("gui Debug?", "wait 0.1", "screen"));
     }
 }
