@@ -192,23 +192,33 @@ public class RunTests
     [Fact]
     public void TheGatesSpeedUpThrowUpAndGas()
     {
-        StartRun();
+        StartRun(config: c => c.rateItem = 0);
+        // The second village and jungle platforms hold a jump gate in the runner's lane; it is shut until the last part.
+        RandomGeneratePlatform generator = RandomGeneratePlatform.instance;
+        GameObject[] gated = generator.platformsVillage.Concat(generator.platformsJungle).Where(p => p.name.EndsWith("Platform2")).ToArray();
+        Collider[] gates = gated.SelectMany(p => p.GetComponentsInChildren<MiscPlatformComp>(true)).Where(m => m.type == MiscType.JumpGate).Select(m => m.GetComponent<Collider>()).ToArray();
+        Assert.Equal(2, gates.Length);
+        foreach (Collider gate in gates) gate.enabled = false;
         GameObject poison = MainCameraController.instance.transform.Find("PoisonGas").gameObject;
-        RandomGeneratePlatform.instance.GenerateMics(MiscType.PoisonGas, Vector3.zero);
+        generator.GenerateMics(MiscType.PoisonGas, Vector3.zero);
         Assert.True(Play.Until(() => poison.activeSelf, 6));
         Assert.True(Play.Until(() => !poison.activeSelf, 3.5f));
 
-        RandomGeneratePlatform.instance.GenerateMics(MiscType.SpeedGate, Vector3.zero);
+        generator.GenerateMics(MiscType.SpeedGate, Vector3.zero);
         float speed = Stats.oriSpeed;
         Assert.True(Play.Until(() => Player.ssSpeedEnable, 6));
         Assert.True(Stats.speed > speed * 1.4f);
         Assert.True(Play.Until(() => !Player.ssSpeedEnable, 1.5f));
 
-        RandomGeneratePlatform.instance.GenerateMics(MiscType.JumpGate, Vector3.zero);
+        // Either gated platform wins the pick whenever it is free; the runner meets the next gate laid ahead.
+        foreach (GameObject p in generator.platformsVillage.Concat(generator.platformsJungle))
+            p.GetComponent<PlatformComp>().rate = gated.Contains(p) ? 100 : 0;
+        foreach (Collider gate in gates) gate.enabled = true;
+        Assert.True(Play.Until(() => gates.Any(g => g.gameObject.activeInHierarchy && g.transform.position.z > Player.transform.position.z + 30), 30));
         Transform[] skyStars = Player.skyStar.transform.Cast<Transform>().ToArray();
         Assert.NotEmpty(skyStars);
         int stars = Stats.stars;
-        Assert.True(Play.Until(() => Player.isOnSky && Player.transform.position.y > 40, 7));
+        Assert.True(Play.Until(() => Player.isOnSky && Player.transform.position.y > 40, 15));
         Assert.True(Play.Until(() => !Player.isOnSky, 5));
         Assert.Equal(0, Player.transform.position.y);
         Assert.All(skyStars, s => Assert.False(s.gameObject.activeSelf));
