@@ -195,7 +195,8 @@ public class RunTests
         StartRun(config: c => c.rateItem = 0);
         // The second village and jungle platforms hold a jump gate in the runner's lane; it is shut until the last part.
         RandomGeneratePlatform generator = RandomGeneratePlatform.instance;
-        GameObject[] gated = generator.platformsVillage.Concat(generator.platformsJungle).Where(p => p.name.EndsWith("Platform2")).ToArray();
+        GameObject[] platforms = generator.platformsVillage.Concat(generator.platformsJungle).ToArray();
+        GameObject[] gated = platforms.Where(p => p.name.EndsWith("Platform2")).ToArray();
         Collider[] gates = gated.SelectMany(p => p.GetComponentsInChildren<MiscPlatformComp>(true)).Where(m => m.type == MiscType.JumpGate).Select(m => m.GetComponent<Collider>()).ToArray();
         Assert.Equal(2, gates.Length);
         foreach (Collider gate in gates) gate.enabled = false;
@@ -211,7 +212,7 @@ public class RunTests
         Assert.True(Play.Until(() => !Player.ssSpeedEnable, 1.5f));
 
         // Either gated platform wins the pick whenever it is free; the runner meets the next gate laid ahead.
-        foreach (GameObject p in generator.platformsVillage.Concat(generator.platformsJungle))
+        foreach (GameObject p in platforms)
             p.GetComponent<PlatformComp>().rate = gated.Contains(p) ? 100 : 0;
         foreach (Collider gate in gates) gate.enabled = true;
         Assert.True(Play.Until(() => gates.Any(g => g.gameObject.activeInHierarchy && g.transform.position.z > Player.transform.position.z + 30), 30));
