@@ -111,9 +111,12 @@ public class AudioManager : MonoBehaviour {
 
 	//stopping the looping sound (the direct way
 	public void StopLoopingSound (){
-		// Only the dedicated source is stopped, so sources in loopings keep playing.
+		// The dedicated source and the extra sources in loopings are all stopped.
 		if (loopingSound.isPlaying) {//if looping is running : stop it
 			loopingSound.Stop ();
+		}
+		foreach (AudioSource audio in loopings) {
+			audio.Stop ();
 		}
 	}
 
@@ -139,8 +142,8 @@ public class AudioManager : MonoBehaviour {
 
 		if (fxSound.pitch > 1 && Time.time > timeLastContineousStar + 1) { // only increase the star , if it not from the first and after 1 secs (1 seconds has eslap without collect)
 			fxSound.pitch = 1;
-			timeLastContineousStar = Time.time;
 		}
+		timeLastContineousStar = Time.time;
 
 
 		// Each star adds 0.01, so a chain climbs 1.01, 1.02 and on to about 1.05, then holds

@@ -96,11 +96,10 @@ public class CSVReader : MonoBehaviour
             return null;
         }
         var lines = fileDataasset.text.Split('\n');
-        // The catch is outside the loop, so the first bad row ends parsing and only earlier rows
-        // are returned.
-        try
+        // The catch is inside the loop, so a bad row is dropped and the later rows are still read.
+        for (int i = 1; i < lines.Length; i++)
         {
-            for (int i = 1; i < lines.Length; i++)
+            try
             {
                 string line = lines[i];
                 if (string.IsNullOrEmpty(line))
@@ -113,10 +112,10 @@ public class CSVReader : MonoBehaviour
                 dict.Add("vn", blockLengths[2]);
                 dictionary.Add(int.Parse(blockLengths[0]), dict);
             }
-        }
-        catch (System.Exception)
-        {
+            catch (System.Exception)
+            {
 
+            }
         }
         return dictionary;
     }
@@ -131,10 +130,13 @@ public class CSVReader : MonoBehaviour
             return null;
         }
         var lines = fileDataasset.text.Split('\n');
-        // No header skip here; every line needs a tab and a unique first column or this throws.
+        // No header skip here; a line without a tab, such as a blank last one, is skipped, and
+        // every first column must be unique or this throws.
         foreach (string line in lines)
         {
             string[] blockLengths = line.Split('\t');
+            if (blockLengths.Length < 2)
+                continue;
             dictionary.Add(blockLengths[0], blockLengths[1]);
         }
         return dictionary;
@@ -154,7 +156,9 @@ public class CSVReader : MonoBehaviour
         {
             string[] blockLengths = line.Split(':');
             // Lines are "key:value" with the key cut at its first '.', so "12.5:300" maps 12 to
-            // 300. Any line without ':', even a blank last one, throws.
+            // 300. A line without ':', such as a blank last one, is skipped.
+            if (blockLengths.Length < 2)
+                continue;
             dictionary.Add(int.Parse(blockLengths[0].Split('.')[0]), int.Parse(blockLengths[1]));
         }
         return dictionary;

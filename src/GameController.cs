@@ -397,10 +397,11 @@ public class GameController : MonoBehaviour
 			cd.SetActive(false);
 		}
 
-		// Reset clears the pending area change and the area before the pieces are disabled and
-		// rebuilt by BeginGame.
+		// Reset clears the pending area change and the area, and blends the fog back toward the
+		// village's, before the pieces are disabled and rebuilt by BeginGame.
 		this.isChangeRoad = false;
 		area = 1;
+		isChangeFog = true;
 		RandomGeneratePlatform.instance.ResetToBeginning ();
 		isGameStart = false;
 		foreach (var g in area1) {

@@ -44,7 +44,7 @@ public class MainCameraController : MonoBehaviour
 
 			// The rotation offset from ChangeRotation is added on x and z only; y stays fixed.
 			Quaternion quaternion = Quaternion.Euler (changeVt.x + rotation.x, rotation.y, changeVt.z + rotation.z);
-			this.transform.localRotation = Quaternion.Slerp (this.transform.rotation, quaternion, rotateSpeed * Time.deltaTime);
+			this.transform.localRotation = Quaternion.Slerp (this.transform.localRotation, quaternion, rotateSpeed * Time.deltaTime);
 		}
 
 	}

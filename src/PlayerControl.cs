@@ -345,6 +345,7 @@ public class PlayerControl : MonoBehaviour
 
 
 	private bool isPlayWarning; 
+	private float itemEnableTime; 
 
 	public IEnumerator ItemEating(ItemType type, ItemComp item)
 	{
@@ -353,6 +354,7 @@ public class PlayerControl : MonoBehaviour
 			AudioManager.instance.PlaySound(AudioClipManager.instance.fxCollectItem); 
 		}
 		isItemEnable = true; 
+		itemEnableTime = Time.time; 
 		switch(type)
 		{ 
 		case ItemType.Magnet: 
@@ -444,9 +446,10 @@ public class PlayerControl : MonoBehaviour
 			StartCoroutine("SkillCharge"); 
 			break; 
 		}
-		// isItemEnable stays true for 2 seconds after any pickup.
+		// isItemEnable stays true for 2 seconds after the last pickup.
 		yield return new WaitForSeconds(2f); 
-		isItemEnable = false;
+		if(Time.time >= itemEnableTime + 2f)
+			isItemEnable = false;
 	}
 
 	private IEnumerator Magnet()
@@ -596,10 +599,12 @@ public class PlayerControl : MonoBehaviour
 			DailyQuestComp.instance.IncreaseCurQuestState(1); 
 		}
 		// Picking up super speed during a super speed skill ends the skill coroutine so the two do
-		// not overlap.
+		// not overlap, and ends its use as the skill's own end would.
 		if(isOnSuperSpeed && skillType == SkillType.SuperSpeed)
 		{
 			StopCoroutine("UsingSkill"); 
+			skillInUse = false; 
+			canUseSkill = true; 
 		}
 		isOnSuperSpeed = true; 
 		MainMenu.instance.ShowSkillCooldown(UIController.instance.itemIcon[6], itemData[ItemType.SuperSpeed.ToString()]); 
@@ -677,6 +682,7 @@ public class PlayerControl : MonoBehaviour
 				speedEffect.emissionRate = 0; 
 				speedEffect.gameObject.SetActive(true); 
 				directMove.speed = ConfigGameplay.instance.flashSkillSpeed; 
+				superSpeedEnable = true; 
 				TransformToSuperSpeedEfect();
 				
 				for(int i = 0; i < 2; i++)
@@ -705,6 +711,7 @@ public class PlayerControl : MonoBehaviour
 				
 				yield return new WaitForSeconds(itemData[ItemType.Shield.ToString()]); 
 				ResetShieldSkill(); 
+				directMove.skillCharge = 0; 
 				break; 
 			case SkillType.DoubleCoin: 
 				sDoubleCoinEnable = true; 
@@ -738,13 +745,12 @@ public class PlayerControl : MonoBehaviour
 
 	private void ResetShieldSkill()
 	{
-		// Only positive armor is cleared. Clearing it also empties the skill charge.
+		// Only positive armor is cleared. The skill charge is left to the caller.
 		if(directMove.armor > 0)
 		{
 			directMove.armor = 0;
 		}
 		shieldEffect.SetActive(false);
-		directMove.skillCharge = 0; 
 	}
 
 	/// <summary>
@@ -1638,6 +1644,7 @@ public class PlayerControl : MonoBehaviour
 		deadCount = 0; 
 		bonusStarDuringGame = 0; 
 		timePlaying = 0; 
+		candySeeking = 0; 
 		isUseVideoRevive = false; 
 		OnGodMode = false;
 		magnetEnable = false;

@@ -56,7 +56,7 @@ public class SwipeControl : MonoBehaviour
 
     /// <summary>
     /// Latches after one lane swipe so a single drag yields only one move; it is cleared again when
-    /// the touch or mouse button is released.
+    /// a touch begins or the touch or mouse button is released.
     /// </summary>
     bool canSetTouchPos = true;
 
@@ -140,6 +140,7 @@ public class SwipeControl : MonoBehaviour
             if (touch.phase == TouchPhase.Began)
             {
                 firstPressPos = new Vector2(touch.position.x, touch.position.y);
+                canSetTouchPos = true;
             }
 
             if (touch.phase == TouchPhase.Moved && canSetTouchPos == true)
@@ -386,6 +387,7 @@ public class SwipeControl : MonoBehaviour
                         else
                         {
                             swipeU = true;
+                            canSetTouchPos = false;
                         }
                     }
                     else
@@ -411,6 +413,7 @@ public class SwipeControl : MonoBehaviour
                         else
                         {
                             swipeD = true;
+                            canSetTouchPos = false;
                         }
                     }
                     else
@@ -503,7 +506,7 @@ public class SwipeControl : MonoBehaviour
                     if (player.directMove.skillCharge >= 100f)
                     {
                         doubleTab = true;
-                        if (GameController.instance.isTutorialOn == true)
+                        if (GameController.instance.isTutorialOn == true && UITutorial.instance.fithStepStart == true)
                         {
                             UITutorial.instance.fithStepStart = false;
                             TutorialComp.instance.FifthStepComplete();

@@ -20,6 +20,8 @@ public class ConfigTests
         var items = CSVReader.instance.ReadCsvFile("ConfigItems");
 
         Assert.StartsWith("1,", items[1]);
+        // The two-column reader takes the table's blank last line without failing.
+        Assert.Equal("Shield Star Bonus", CSVReader.instance.TestConfig("ConfigStrings")["0"]);
         Assert.Null(CSVReader.instance.ReadCsvFile("NoSuchTable"));
         Assert.True(CSVReader.instance.isNull);
     }

@@ -20,9 +20,10 @@ public class RunTests
 
     /// <summary>
     /// Makes the next item slot ahead in the runner's lane hold the type and runs until the runner picks it up;
-    /// with an obstacle, the generator puts one 60 past the slot (350 ahead of the runner, as it places them).
+    /// with an obstacle, the generator puts one 60 past the slot (350 ahead of the runner, as it places them);
+    /// near is typed when the runner is 30 short of the slot.
     /// </summary>
-    internal static void PickUp(ItemType type, bool obstacle = false)
+    internal static void PickUp(ItemType type, bool obstacle = false, string near = null)
     {
         float x = Player.directionPos[Player.curDirectPos].x;
         ItemComp slot = Object.FindObjectsOfType<ItemComp>()
@@ -33,6 +34,11 @@ public class RunTests
         {
             Play.Until(() => Player.transform.position.z >= slot.transform.position.z - 290, 8);
             RandomGeneratePlatform.instance.GenerateObstruction(ObstructionType.ChocoFence, Vector3.zero);
+        }
+        if (near != null)
+        {
+            Play.Until(() => Player.transform.position.z >= slot.transform.position.z - 30, 8);
+            Play.Do(near);
         }
         int before = Stats.totalItem;
         Assert.True(Play.Until(() => Stats.totalItem > before, 8));
@@ -179,14 +185,47 @@ public class RunTests
     [Fact]
     public void TheSkillChargesWithStarsAndADoubleTapUsesIt()
     {
-        StartRun(config: c => c.skillCharging = 20);
+        StartRun(config: c => { c.skillCharging = 20; c.rateItem = 100; });
         Play.Do("doubletap");
         Assert.False(Player.skillInUse);
         Assert.True(Play.Until(() => Stats.skillCharge >= 100, 8));
+        // A shield item that runs out keeps the charge.
+        PickUp(ItemType.Shield);
+        Assert.True(Play.Until(() => !Player.shieldEffect.activeSelf, Player.itemData["Shield"] + 1));
+        Assert.True(Stats.skillCharge >= 100);
         Play.Do("doubletap", "wait 0.1");
         Assert.True(Player.skillInUse);
         Assert.Equal(1, Stats.armor);
         Assert.True(Player.shieldEffect.activeSelf);
+    }
+
+    /// <summary>A run as Teemo, whose skill is super speed (owned and chosen as the character screen does), with a full charge.</summary>
+    static void StartChargedAsTeemo()
+    {
+        StartRun(c => { c.skillCharging = 20; c.rateItem = 100; SGStorage.charactersLevel["Teemo"] = 1; PlayerPrefs.SetInt("CharType", 2); GameController.instance.ChangeCharacter(); });
+        Assert.True(Play.Until(() => Stats.skillCharge >= 100, 8));
+    }
+
+    [Fact]
+    public void TheSuperSpeedSkillKeepsAnEndingMagnetsMagnetAndGod()
+    {
+        StartChargedAsTeemo();
+        PickUp(ItemType.Magnet);
+        Play.Do("wait 2", "doubletap", "wait 0.1");
+        Assert.True(Play.Until(() => !Player.magnetEffect.activeSelf, Player.itemData["Magnet"]));
+        Assert.True(Player.skillInUse);
+        Assert.True(Player.magnetEnable && Player.godModeEnable);
+    }
+
+    [Fact]
+    public void ASuperSpeedItemDuringTheSkillEndsTheSkillsDrain()
+    {
+        StartChargedAsTeemo();
+        PickUp(ItemType.SuperSpeed, near: "doubletap");
+        Assert.True(Stats.skillCharge < 100);
+        Assert.False(Player.skillInUse);
+        Play.Do("wait 6");
+        Assert.True(Stats.skillCharge > 0);
     }
 
     [Fact]
