@@ -237,13 +237,14 @@ public class CharacterInfosComp : MonoBehaviour
 	private void OnDisable()
 	{
 		// Expects a skin to have been chosen since Init; the worn skin is kept only if owned, the
-		// character is unlocked and a model exists, else "Default" is saved.
+		// character is unlocked and a model exists, else "Default" is saved. A locked character is
+		// not the active one, so its choice leaves the saved skin alone.
 		if (curChooseSkin.data.isUnlock && isCharUnlock && PlayerControl.instance.curModel != null)
 		{
 			PlayerControl.instance.SetSkin(curChooseSkin.skinName);
 			PlayerPrefs.SetString("CurrentSkin", curChooseSkin.skinName);
 		}
-		else
+		else if (isCharUnlock)
 		{
 			PlayerPrefs.SetString("CurrentSkin", "Default");
 		}

@@ -54,8 +54,8 @@ public class CharacterUpgradePanel : UIDialog
 
     public void UpgradeBtn()
     {
-        // Upgrading needs every requirement met; one short entry sends the player to the gem
-        // offer.
+        // Upgrading needs every requirement met and takes the required candies; one short entry
+        // sends the player to the gem offer.
         bool canUpgrade = true;
 
         foreach (Transform t in candyRqHolder)
@@ -67,6 +67,11 @@ public class CharacterUpgradePanel : UIDialog
         }
         if (canUpgrade)
         {
+            foreach (Transform t in candyRqHolder)
+            {
+                var rq = t.GetComponent<CharacterUpgradeCandyRequireComp>();
+                PlayerControl.instance.candyData[rq.candyType] -= rq.requireAmount;
+            }
             UpgradeSuccess();
             UIController.instance.HideDialog(this.name);
             shop.OnCharSelectClick(shop.curCharChoose);
@@ -142,10 +147,11 @@ public class CharacterUpgradePanel : UIDialog
 
         foreach (Transform t in candyRqHolder)
         {
-            // Destroy is deferred to end of frame, so the old children stay in the holder during
-            // this call.
+            // Destroy is deferred to end of frame, so the old children are detached below to keep
+            // them out of the upgrade check at the end of this call.
             Destroy(t.gameObject);
         }
+        candyRqHolder.DetachChildren();
 
         charName.text = charType.ToString();
 

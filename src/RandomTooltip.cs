@@ -103,7 +103,7 @@ public class RandomTooltip : MonoBehaviour
 
     public Text lblTooltip;
 
-    private void Start()
+    private void Awake()
     {
         // setup required text ui for rendering!
         if (!lblTooltip)

@@ -95,7 +95,7 @@ public class ScreenshotCreator : MonoBehaviour
     private void ARCResize(Texture2D tex, int newWidth)
     {
         if (!tex) return;
-        if (!autoApplyLogo) return;
+        if (!autoApplyLogo && !autoResize) return;
         
         int origSeparator = tex.width;
         if (origSeparator == newWidth) return; // * Skip if the texture does not need to be scaled!

@@ -36,6 +36,8 @@ public class SelectedColComp : MonoBehaviour
         // Restores the resting scale of 3 when a character leaves the selector, undoing the
         // enlargement toward 4.
         other.transform.localScale = new Vector3(3f, 3f, 3f);
+        if (curChooseChar == other.gameObject)
+            curChooseChar = null;
     }
 
 }

@@ -323,7 +323,7 @@ public class UIDialogManage : UISingleton<UIDialogManage>
             ctl.DoShow(dlgName, ps);
             if (IsModelOverlayVisible && ctl.isModelDialog)
             {
-                ModelOverlayDepth = ctl.Dialog.Depth - 1;
+                ModelOverlayDepth = (dlgName == UIDialogName.MessageDialog ? ctl.MessageDialog : ctl.Dialog).Depth - 1;
             }
         }
     }
@@ -353,13 +353,14 @@ public class UIDialogManage : UISingleton<UIDialogManage>
             ctl = UISingleton<UIDialogManage>.Instance.IndicesDialogControllers[dlgName];
             ctl.messageDialogName = msgName;
             ctl.DoHide();
+            var hiding = dlgName == UIDialogName.MessageDialog ? ctl.MessageDialog : ctl.Dialog;
 
             bool invisibleModelOverlay = false;
             var modelOverlayDepth = 0;
             for (var i = rectView.childCount - 1; i >= 0; i--)
             {
                 var child = rectView.GetChild(i);
-                if (ctl.Dialog && ctl.Dialog.transform == child)
+                if (hiding && hiding.transform == child && hiding.state == global::DialogState.Hiding)
                 {
                     continue;
                 }

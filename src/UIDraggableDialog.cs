@@ -42,11 +42,11 @@ public class UIDraggableDialog: MonoBehaviour, IDragHandler, IBeginDragHandler, 
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        _dragPosition = _beginDragPosition = dialogHandler.transform.localPosition;
         _lastTouchOrMousePosition = Input.mousePosition;
 
         if (dialogHandler)
         {
+            _dragPosition = _beginDragPosition = dialogHandler.transform.localPosition;
             // The dialog stays selected during the drag. OnEndDrag clears the selection only if it
             // still points at this dialog.
             EventSystem.current.SetSelectedGameObject(dialogHandler.gameObject);

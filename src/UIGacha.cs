@@ -71,10 +71,11 @@ public class UIGacha : UIDialog
 
     /// <summary>
     /// Number keys 3 to 7 trigger paid multi-rolls of that size, going through the same coin check
-    /// as the buttons.
+    /// as the buttons, and like them only while no roll or reward is on show.
     /// </summary>
     void Update()
     {
+        if (!breakBtn.interactable) return;
         if (Input.GetKeyDown(KeyCode.Alpha3))
         {
             OnRollingClick(3);
@@ -186,13 +187,13 @@ public class UIGacha : UIDialog
     public IEnumerator RollingWithoutMoney()
     {
         numOfRw = GameController.instance.numOfFreeGacha;
+        GameController.instance.isFreeGacha = false;
         // The 0.1 s wait lets Start or OnEnable finish before the break animation starts.
         yield return new WaitForSeconds(0.1f);
         botBlbg.gameObject.SetActive(true);
         egg.GetComponent<Animation>().Play("EggBreak");
         breakBtn.interactable = false;
         break10Btn.interactable = false;
-        GameController.instance.isFreeGacha = false;
         AnalyticsController.AnalyticsGachaSpinFree();
     }
 
@@ -259,20 +260,19 @@ public class UIGacha : UIDialog
             else
             {
                 int rw1 = UnityEngine.Random.Range(0, 100);
-                int rateBonus = 0;
+                float rateBonus = 0;
                 foreach (KeyValuePair<int, string> item in configPrizes)
                 {
                     rateBonus += int.Parse(GetPrizesData(item.Value)[3]);
                 }
-                int total = 0;
+                float total = 0;
                 foreach (KeyValuePair<int, string> item in configPrizes)
                 {
                     string[] configItemData = GetPrizesData(item.Value);
-                    // Turns the weight into a whole percent. For example, weights 1, 1, 1 give 33
-                    // each, for a total of 99, so a roll of 99 lands in no band and nothing is
-                    // granted.
-                    int itemRateBonus = int.Parse(configItemData[3]) * 100 / rateBonus;
-                    int totalRate = itemRateBonus + total;
+                    // Turns the weight into a percent in float maths, as TweenRw does, so the bands
+                    // add up to 100 and a roll from 0 to 99 always lands in one.
+                    float itemRateBonus = int.Parse(configItemData[3]) * 100f / rateBonus;
+                    float totalRate = itemRateBonus + total;
 
                     if (rw1 >= total && rw1 < totalRate)
                     {
@@ -416,7 +416,7 @@ public class UIGacha : UIDialog
                 {
                     string[] configItemData = GetPrizesData(item.Value);
                     // This is float maths, so the bands add up to exactly 100 and a roll from 0 to
-                    // 99 always lands in one, unlike the integer percentages in ShowReward.
+                    // 99 always lands in one, as in ShowReward.
                     float itemRateBonus = float.Parse(configItemData[3]) * 100f / rateBonus;
                     float totalRate = itemRateBonus + total;
 

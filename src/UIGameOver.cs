@@ -207,10 +207,10 @@ public class UIGameOver : UIDialog
         this.baseStar = baseStar;
         this.bonusStar = bonusStar;
         this.totalScore = (int)totalScore;
-        bonusScore = totalScore - baseScore;
+        bonusScore = (int)totalScore - (int)baseScore;
         _fb_bonus = (int)bonusScore;
-        // Since bonusScore is totalScore minus baseScore, this gives back the total, cut to whole
-        // numbers part by part.
+        // Since bonusScore is the whole totalScore minus the whole baseScore, this gives back the
+        // total cut to a whole number.
         this.totalScore = (int)baseScore + (int)bonusScore;
 
         if (uiLeaderBoard)

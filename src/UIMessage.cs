@@ -49,9 +49,8 @@ public class UIMessage : UIDialog
         else
         {
             panelOk.SetActive(true);
-            // An OK box with no callback keeps whatever callback an earlier Show left behind.
-            if (call != null)
-                this.call = call;
+            // An OK box with no callback drops whatever callback an earlier Show left behind.
+            this.call = call;
         }
 
 

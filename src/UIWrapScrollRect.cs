@@ -186,9 +186,11 @@ public class UIWrapScrollRect : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// On-screen readout of scroll state, with buttons to run one swap at a time without dragging.
+	/// On-screen readout of scroll state, with buttons to run one swap at a time without dragging;
+	/// drawn in debug builds only.
 	/// </summary>
 	void OnGUI() {
+		if (!Debug.isDebugBuild) return;
 		GUI.skin.label.normal.textColor = Color.red;
 		RectTransform scrollR = scrollRect.transform as RectTransform;
 		RectTransform contentR = scrollRect.content.transform as RectTransform;

@@ -110,6 +110,7 @@ public class DialogTests
         Assert.All(rows, r => Assert.True(r.realIndex >= 0));
         Assert.True(rows.Max(r => r.realIndex) > 7);
         Assert.DoesNotContain(">0</color>", after);
+        Assert.DoesNotContain("[Swap F-L]", after);
         Assert.Contains(">" + rows.Max(r => r.realIndex) + "</color>", after);
     }
 }

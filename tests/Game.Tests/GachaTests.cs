@@ -37,6 +37,16 @@ public class GachaTests
     }
 
     [Fact]
+    public void NumberKeysDoNotRollAgainWhileARollIsOnShow()
+    {
+        OpenGacha();
+        SGStorage.AddGold(1500);
+        Play.Do("click Roll", "wait 0.5", "key Alpha3", "wait 2", "key Alpha3", "wait 0.5");
+        Assert.Equal(2500, (int)SGStorage.Gold);
+        Assert.Equal(1, Candies());
+    }
+
+    [Fact]
     public void EnoughCandiesSayTheCharacterCanBeUnlocked()
     {
         OpenGacha();

@@ -155,14 +155,15 @@ public class ShopTests
     [Fact]
     public void ALockedCharactersSkinsCannotBeBought()
     {
-        Play.StartAtMenu();
+        Play.StartAtMenu(",\"CurrentSkin\":\"Gold\"");
+        SGStorage.Skins["LakuGold"] = 1;
         Play.Do("click Character", "wait 0.5", "drag Carousel -100 0", "wait 0.5");
         string shown = Play.Do("click SkinBtn(Clone)", "wait 0.2", "screen");
         Assert.Contains("Notice: Unlock this character to buy its skins.", shown);
         Assert.DoesNotContain("[BuySkin]", shown);
 
         Play.Do("click Home", "wait 1");
-        Assert.Equal("Default", PlayerPrefs.GetString("CurrentSkin"));
+        Assert.Equal("Gold", PlayerPrefs.GetString("CurrentSkin"));
     }
 
     [Fact]
