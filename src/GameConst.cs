@@ -7,10 +7,10 @@ public class GameConst {
     public static float GAME_VERSION_FLOAT {
         get {
             // float.TryParse writes 0 on failure, so the default 1 survives only an empty version
-            // string. "1.3" gives 1.3 where the culture uses a dot.
+            // string. "1.3" gives 1.3 whatever the device's culture.
             float rs = 1;
             if (!string.IsNullOrEmpty(GAME_VERSION)) {
-                float.TryParse(GAME_VERSION ,out rs);
+                float.TryParse(GAME_VERSION, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out rs);
             }
             return rs;
         }

@@ -196,7 +196,8 @@ public class MainMenu : UIDialog, Bee7.Bee7GameWallPlugin.IEventListener
 	
 	/// <summary>
 	/// On logout, the local game data is uploaded while the session is still valid. Tokens and
-	/// local data are then wiped and the scene is reloaded, so the next player starts clean.
+	/// local data are then wiped and the scene is reloaded, so the next player starts clean; a
+	/// save whose upload failed stays, so its progress is not lost.
 	/// </summary>
 	private void OnLogoutFinished(Provider provider)
     {
@@ -212,7 +213,10 @@ public class MainMenu : UIDialog, Bee7.Bee7GameWallPlugin.IEventListener
                         // the token the upload needs.
                         SGMemorize.ClearRefreshToken();
                         SGMemorize.ClearAuthorizeToken();
-                        SGStorage.DeleteGameData();
+                        if (dlRs.StatusCode == SeltaDor.RestfulClient.ResponseStatus.SUCCESS)
+                        {
+                            SGStorage.DeleteGameData();
+                        }
                         Application.LoadLevel("MainScene");
                     });
                 }
@@ -499,8 +503,9 @@ public class MainMenu : UIDialog, Bee7.Bee7GameWallPlugin.IEventListener
                         GetFacebookScoreDataList();
                         // The local save wins when its version is at least the server's. For
                         // example, local 5 against server 5 is uploaded and the scene reloads.
-                        // With server 6, nothing is uploaded and no reload happens here.
-                        if (dlRs.StatusCode == SeltaDor.RestfulClient.ResponseStatus.SUCCESS && SGStorage.Data.Version >= dlRs.GameData.Version)
+                        // With server 6, nothing is uploaded and no reload happens here. A reply
+                        // without game data, as for a new account, uploads the local save too.
+                        if (dlRs.StatusCode == SeltaDor.RestfulClient.ResponseStatus.SUCCESS && (dlRs.GameData == null || SGStorage.Data.Version >= dlRs.GameData.Version))
                         {
                             UIController.IsLoading = true;
                             MiteNixModule.UploadGameData((upRs) =>
@@ -650,7 +655,7 @@ public class MainMenu : UIDialog, Bee7.Bee7GameWallPlugin.IEventListener
     /// </summary>
     private IEnumerator UpdateNewBeatScore()
     {
-        if (FB.IsLoggedIn && leaderboardData != null && leaderboardData.data != null)
+        if (FB.IsLoggedIn && leaderboardData != null && leaderboardData.data != null && leaderboardData.data.Count > 0)
         {
             List<FBScoreData> dataInUse = new List<FBScoreData>();
             if (leaderboardData.data.Count > 0)
@@ -696,7 +701,8 @@ public class MainMenu : UIDialog, Bee7.Bee7GameWallPlugin.IEventListener
         }
         else
         {
-			// Without friend data, the player's own stored high score is the target.
+			// Without friend data, or with an empty friend list, the player's own stored high
+			// score is the target.
 			if (SGStorage.HighScore > PlayerControl.instance.GetCurrentScore())
             {
                 scoreNotice.Init(SGStorage.HighScore, UIController.instance.defaultAvt);

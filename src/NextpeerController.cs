@@ -87,8 +87,10 @@ public class NextpeerController : MonoBehaviour
 
     void OnDestroy()
     {
-        // Clearing the static lets Instance look up a replacement.
-        _instance = null;
+        // Clearing the static lets Instance look up a replacement; a destroyed duplicate leaves
+        // the live controller in place.
+        if (_instance == this)
+            _instance = null;
     }
     #endregion
 

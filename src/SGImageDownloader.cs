@@ -54,9 +54,11 @@ public class SGImageDownloader : SingletonMono<SGImageDownloader>
 		yield return www;
 		// On a download error the callback never runs and the target keeps its old texture.
 		if (www.error != null) {
+			www.Dispose();
 			yield break;
 		}
 		var texture = www.texture;
+		www.Dispose();
 		if (texture != null) {
 			if (MapImage.ContainsKey(url)) {
 				MapImage[url] = texture;

@@ -41,7 +41,7 @@ public class TestHTTP : MonoBehaviour {
 			RequestAuthorize.AuthorizeProvider provider;
 			string token = string.Empty;
 			
-				provider = RequestAuthorize.AuthorizeProvider.FACEBOOK;
+				provider = selectLoginId == 0 ? RequestAuthorize.AuthorizeProvider.RALNEREX : RequestAuthorize.AuthorizeProvider.FACEBOOK;
 				token = "YOUR_FACEBOOK_TOKEN";
 			
 			if(GUILayout.Button("Send Request Login"))

@@ -63,8 +63,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The client puts a GET's fields into the path after an '&amp;' ("leaderboard&amp;a=1"), the access
-        /// token into the query, and a POST's fields into an url-encoded body; all of them are read.
+        /// The client puts a GET's fields and the access token into the query, and a POST's fields into
+        /// an url-encoded body; all of them are read.
         /// </summary>
         private static void Serve(HttpListenerContext context, Handlers state)
         {
@@ -77,16 +77,8 @@ namespace GameServer
                 raw = raw.Substring(0, q);
             }
             string endpoint = raw;
-            string pathPairs = string.Empty;
-            int amp = raw.IndexOf('&');
-            if (amp >= 0)
-            {
-                endpoint = raw.Substring(0, amp);
-                pathPairs = raw.Substring(amp + 1);
-            }
 
             Dictionary<string, string> fields = new Dictionary<string, string>();
-            AddPairs(fields, pathPairs);
             AddPairs(fields, query);
             if (context.Request.HasEntityBody)
             {

@@ -95,6 +95,13 @@ namespace UnityEngine
             get { return new Texture2D(2, 2); }
         }
 
+        /// <summary>
+        /// The reply is read whole and its connection closed when it arrives, so nothing is left to release.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+
         private void Send(Func<HttpRequestMessage> makeRequest)
         {
             request = Task.Run(async () =>

@@ -37,14 +37,20 @@ public class FacebookLoginTests
         Assert.Empty(Host.Exceptions);
     }
 
-    [Fact]
-    public void LogoutUploadsAndClearsAndAHigherServerSaveWinsAtTheNextLogin()
+    /// <summary>Signs in from the menu and adds 700 gold to the local save; gives the gold then held.</summary>
+    static int SignInAndAddGold()
     {
         Play.StartAtMenu();
         Play.Do("click Facebook", "wait 2");
         SGStorage.AddGold(700);
         SGStorage.Commit();
-        int gold = (int)SGStorage.Gold;
+        return (int)SGStorage.Gold;
+    }
+
+    [Fact]
+    public void LogoutUploadsAndClearsAndAHigherServerSaveWinsAtTheNextLogin()
+    {
+        int gold = SignInAndAddGold();
 
         Play.Do("click Options", "wait 0.5", "click UIOption/Facebook", "wait 2");
         Assert.False(SGMemorize.IsAuthorize);
@@ -54,6 +60,21 @@ public class FacebookLoginTests
         Play.Do("click Options", "wait 0.5", "click UIOption/Facebook");
         Assert.True(Shows("Welcome, <i>Local Player</i>"));
         Play.Do("wait 1");
+        Assert.Equal(gold, (int)SGStorage.Gold);
+    }
+
+    [Fact]
+    public void ALogoutWhoseUploadFailsKeepsTheLocalSave()
+    {
+        int gold = SignInAndAddGold();
+
+        // The session is validated in the two frames after the logout; then the network drops, before the upload.
+        Play.Do("click Options", "wait 0.5", "click UIOption/Facebook");
+        Host.Frame();
+        Host.Frame();
+        GameServer.Server.Stop();
+        Play.Do("wait 2");
+        Assert.False(SGMemorize.IsAuthorize);
         Assert.Equal(gold, (int)SGStorage.Gold);
     }
 

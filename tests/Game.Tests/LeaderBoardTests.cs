@@ -48,6 +48,22 @@ public class LeaderBoardTests
     }
 
     [Fact]
+    public void LoggedInWithNoFriendScoresTheRunsNoticeTargetsTheOwnHighScore()
+    {
+        // A board nobody has posted to, as at a new start (the stand-in keeps posted scores for the process).
+        ((System.Collections.IDictionary)typeof(FB).GetField("scores", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
+        Play.StartAtMenu();
+        Play.Do("click Facebook", "wait 3");
+        SGStorage.HighScore = 5000;
+        Play.Do("click Play");
+        Assert.True(Play.Until(() => PlayerControl.instance.canControl, 2));
+        Play.Do("wait 0.5");
+        HightScoreNoticeComp notice = MainMenu.instance.scoreNotice;
+        Assert.True(notice.gameObject.activeSelf);
+        Assert.StartsWith("49", notice.showingScoreText.text);
+    }
+
+    [Fact]
     public void ARunThatScoresNothingDoesNotLeaveTheBoardLoading()
     {
         Play.StartAtMenu();

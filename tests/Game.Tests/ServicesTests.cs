@@ -57,6 +57,14 @@ public class ServicesTests
     }
 
     [Fact]
+    public void LoginAndLogoutReloadsKeepOneTournamentController()
+    {
+        Play.StartAtMenu();
+        Play.Do("click Facebook", "wait 2", "click Options", "wait 0.5", "click UIOption/Facebook", "wait 2");
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<NextpeerController>());
+    }
+
+    [Fact]
     public void WithoutAConnectionMultiplayStartsTheRunOffline()
     {
         Environment.SetEnvironmentVariable("GAME_PING_HOST", "nohost.invalid");

@@ -30,4 +30,16 @@ public class TestHTTPTests
         Assert.Contains("[Login Facebook]", Play.Do("gui Logout Facebook", "wait 0.1", "screen"));
         Assert.Contains("[ ] Debug? ", Play.Do("gui Debug?", "wait 0.1", "screen"));
     }
+
+    [Fact]
+    public void ARefusedLoginKeepsTheRefreshToken()
+    {
+        Play.Start("TestHTTP");
+        // The account is made with the Facebook id as password; the panel's login sends its own token.
+        Play.Do("wait 0.1", "gui Login Facebook", "gui ValidateAndAuthorize", "wait 0.5", "gui Logout");
+        string refresh = SGMemorize.RefreshToken;
+        Assert.NotNull(refresh);
+        Assert.Contains("invalid_grant: Wrong username or password", Play.Do("gui Send Request Login", "wait 0.5", "screen"));
+        Assert.Equal(refresh, SGMemorize.RefreshToken);
+    }
 }

@@ -76,8 +76,8 @@ namespace SeltaDor.Encryption
         public static int GetInt(string key, int defaultValue = 0, string password = SHARED_KEY)
         {
             string value = GetString(key, defaultValue.ToString(), password);
-            int.TryParse(value, out defaultValue);
-            return defaultValue;
+            int result;
+            return int.TryParse(value, out result) ? result : defaultValue;
         }
 
         /// <summary>
@@ -90,8 +90,8 @@ namespace SeltaDor.Encryption
         public static float GetFloat(string key, float defaultValue = 0, string password = SHARED_KEY)
         {
             string value = GetString(key, defaultValue.ToString(), password);
-            float.TryParse(value, out defaultValue);
-            return defaultValue;
+            float result;
+            return float.TryParse(value, out result) ? result : defaultValue;
         }
 
         /// <summary>
@@ -104,8 +104,8 @@ namespace SeltaDor.Encryption
         public static long GetLong(string key, long defaultValue = 0, string password = SHARED_KEY)
         {
             string value = GetString(key, defaultValue.ToString(), password);
-            long.TryParse(value, out defaultValue);
-            return defaultValue;
+            long result;
+            return long.TryParse(value, out result) ? result : defaultValue;
         }
 
         /// <summary>
@@ -118,8 +118,8 @@ namespace SeltaDor.Encryption
         public static double GetDouble(string key, double defaultValue = 0, string password = SHARED_KEY)
         {
             string value = GetString(key, defaultValue.ToString(), password);
-            double.TryParse(value, out defaultValue);
-            return defaultValue;
+            double result;
+            return double.TryParse(value, out result) ? result : defaultValue;
         }
 
         /// <summary>
@@ -138,8 +138,8 @@ namespace SeltaDor.Encryption
                 DESEncryption des = new DESEncryption();
                 string cipherText = PlayerPrefs.GetString(secureKey);
                 string plainText;
-                des.TryDecrypt(cipherText, password, out plainText);
-                return plainText;
+                if (des.TryDecrypt(cipherText, password, out plainText))
+                    return plainText;
             }
             return defaultValue;
         }

@@ -84,11 +84,13 @@ namespace SeltaDor.RestfulClient
         public int expires_in { get; set; }
 
         /// <summary>
-        /// Overwrites both stored tokens and saves them together, so a missing refresh_token in the
-        /// response clears the stored one.
+        /// On success, overwrites both stored tokens and saves them together, so a missing
+        /// refresh_token in the response clears the stored one; an error reply keeps them.
         /// </summary>
         public override void ReceivedData()
         {
+            if(StatusCode != ResponseStatus.SUCCESS)
+                return;
             SGMemorize.AccessToken = token;
             SGMemorize.RefreshToken = refresh_token;
             SGMemorize.Save();

@@ -64,12 +64,11 @@ namespace SeltaDor.RestfulClient
 		[Pathfinding.Serialization.JsonFx.JsonIgnoreAttribute]
 		public float FloatVersion{get{
 				// Null or empty gives 1. An unparsable string gives 0, because TryParse zeroes
-				// val. Parsing follows the current culture, so "1.3" fails where the decimal mark
-				// is a comma.
+				// val. The dot is the decimal mark whatever the device's culture.
 				float val = 1; //default version
 				if (!string.IsNullOrEmpty(Version))
 				{
-					float.TryParse(Version, out val);
+					float.TryParse(Version, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out val);
 				}
 				return val;
 			}}

@@ -46,9 +46,9 @@ namespace SeltaDor.RestfulClient
             {
                 string extPath  = path;
                 extPath += string.IsNullOrEmpty(ExPath) ? string.Empty : ExPath;
-                // ExPath comes before the token: path "a", ExPath "&b=1" and auth give
-                // "a&b=1?access_token=" followed by the token.
-                extPath += isAuth ? "?access_token=" + SGMemorize.AccessToken : string.Empty;
+                // ExPath comes before the token: path "a", ExPath "?b=1" and auth give
+                // "a?b=1&access_token=" followed by the token.
+                extPath += isAuth ? (extPath.Contains("?") ? "&" : "?") + "access_token=" + SGMemorize.AccessToken : string.Empty;
                 return extPath;
             }
         }
@@ -128,11 +128,11 @@ namespace SeltaDor.RestfulClient
                     foreach(var pair in obj.Dictionary)
                     {
                         
-                        var value       = string.IsNullOrEmpty((string)pair.Value) ? pair.Value.AsObject.ToString() : pair.Value.Value;
+                        var value       = string.IsNullOrEmpty((string)pair.Value) ? pair.Value.ToString() : pair.Value.Value;
                         // access_token is left out here because Path adds it when isAuth is set.
                         if(pair.Key != "access_token")
                         {                        
-                            ExPath  += "&" + pair.Key + "=" + value;
+                            ExPath  += (ExPath != null && ExPath.Contains("?") ? "&" : "?") + pair.Key + "=" + Uri.EscapeDataString(value);
                         }
                     }
                 }

@@ -57,8 +57,8 @@ namespace SeltaDor.RestfulClient.Game
 				// The threshold is stored on every successful response, even when the game data
 				// below is not applied.
 				SecurePlayerPrefs.SetFloat("GameDataThreshHold",GameDataThreshHold,"YOUR_ENCRYPTION_KEY");
-				// Game Data
-				if (GameData.Version > SGStorage.Data.Version)
+				// Game Data; a reply without any, as for a new account, leaves the local save.
+				if (GameData != null && GameData.Version > SGStorage.Data.Version)
 				{
 					SGStorage.SetGameData(GameData);
 				}
