@@ -16,7 +16,7 @@ public class GameController : MonoBehaviour
 	public Dictionary<int,string> configCandnyRate = new Dictionary<int,string>();
 	public Dictionary<int,string> configItem = new Dictionary<int,string>();
 	public GameObject startRoad;
-	private GameObject[] v;
+	private GameObject[] currentAreaRoads;
 	public GameObject mainPlayer;
 	public GameObject[] area1;
 	public GameObject[] area2;
@@ -196,7 +196,7 @@ public class GameController : MonoBehaviour
 	
 	void BeginGame()
 	{
-		v = area1;
+		currentAreaRoads = area1;
 
 		isTutorialOn = ((PlayerPrefs.GetInt ("Tutorial", 1) == 0) ? false : true);
         if (!featureTutorial)
@@ -319,10 +319,10 @@ public class GameController : MonoBehaviour
 
 		if(area == 1)
 		{
-			v = area1;
+			currentAreaRoads = area1;
 		}
 		else {
-			v = area2;
+			currentAreaRoads = area2;
 		}
 
 		// Null is accepted so a caller can request a piece without freeing one. A freed piece's
@@ -335,7 +335,7 @@ public class GameController : MonoBehaviour
 			road.GetComponent<RoadController>().curPlf = null;
 		}
 		List<GameObject> roads = new List<GameObject> ();
-		foreach (var g in v) {
+		foreach (var g in currentAreaRoads) {
 			// Only pieces that are off screen and are not the start road are candidates; during
 			// the tutorial cross roads are excluded too.
 			if (g.GetComponent<RoadController> ().isInScene == false && !g.GetComponent<RoadController>().isStartRoad) {

@@ -6,7 +6,7 @@ using UnityEngine;
 public class PlayerShadowComp : MonoBehaviour {
 
     public PlayerControl player;
-    private Vector3 blad;
+    private Vector3 targetPos;
 
     public float distY = 0.8f;
 
@@ -19,11 +19,11 @@ public class PlayerShadowComp : MonoBehaviour {
 	void Update () {
         if(GameController.instance.isGameStart)
         {
-            blad = new Vector3(player.directionPos[player.curDirectPos].x, distY, player.transform.position.z);
+            targetPos = new Vector3(player.directionPos[player.curDirectPos].x, distY, player.transform.position.z);
 
             // The Lerp factor is 4.1 times deltaTime, so the shadow closes about 7% of the gap per
             // frame at 60 fps and trails lane changes slightly.
-            transform.position = Vector3.Lerp(transform.position, blad, 4.1f * Time.deltaTime);
+            transform.position = Vector3.Lerp(transform.position, targetPos, 4.1f * Time.deltaTime);
         }
     }
 }
