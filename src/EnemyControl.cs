@@ -386,8 +386,7 @@ public class EnemyControl : MonoBehaviour
 
     IEnumerator Walking()
     {
-        float t = 1.1f;
-        yield return new WaitForSeconds(t);
+        yield return new WaitForSeconds(1.1f);
         isCrash = true;
     }
 }

@@ -47,7 +47,7 @@ public class GroupCoinComp : MonoBehaviour
     {
         foreach (Transform child in transform)
         {
-            Animation anim = (Animation)child.GetComponent<Animation>();
+            Animation anim = child.GetComponent<Animation>();
             if (anim != null)
             {
                 anim.Play("rotate");

@@ -1096,8 +1096,7 @@ public class PlayerControl : MonoBehaviour
 				{
 					curValue = 0; 
 				}
-				int level = curValue; 
-				SGStorage.charactersLevel.Add(((CharacterType)i).ToString(), level);
+				SGStorage.charactersLevel.Add(((CharacterType)i).ToString(), curValue);
 			}
 		}
 		StartCoroutine(LoadingPlayerData(charType)); 
@@ -1754,8 +1753,7 @@ public class PlayerControl : MonoBehaviour
 	{
 		// Animation speed follows the base speed ratio, clamped to 0.9..1.3. For example, a ratio
 		// of 1.5 gives 1.3. This runs once per second from Start.
-		float animSpeed = Mathf.Clamp((PlayerStats.instance.oriSpeed/ConfigGameplay.instance.speedJumpUpDown), 0.9f, 1.3f);
-		curAnimSpeed = animSpeed; 
+		curAnimSpeed = Mathf.Clamp((PlayerStats.instance.oriSpeed/ConfigGameplay.instance.speedJumpUpDown), 0.9f, 1.3f);
 	}
 
 	private float defaultResX = 449f;

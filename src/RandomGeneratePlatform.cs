@@ -241,10 +241,9 @@ public class RandomGeneratePlatform : MonoBehaviour
                 plfInstantiate.transform.SetParent(plfHolder.transform);
                 plfInstantiate.transform.position = road.transform.position;
                 road.curPlf = plfInstantiate;
-                var platform = pickedPlatform;
                 // The platform is marked unavailable so it can't be picked twice; something else
                 // must set it back before it can be used again.
-                platform.isAvalable = false;
+                pickedPlatform.isAvalable = false;
             }
         }
     }
@@ -989,7 +988,7 @@ public class RandomGeneratePlatform : MonoBehaviour
 
     private GameObject InstancePrefap(GameObject prf)
     {
-        GameObject ob = (GameObject)Instantiate(prf);
+        GameObject ob = Instantiate(prf);
         // The name is copied from the prefab so the instance does not carry Unity's "(Clone)"
         // suffix; anything that matches objects by name, such as the "_Move" clip lookup, depends
         // on this.
