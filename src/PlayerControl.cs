@@ -992,7 +992,7 @@ public class PlayerControl : MonoBehaviour
 		direct.y = playerMover.transform.localPosition.y; 
 		// The lane lerp factor scales with the current speed relative to max speed, so faster runs
 		// change lanes faster.
-		float addSp = (directMove.speed / ConfigGameplay.instance.maxSpeed) * 5f * Time.deltaTime; 
+		float addSp = (directMove.speed / ConfigGameplay.instance.maxSpeed) * DODGE_SPEED * Time.deltaTime; 
 		if(playerMover.transform.localPosition != direct && canControl)
 		{
 			playerMover.transform.localPosition = Vector3.Lerp(playerMover.transform.localPosition, direct, addSp); 
