@@ -50,7 +50,7 @@ public class FollowCharColComp : MonoBehaviour
 				// Armor drops by one per hit, and the short immortality that follows stops the
 				// same collider from costing a second point at once.
 				PlayerStats.instance.armor--;
-				StartCoroutine (PlayerControl.instance.ThreeSecondImmortal (0.5f, false));
+				StartCoroutine (PlayerControl.instance.TemporaryImmortality (0.5f, false));
 			}
 			else if (PlayerStats.instance.isOnMask) {
 
@@ -103,7 +103,7 @@ public class FollowCharColComp : MonoBehaviour
 					}
 				}
 				PlayerStats.instance.armor--;
-				StartCoroutine (PlayerControl.instance.ThreeSecondImmortal (0.5f, false));
+				StartCoroutine (PlayerControl.instance.TemporaryImmortality (0.5f, false));
 			}
 			else if (PlayerStats.instance.isOnMask) {
 

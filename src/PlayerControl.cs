@@ -629,7 +629,7 @@ public class PlayerControl : MonoBehaviour
 		
 		ResetSuperSpeedSkill(); 
 		// A short blinking immortality follows super speed so the player is not hit on landing.
-		StartCoroutine(ThreeSecondImmortal(1, true)); 
+		StartCoroutine(TemporaryImmortality(1, true)); 
 	}
 	
 	public bool isOnSuperSpeed;
@@ -693,7 +693,7 @@ public class PlayerControl : MonoBehaviour
 
 				yield return new WaitForSeconds(itemData[ItemType.SuperSpeed.ToString()]); 
 				ResetSuperSpeedSkill(); 
-				StartCoroutine(ThreeSecondImmortal(1, true)); 
+				StartCoroutine(TemporaryImmortality(1, true)); 
 				break; 
 			case SkillType.Boom:
 				StartCoroutine(ItemEating(ItemType.Boom, null)); 
@@ -729,7 +729,7 @@ public class PlayerControl : MonoBehaviour
 				yield return new WaitForSeconds(sGodDuration); 
 				directMove.skillCharge = 0; 
 				godEffect.SetActive(false); 
-				StartCoroutine(ThreeSecondImmortal(1, true)); 
+				StartCoroutine(TemporaryImmortality(1, true)); 
 				break; 
 			case SkillType.ItemCreate:
 				directMove.skillCharge = 0; 
@@ -968,7 +968,7 @@ public class PlayerControl : MonoBehaviour
         }
 	}
 
-	private float zM;
+	private float modelDepth;
 	private float rootZ;
 
 	public bool flyUp; 
@@ -1050,7 +1050,7 @@ public class PlayerControl : MonoBehaviour
 		{
 			Vector3 mdPos = curMdPos; 
 			mdPos.y = height; 
-			mdPos.z = zM; 
+			mdPos.z = modelDepth; 
 			
 			directMove.transform.localPosition = Vector3.Lerp(directMove.transform.localPosition, mdPos, Time.deltaTime * 3f); 
 		}
@@ -1069,7 +1069,7 @@ public class PlayerControl : MonoBehaviour
 		height = 0; 
 		Vector3 cmr = MainCameraController.instance.changeVt; 
 		cmr.x = 0; 
-		zM = 0; 
+		modelDepth = 0; 
 		MainCameraController.instance.ChangeRotation(cmr, 0); 
 	}
 
@@ -1177,34 +1177,34 @@ public class PlayerControl : MonoBehaviour
 		string[] configLevelData = configCharacter[lv].Split(","[0]);
 		
 		starBonus = int.Parse(configLevelData[3]);
-		int opt2 = int.Parse(configLevelData[4]); 
+		int characterBonus = int.Parse(configLevelData[4]); 
 		if(charType == 0)
 		{
-			armorBonus = opt2;
+			armorBonus = characterBonus;
 		}
 		else if(charType == 1)
 		{
-			totalScoreBonus = opt2;
+			totalScoreBonus = characterBonus;
 		}
 		else if(charType == 2)
 		{
-			fastForwardStarBonus = opt2;
+			fastForwardStarBonus = characterBonus;
 		}
 		else if(charType == 3)
 		{
-			godBonus = opt2;
+			godBonus = characterBonus;
 		}
 		else if(charType == 4)
 		{
-			magnetStarBonus = opt2;
+			magnetStarBonus = characterBonus;
 		}
 		else if(charType == 5)
 		{
-			skillBonus = opt2;
+			skillBonus = characterBonus;
 		}
 		else if(charType == 6)
 		{
-			totalScoreBonus = opt2; 
+			totalScoreBonus = characterBonus; 
 		}
 
 		SetTrail(PlayerPrefs.GetString("CurrentTrail", "Default")); 
@@ -1253,7 +1253,7 @@ public class PlayerControl : MonoBehaviour
 
 	private bool canUseSkill = true; 
 
-	public IEnumerator ThreeSecondImmortal(float time, bool isBlink)
+	public IEnumerator TemporaryImmortality(float time, bool isBlink)
 	{
 		// The immortality time is split into 0.1 s steps. For example, time 1 gives 10 steps and
 		// time 3 gives 30.
@@ -1309,7 +1309,7 @@ public class PlayerControl : MonoBehaviour
 		else
 		{
 			skillType = (SkillType)cType; 
-			StartCoroutine(ThreeSecondImmortal(2, true)); 
+			StartCoroutine(TemporaryImmortality(2, true)); 
 		}
 
 		MainMenu.instance.ChangeSkillIcon(skillType); 
@@ -1358,7 +1358,7 @@ public class PlayerControl : MonoBehaviour
 		UIController.instance.HideDialog("UISaveMe"); 
 		GameController.instance.DisableAllPlatform(); 
 		StartCoroutine(UIController.instance.FadeScreen()); 
-		StartCoroutine(ThreeSecondImmortal(3, true)); 
+		StartCoroutine(TemporaryImmortality(3, true)); 
 		AudioManager.instance.PlayMusic();
 		curModel.GetComponent<Animation>().PlayQueued(curModel.name + "_Move", QueueMode.PlayNow); 
 		speedEffect.transform.parent.gameObject.SetActive(true); 
