@@ -534,7 +534,7 @@ public class GameController : MonoBehaviour
 		}
 	}
 
-	public int MinuteSince1975() 
+	public int MinuteSince1970() 
 	{
 		System.DateTime timeBase = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
 		return (int)System.DateTime.Now.Subtract(timeBase).TotalMinutes;

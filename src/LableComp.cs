@@ -15,7 +15,7 @@ public class LableComp : MonoBehaviour
     {
         int time = PlayerPrefs.GetInt("TIME_CHECK_ADS", 0);
         // Time is in whole minutes, matching timeCheckAds.
-        int currentTime = GameController.instance.MinuteSince1975();
+        int currentTime = GameController.instance.MinuteSince1970();
         // Strictly greater: ads count as viewable only once more than timeCheckAds minutes have
         // passed since the stored time.
         if (currentTime > time + ConfigGameplay.instance.timeCheckAds)

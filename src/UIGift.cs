@@ -94,7 +94,7 @@ public class UIGift : UIDialog
     {
         // With no stored time the default of 0 makes the first check pass.
         int timeCheckAdsBefore = PlayerPrefs.GetInt("TIME_CHECK_ADS", 0);
-        int curServerTime = GameController.instance.MinuteSince1975();
+        int curServerTime = GameController.instance.MinuteSince1970();
         if (curServerTime > timeCheckAdsBefore + ConfigGameplay.instance.timeCheckAds)
         {
             return true;
@@ -120,7 +120,7 @@ public class UIGift : UIDialog
                         GameController.instance.numOfFreeGacha = 1;
                         MainMenu.instance.OnGachaClick();
                         // The cooldown starts from the finish of the ad, not from the click.
-                        int curServerTime = GameController.instance.MinuteSince1975();
+                        int curServerTime = GameController.instance.MinuteSince1970();
                         PlayerPrefs.SetInt("TIME_CHECK_ADS", curServerTime);
 
                     }

@@ -87,7 +87,7 @@ public class GiftTests
         Assert.True(GachaAsked());
 
         // An ad watched just now: the cooldown has not passed.
-        PlayerPrefs.SetInt("TIME_CHECK_ADS", GameController.instance.MinuteSince1975());
+        PlayerPrefs.SetInt("TIME_CHECK_ADS", GameController.instance.MinuteSince1970());
         PlayerPrefs.Save();
         Host.Start("MainScene");
         Assert.DoesNotContain("GiftBadge", Play.Do("wait 2", "screen"));
