@@ -7,9 +7,9 @@ public class PauseMenu : UIDialog
 
     public Text cdTime;
     /// <summary>
-    /// Counts down in half-second units: it is set to 6 for a 3 s countdown and shown as t/2.
+    /// Counts down in half-second units: it is set to 6 for a 3 s countdown and shown as countdown/2.
     /// </summary>
-    public float t;
+    public float countdown;
     public GameObject btnHolder;
     public static PauseMenu instance;
     private float prevRealTime;
@@ -57,9 +57,9 @@ public class PauseMenu : UIDialog
 	void Update()
 	{
         // This runs every frame, even when the countdown is hidden. The value is only meaningful
-        // after Counting sets t.
-        t = t - deltaTime;
-        cdTime.text = (t / 2).ToString("0");
+        // after Counting sets countdown.
+        countdown = countdown - deltaTime;
+        cdTime.text = (countdown / 2).ToString("0");
 
         // This must come after reading deltaTime so that the property sees the previous frame's
         // time.
@@ -105,8 +105,8 @@ public class PauseMenu : UIDialog
 	IEnumerator Counting(float time)
 	{
         cdTime.gameObject.SetActive(true);
-		// Doubled because the display halves it. For example, 3 s gives t = 6, shown as 3, 2, 1.
-		t = time *2 ;
+		// Doubled because the display halves it. For example, 3 s gives countdown = 6, shown as 3, 2, 1.
+		countdown = time *2 ;
         yield return this.StartCoroutine(CoroutineUtil.WaitForRealSeconds(1));
         yield return this.StartCoroutine(CoroutineUtil.WaitForRealSeconds(1));
         yield return this.StartCoroutine(CoroutineUtil.WaitForRealSeconds(1));
