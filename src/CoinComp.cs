@@ -47,7 +47,7 @@ public class CoinComp : MonoBehaviour {
         ptc.gameObject.SetActive(false);
     }
     bool is1stTime;
-    float sp ;
+    float pullSpeed ;
     // Update is called once per frame
     void Update () {
         if (is1stTime)
@@ -62,10 +62,10 @@ public class CoinComp : MonoBehaviour {
             // The magnet target is 5 units ahead of and 2 above the player model.
             coinTargetPos.z += 5;
             coinTargetPos.y += 2;
-            // sp grows every frame the magnet holds the coin, so the pull speeds up. At speed 50
-            // with sp 3 the Lerp factor is (2 + 3) * deltaTime. OnEnable resets sp to 1.
-            sp++;
-            this.transform.position = Vector3.Lerp(this.transform.position, coinTargetPos, (player.directMove.speed / 25 + sp) * Time.deltaTime);
+            // pullSpeed grows every frame the magnet holds the coin, so the pull speeds up. At speed
+            // 50 with pullSpeed 3 the Lerp factor is (2 + 3) * deltaTime. OnEnable resets pullSpeed to 1.
+            pullSpeed++;
+            this.transform.position = Vector3.Lerp(this.transform.position, coinTargetPos, (player.directMove.speed / 25 + pullSpeed) * Time.deltaTime);
         }
 
         if (PlayerControl.instance.bigStarEnable || PlayerControl.instance.doubleStarEnable || PlayerControl.instance.sDoubleCoinEnable)
@@ -88,7 +88,7 @@ public class CoinComp : MonoBehaviour {
     void OnEnable()
     {
         // The restores below reset a reused coin to plain yellow at full scale.
-        sp = 1;
+        pullSpeed = 1;
         if (!is1stTime)
         {
             transform.localPosition = origPos;

@@ -72,10 +72,10 @@ public class EnemyControl : MonoBehaviour
                         // This reuses the falling-tree rate as the car's chance to appear. With a
                         // rate of 30, rolls 0..29 show the car (about 30%) and rolls 30..99 hide
                         // it.
-                        float r = ConfigGameplay.instance.curRateFallingTree;
+                        float rate = ConfigGameplay.instance.curRateFallingTree;
                         int rad = UnityEngine.Random.Range(0, 100);
                         isShown = true;
-                        if (rad >= 0 && rad < r)
+                        if (rad >= 0 && rad < rate)
                         {
                             gameObject.SetActive(true);
                         }

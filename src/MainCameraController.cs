@@ -52,7 +52,7 @@ public class MainCameraController : MonoBehaviour
 	/// <summary>
 	/// The speed argument is not used; only the target offset is stored.
 	/// </summary>
-	public void ChangeRotation(Vector3 changeDg, float s)
+	public void ChangeRotation(Vector3 changeDg, float speed)
 	{
 		rootRotation = this.transform.localEulerAngles;
 		changeRotation = true;
