@@ -179,7 +179,7 @@ public class RandomGeneratePlatform : MonoBehaviour
             // This draws an integer from 0 to 99. Each platform owns a band of that range in
             // proportion to its rate. For example, rates of 10, 30 and 60 give bands [0,10),
             // [10,40) and [40,100).
-            int multiplerRate = UnityEngine.Random.Range(0, 100);
+            int randomPercentage = UnityEngine.Random.Range(0, 100);
             // Sum-Up Rate
             float averagePoint = 0;
             PlatformComp pickedPlatform = null;
@@ -197,9 +197,9 @@ public class RandomGeneratePlatform : MonoBehaviour
                 // candidate then takes the draw, so a road with a candidate always gets a platform.
                 float percent = (plf.rate * 100) / sumUp;
 
-                float variable = min + percent;
+                float upperBound = min + percent;
 
-                if (j == rdPlatform.Count - 1 || multiplerRate >= min && multiplerRate < variable)
+                if (j == rdPlatform.Count - 1 || randomPercentage >= min && randomPercentage < upperBound)
                 {
                     // The pick loses 5 of its rate, and the 5 is shared out among the others. With
                     // 4 candidates, each of the other 3 gains 1.25, so the total drops by 1.25.
@@ -233,7 +233,7 @@ public class RandomGeneratePlatform : MonoBehaviour
                 }
 
                 if (GameController.instance.isTutorialOn)
-                    multiplerRate = 0;
+                    randomPercentage = 0;
 
                 plfInstantiate = pickedPlatform.gameObject;
                 if (!plfInstantiate.activeSelf)
@@ -860,17 +860,17 @@ public class RandomGeneratePlatform : MonoBehaviour
 
                     enemyIns.transform.parent = plfHolder.transform;
 
-                    bool random1 = UnityEngine.Random.Range(0, 100) > 50 ? true : false;
-                    int random2 = UnityEngine.Random.Range(0, 100);
+                    bool comesDownLane = UnityEngine.Random.Range(0, 100) > 50 ? true : false;
+                    int sideRoll = UnityEngine.Random.Range(0, 100);
 
                     // Forcing this to true means vehicles from this path always come straight down
                     // a lane; the side branch is not reached.
-                    random1 = true;
-                    if (!random1)  // side
+                    comesDownLane = true;
+                    if (!comesDownLane)  // side
                     {
                         enemyIns.GetComponent<EnemyControl>().isCrossRoad = true;
 
-                        if(random2 < 50)
+                        if(sideRoll < 50)
                         {
                             enemyIns.transform.localEulerAngles = new Vector3(0, 90, 0);
                             pos = new Vector3(sideGeneratePos[0].x, sideGeneratePos[0].y, posZ);
