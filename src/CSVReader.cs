@@ -105,12 +105,12 @@ public class CSVReader : MonoBehaviour
                 if (string.IsNullOrEmpty(line))
                     continue;
                 line = line.Replace("\"", string.Empty);
-                string[] blockLengths = line.Split('\t');
+                string[] columns = line.Split('\t');
 
                 Dictionary<string, string> dict = new Dictionary<string, string>();
-                dict.Add("eng", blockLengths[1]);
-                dict.Add("vn", blockLengths[2]);
-                dictionary.Add(int.Parse(blockLengths[0]), dict);
+                dict.Add("eng", columns[1]);
+                dict.Add("vn", columns[2]);
+                dictionary.Add(int.Parse(columns[0]), dict);
             }
             catch (System.Exception)
             {
@@ -134,10 +134,10 @@ public class CSVReader : MonoBehaviour
         // every first column must be unique or this throws.
         foreach (string line in lines)
         {
-            string[] blockLengths = line.Split('\t');
-            if (blockLengths.Length < 2)
+            string[] columns = line.Split('\t');
+            if (columns.Length < 2)
                 continue;
-            dictionary.Add(blockLengths[0], blockLengths[1]);
+            dictionary.Add(columns[0], columns[1]);
         }
         return dictionary;
     }
@@ -154,12 +154,12 @@ public class CSVReader : MonoBehaviour
         var lines = fileDataasset.text.Split('\n');
         foreach (string line in lines)
         {
-            string[] blockLengths = line.Split(':');
+            string[] columns = line.Split(':');
             // Lines are "key:value" with the key cut at its first '.', so "12.5:300" maps 12 to
             // 300. A line without ':', such as a blank last one, is skipped.
-            if (blockLengths.Length < 2)
+            if (columns.Length < 2)
                 continue;
-            dictionary.Add(int.Parse(blockLengths[0].Split('.')[0]), int.Parse(blockLengths[1]));
+            dictionary.Add(int.Parse(columns[0].Split('.')[0]), int.Parse(columns[1]));
         }
         return dictionary;
     }

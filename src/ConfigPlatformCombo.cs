@@ -25,28 +25,28 @@ public class ConfigPlatformCombo
         // Waves are fetched by id 1..Count, so ids must run consecutively from 1 or this throws.
         for (int i = 1; i <= totalWave; i++)
         {
-            ConfigWaveEachCombo w = new ConfigWaveEachCombo();
-            string[] blockLengths = config[i].Split(',');
-            int totalplat = int.Parse(blockLengths[1]);
-            string[] block2Lengths = blockLengths[2].Split(';');
-            List<string> typeEachPlat = new List<string>(block2Lengths);
+            ConfigWaveEachCombo wave = new ConfigWaveEachCombo();
+            string[] columns = config[i].Split(',');
+            int totalplat = int.Parse(columns[1]);
+            string[] typeNames = columns[2].Split(';');
+            List<string> typeEachPlat = new List<string>(typeNames);
             List<int> slot = new List<int>();
-            string[] block4Lengths = blockLengths[3].Split(';');
-            for (int ind = 0; ind < block4Lengths.Length; ind++)
+            string[] slotValues = columns[3].Split(';');
+            for (int ind = 0; ind < slotValues.Length; ind++)
             {
                 // Direction words are dropped, so "2;Left;5" gives slots [2, 5] and there may be
                 // fewer slots than types.
-                if (block4Lengths[ind] == "Left" || block4Lengths[ind] == "Right" || block4Lengths[ind] == "Up" || block4Lengths[ind]== "Down")
+                if (slotValues[ind] == "Left" || slotValues[ind] == "Right" || slotValues[ind] == "Up" || slotValues[ind]== "Down")
                 {
                     continue;
                 }    
-                slot.Add(int.Parse(block4Lengths[ind]));
+                slot.Add(int.Parse(slotValues[ind]));
             }
             // Invariant culture parses "1.5" the same on devices whose locale uses a decimal
             // comma.
-            float dis = float.Parse(blockLengths[4], CultureInfo.InvariantCulture);
-            w.Init(totalplat, typeEachPlat, slot, dis);
-            waves.Add(w);
+            float dis = float.Parse(columns[4], CultureInfo.InvariantCulture);
+            wave.Init(totalplat, typeEachPlat, slot, dis);
+            waves.Add(wave);
         }
     }
 
