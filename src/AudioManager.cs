@@ -46,7 +46,7 @@ public class AudioManager : MonoBehaviour {
 
 	//input : the AudioClip to play
 	//basic function to play  Souce (can be play jump sound , coin sound...)
-	public void PlaySound(AudioClip a){
+	public void PlaySound(AudioClip clip){
 		//if we want to turn sound option off : ex : mute option : 
 
 		if (!isSoundOn)
@@ -54,12 +54,12 @@ public class AudioManager : MonoBehaviour {
 
 		// Reset here so a pitch raised by the star chain does not carry over to other effects.
 		fxSound.pitch = 1;  //this pitch indicate the speed of audio . 
-		fxSound.PlayOneShot (a);// play audio (only once) , we also have playloop, runonly once : not loop
+		fxSound.PlayOneShot (clip);// play audio (only once) , we also have playloop, runonly once : not loop
 
 	}
 
 	//input : AudioClip to play
-	public void PlayLoopingSound(AudioClip a){
+	public void PlayLoopingSound(AudioClip clip){
 		//if we want to turn sound option off : ex : mute option : 
 
 		if (!isSoundOn)
@@ -68,7 +68,7 @@ public class AudioManager : MonoBehaviour {
 		// The dedicated source is used first, and extra sources are used or created only while it
 		// is busy.
 		if (!loopingSound.isPlaying) { // if the loop sound out of looping sound
-			loopingSound.clip = a;
+			loopingSound.clip = clip;
 			loopingSound.Play (); //play loop sound
 		} else {
 			bool playable = false;
@@ -76,7 +76,7 @@ public class AudioManager : MonoBehaviour {
 				//Has some looping sound playing
 				foreach (AudioSource audio in loopings) {
 					if (!audio.isPlaying) {
-						audio.clip = a;
+						audio.clip = clip;
 						audio.Play ();
 						playable = true;
 					}
@@ -89,7 +89,7 @@ public class AudioManager : MonoBehaviour {
 					AudioSource audio = gameObject.AddComponent<AudioSource> ();
 
 					audio.loop = true;
-					audio.clip = a;
+					audio.clip = clip;
 					audio.Play ();
 
 					loopings.Add (audio); // then we add loop sound to list
@@ -99,7 +99,7 @@ public class AudioManager : MonoBehaviour {
 				AudioSource audio = gameObject.AddComponent<AudioSource> ();
 
 				audio.loop = true;
-				audio.clip = a;
+				audio.clip = clip;
 				audio.Play ();
 
 				loopings.Add (audio); // then we add loop sound to list
@@ -126,7 +126,7 @@ public class AudioManager : MonoBehaviour {
 		if (!isSoundOn)
 			return;
 		
-		AudioClip a = AudioClipManager.instance.fxCollectStar; // play the star sound (with increasing pitch functiom)
+		AudioClip clip = AudioClipManager.instance.fxCollectStar; // play the star sound (with increasing pitch functiom)
 
 		// Calls less than 0.1 s after the last accepted star are dropped, so one pickup that fires
 		// the trigger several times plays once.
@@ -152,7 +152,7 @@ public class AudioManager : MonoBehaviour {
 			fxSound.pitch += 0.01f; //increase the pitch of the sound : the sound faster
 		}
 
-		fxSound.PlayOneShot (a); // play the star sound specified
+		fxSound.PlayOneShot (clip); // play the star sound specified
 	}
 
 	//asume play background music in game
