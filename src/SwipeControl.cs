@@ -145,10 +145,10 @@ public class SwipeControl : MonoBehaviour
 
             if (touch.phase == TouchPhase.Moved && canSetTouchPos == true)
             {
-                float distancePounceAndClick = Vector2.Distance(touch.position, firstPressPos);
+                float distanceFromFirstPress = Vector2.Distance(touch.position, firstPressPos);
                 // Direction is tested continuously during the move, so a swipe fires mid-drag
                 // rather than on release.
-                if (distancePounceAndClick >= MIN_DIST_TO_CHECK)
+                if (distanceFromFirstPress >= MIN_DIST_TO_CHECK)
                 {
                     //check to see if they swiped left or right
                     currentSwipe = new Vector2(touch.position.x - firstPressPos.x, touch.position.y - firstPressPos.y);
@@ -357,8 +357,8 @@ public class SwipeControl : MonoBehaviour
         if (Input.GetMouseButton(0) && canSetTouchPos == true)
         {
             Vector2 curPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-            float distancePounceAndClick = Vector2.Distance(firstPressPos, curPos);
-            if (distancePounceAndClick >= MIN_DIST_TO_CHECK)
+            float distanceFromFirstPress = Vector2.Distance(firstPressPos, curPos);
+            if (distanceFromFirstPress >= MIN_DIST_TO_CHECK)
             {
                 secondPressPos = curPos;
                 //create vector from the two points
