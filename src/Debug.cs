@@ -11,9 +11,6 @@ public static class Debug
     [Conditional("UNITY_EDITOR"), Conditional("LOG")]
     public static void Log(object message)
     {
-        var stackTrace = new System.Diagnostics.StackTrace();
-        var caller = stackTrace.GetFrame(1).GetMethod().DeclaringType;
-
         UnityEngine.Debug.Log(message.ToString() + HR);
     }
 
@@ -26,8 +23,6 @@ public static class Debug
     [Conditional("UNITY_EDITOR"), Conditional("LOG")]
     public static void LogError(object message)
     {
-        var stackTrace = new System.Diagnostics.StackTrace();
-        var caller = stackTrace.GetFrame(1).GetMethod().DeclaringType;
         UnityEngine.Debug.LogError(message.ToString() + HR);
     }
 
@@ -41,9 +36,6 @@ public static class Debug
     [Conditional("UNITY_EDITOR"), Conditional("LOG")]
     public static void LogWarning(object message)
     {
-        var stackTrace = new System.Diagnostics.StackTrace();
-        var caller = stackTrace.GetFrame(1).GetMethod().DeclaringType;
-
         UnityEngine.Debug.LogWarning(message.ToString() + HR);
     }
 
