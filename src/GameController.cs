@@ -315,7 +315,7 @@ public class GameController : MonoBehaviour
 	
 	public void RoadReset(GameObject road)
 	{
-		GameObject instance = null;
+		GameObject nextRoad = null;
 
 		if(area == 1)
 		{
@@ -354,30 +354,30 @@ public class GameController : MonoBehaviour
 		int index = UnityEngine.Random.Range (0, roads.Count);
 
 		if (!isChangeRoad) {
-			instance = roads [index];	
+			nextRoad = roads [index];	
 		} else {
 			// A scheduled area change overrides the random pick: the transition piece is placed,
 			// the area flips and the fog starts blending toward the new area's color in Update.
-			instance = (area == 1) ? road1To2 : road2To1;
+			nextRoad = (area == 1) ? road1To2 : road2To1;
 			isChangeRoad = false;
 			area = (area == 1)? 2: 1;
 			isChangeFog = true;
 		}
 
-		if(instance.transform.parent != infitityObject.transform)
-			instance.transform.SetParent(infitityObject.transform);
+		if(nextRoad.transform.parent != infitityObject.transform)
+			nextRoad.transform.SetParent(infitityObject.transform);
 		// Each new piece is chained onto the previous one's exit point and rotation, so
 		// preInstanceRoad must always be the last placed piece; it is updated at the end.
-		instance.transform.position = preInstanceRoad.GetComponent<RoadController>().nextRoadPos.position;
-		instance.transform.eulerAngles = preInstanceRoad.GetComponent<RoadController>().nextRoadPos.eulerAngles;
-		if(!instance.activeSelf)
-			instance.SetActive(true);
+		nextRoad.transform.position = preInstanceRoad.GetComponent<RoadController>().nextRoadPos.position;
+		nextRoad.transform.eulerAngles = preInstanceRoad.GetComponent<RoadController>().nextRoadPos.eulerAngles;
+		if(!nextRoad.activeSelf)
+			nextRoad.SetActive(true);
 
-		instance.GetComponent<RoadController>().isInScene = true;
-		instance.GetComponent<RoadController>().StartCheckInvoke();
+		nextRoad.GetComponent<RoadController>().isInScene = true;
+		nextRoad.GetComponent<RoadController>().StartCheckInvoke();
 
-		RandomGeneratePlatform.instance.PutPlatformToScene (instance.transform.position, instance.GetComponent<RoadController> (), false);
-		preInstanceRoad = instance;
+		RandomGeneratePlatform.instance.PutPlatformToScene (nextRoad.transform.position, nextRoad.GetComponent<RoadController> (), false);
+		preInstanceRoad = nextRoad;
 	}
 
 	public void ResetToBegining()
