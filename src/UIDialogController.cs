@@ -56,9 +56,9 @@ public class UIDialogController : MonoBehaviour
         get
         {
             // Returns null until Init has set the manager.
-            if (_DialogManager && _DialogManager.DialogState.ContainsKey(dialogName))
+            if (_DialogManager && _DialogManager.DialogInstances.ContainsKey(dialogName))
             {
-                return _DialogManager.DialogState[dialogName];
+                return _DialogManager.DialogInstances[dialogName];
             }
 
             return null;
@@ -68,13 +68,13 @@ public class UIDialogController : MonoBehaviour
             // Without a manager the assignment is dropped.
             if (_DialogManager)
             {
-                if (_DialogManager.DialogState.ContainsKey(dialogName))
+                if (_DialogManager.DialogInstances.ContainsKey(dialogName))
                 {
-                    _DialogManager.DialogState[dialogName] = value;
+                    _DialogManager.DialogInstances[dialogName] = value;
                 }
                 else
                 {
-                    _DialogManager.DialogState.Add(dialogName, value);
+                    _DialogManager.DialogInstances.Add(dialogName, value);
                 }
             }
         }
@@ -84,9 +84,9 @@ public class UIDialogController : MonoBehaviour
         get
         {
             // Keyed by messageDialogName, which the manager sets before every show or hide.
-            if (_DialogManager && _DialogManager.MessageDialogState.ContainsKey(messageDialogName))
+            if (_DialogManager && _DialogManager.MessageDialogInstances.ContainsKey(messageDialogName))
             {
-                return _DialogManager.MessageDialogState[messageDialogName];
+                return _DialogManager.MessageDialogInstances[messageDialogName];
             }
 
             return null;
@@ -95,13 +95,13 @@ public class UIDialogController : MonoBehaviour
         {
             if (_DialogManager)
             {
-                if (_DialogManager.MessageDialogState.ContainsKey(messageDialogName))
+                if (_DialogManager.MessageDialogInstances.ContainsKey(messageDialogName))
                 {
-                    _DialogManager.MessageDialogState[messageDialogName] = value;
+                    _DialogManager.MessageDialogInstances[messageDialogName] = value;
                 }
                 else
                 {
-                    _DialogManager.MessageDialogState.Add(messageDialogName, value);
+                    _DialogManager.MessageDialogInstances.Add(messageDialogName, value);
                 }
             }
         }

@@ -43,32 +43,32 @@ public class UIDialogManage : UISingleton<UIDialogManage>
     /// <summary>
     /// Chứa instance của dialog đã được create
     /// </summary>
-    private Dictionary<UIDialogName, UIDialog> _dialogState;
-    public Dictionary<UIDialogName, UIDialog> DialogState
+    private Dictionary<UIDialogName, UIDialog> _dialogInstances;
+    public Dictionary<UIDialogName, UIDialog> DialogInstances
     {
         get
         {
-            if (_dialogState == null)
+            if (_dialogInstances == null)
             {
-                _dialogState = new Dictionary<UIDialogName, UIDialog>();
+                _dialogInstances = new Dictionary<UIDialogName, UIDialog>();
             }
-            return _dialogState;
+            return _dialogInstances;
         }
     }
 
     /// <summary>
     /// Chứa instance của message dialog đã được create
     /// </summary>
-    private Dictionary<UIMessageDialogName, UIDialog> _messageDialogState;
-    public Dictionary<UIMessageDialogName, UIDialog> MessageDialogState
+    private Dictionary<UIMessageDialogName, UIDialog> _messageDialogInstances;
+    public Dictionary<UIMessageDialogName, UIDialog> MessageDialogInstances
     {
         get
         {
-            if (_messageDialogState == null)
+            if (_messageDialogInstances == null)
             {
-                _messageDialogState = new Dictionary<UIMessageDialogName, UIDialog>();
+                _messageDialogInstances = new Dictionary<UIMessageDialogName, UIDialog>();
             }
-            return _messageDialogState;
+            return _messageDialogInstances;
         }
     }
 

@@ -4,7 +4,7 @@ using Xunit;
 
 public class DialogTests
 {
-    static UIDialog Dialog(UIDialogName name) { return UIManage.Instance.uiDialogManage.DialogState[name]; }
+    static UIDialog Dialog(UIDialogName name) { return UIManage.Instance.uiDialogManage.DialogInstances[name]; }
 
     [Fact]
     public void EachSampleDialogShowsHidesAndShowsAgain()
