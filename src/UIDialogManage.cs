@@ -355,7 +355,7 @@ public class UIDialogManage : UISingleton<UIDialogManage>
             ctl.DoHide();
             var hiding = dlgName == UIDialogName.MessageDialog ? ctl.MessageDialog : ctl.Dialog;
 
-            bool invisibleModelOverlay = false;
+            bool modelOverlayVisible = false;
             var modelOverlayDepth = 0;
             for (var i = rectView.childCount - 1; i >= 0; i--)
             {
@@ -376,14 +376,14 @@ public class UIDialogManage : UISingleton<UIDialogManage>
                     continue;
                 }
 
-                invisibleModelOverlay = true;
+                modelOverlayVisible = true;
                 if (modelOverlayDepth < dlg.Depth)
                 {
                     modelOverlayDepth = dlg.Depth;
                 }
             }
             ModelOverlayDepth = modelOverlayDepth - 1;
-            IsModelOverlayVisible = invisibleModelOverlay;
+            IsModelOverlayVisible = modelOverlayVisible;
         }
     }
     /************************************************************ END HIDE **************************************************/
