@@ -434,7 +434,7 @@ public class UIDialogManage : UISingleton<UIDialogManage>
 #if UNITY_EDITOR
         dialogGo = Instantiate(dialogGo);
 #else
-        dialogGo = (GameObject)Instantiate(dialogGo);
+        dialogGo = Instantiate(dialogGo);
 #endif
         var dialog = dialogGo.GetComponent<UIDialog>();
         if (dialog == null)
