@@ -198,7 +198,6 @@ public class UIController : MonoBehaviour
             btn.gameObject.AddComponent<UIDepth>();
             btn.GetComponent<UIDepth>().Depth = 999;
         }
-        int btnDepth = btn.GetComponent<UIDepth>().Depth;
         btnBlackBg.transform.SetParent(btn.transform.parent);
         // z = -1000 places the overlay in front of its siblings in local space.
         btnBlackBg.transform.localPosition = new Vector3(0, 0, -1000);
