@@ -33,11 +33,10 @@ public class UIWrapScrollRectItem : UIDepth {
     /// then the data row.
     /// </summary>
     private void Update() {
-        string txt = string.Format("<b><color=red>{2}</color></b>\nL: {0}\nW: {1}\nDataIdx {3}",
+        lblPositon.text = string.Format("<b><color=red>{2}</color></b>\nL: {0}\nW: {1}\nDataIdx {3}",
                                     transform.localPosition,
                                     transform.position,realIndex,DataIndex
                                     );
-        lblPositon.text = txt;
 
     }
 }
