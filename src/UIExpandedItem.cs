@@ -12,11 +12,11 @@ public class UIExpandedItem : MonoBehaviour {
 
 	public bool IsExpanded (RectTransform trans) {
 
-		if (trans.AsRectTransform() == null) {
+		if (trans == null) {
 
 			return false;
 		}
-		return trans.AsRectTransform().GetHeight() >= maxHeight;
+		return trans.GetHeight() >= maxHeight;
 	}
 
 	void OnEnable () {
