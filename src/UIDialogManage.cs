@@ -43,32 +43,32 @@ public class UIDialogManage : UISingleton<UIDialogManage>
     /// <summary>
     /// Chứa instance của dialog đã được create
     /// </summary>
-    private Dictionary<UIDialogName, UIDialog> _dialogState;
-    public Dictionary<UIDialogName, UIDialog> DialogState
+    private Dictionary<UIDialogName, UIDialog> _dialogInstances;
+    public Dictionary<UIDialogName, UIDialog> DialogInstances
     {
         get
         {
-            if (_dialogState == null)
+            if (_dialogInstances == null)
             {
-                _dialogState = new Dictionary<UIDialogName, UIDialog>();
+                _dialogInstances = new Dictionary<UIDialogName, UIDialog>();
             }
-            return _dialogState;
+            return _dialogInstances;
         }
     }
 
     /// <summary>
     /// Chứa instance của message dialog đã được create
     /// </summary>
-    private Dictionary<UIMessageDialogName, UIDialog> _messageDialogState;
-    public Dictionary<UIMessageDialogName, UIDialog> MessageDialogState
+    private Dictionary<UIMessageDialogName, UIDialog> _messageDialogInstances;
+    public Dictionary<UIMessageDialogName, UIDialog> MessageDialogInstances
     {
         get
         {
-            if (_messageDialogState == null)
+            if (_messageDialogInstances == null)
             {
-                _messageDialogState = new Dictionary<UIMessageDialogName, UIDialog>();
+                _messageDialogInstances = new Dictionary<UIMessageDialogName, UIDialog>();
             }
-            return _messageDialogState;
+            return _messageDialogInstances;
         }
     }
 
@@ -355,7 +355,7 @@ public class UIDialogManage : UISingleton<UIDialogManage>
             ctl.DoHide();
             var hiding = dlgName == UIDialogName.MessageDialog ? ctl.MessageDialog : ctl.Dialog;
 
-            bool invisibleModelOverlay = false;
+            bool modelOverlayVisible = false;
             var modelOverlayDepth = 0;
             for (var i = rectView.childCount - 1; i >= 0; i--)
             {
@@ -376,14 +376,14 @@ public class UIDialogManage : UISingleton<UIDialogManage>
                     continue;
                 }
 
-                invisibleModelOverlay = true;
+                modelOverlayVisible = true;
                 if (modelOverlayDepth < dlg.Depth)
                 {
                     modelOverlayDepth = dlg.Depth;
                 }
             }
             ModelOverlayDepth = modelOverlayDepth - 1;
-            IsModelOverlayVisible = invisibleModelOverlay;
+            IsModelOverlayVisible = modelOverlayVisible;
         }
     }
     /************************************************************ END HIDE **************************************************/
@@ -434,7 +434,7 @@ public class UIDialogManage : UISingleton<UIDialogManage>
 #if UNITY_EDITOR
         dialogGo = Instantiate(dialogGo);
 #else
-        dialogGo = (GameObject)Instantiate(dialogGo);
+        dialogGo = Instantiate(dialogGo);
 #endif
         var dialog = dialogGo.GetComponent<UIDialog>();
         if (dialog == null)
