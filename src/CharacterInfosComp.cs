@@ -329,14 +329,14 @@ public class CharacterInfosComp : MonoBehaviour
 			optHolderPosY = 20;
 		}
 
-		var charttList = PlayerControl.instance.characterData[typeOfChar];
+		var charConfig = PlayerControl.instance.characterData[typeOfChar];
 		float nextLevelPoint = 0;
 		float curLevelPoint = 0;
 		float upgradeLevelPoint = 0;
         bool isMaxLevel = false;
         int starUpgradeRq = 0;
         int GemToCompare = 0;
-        if (curLevel >= 20)
+        if (curLevel >= maxLevel)
 		{
 			isMaxLevel = true;
 		}
@@ -347,7 +347,7 @@ public class CharacterInfosComp : MonoBehaviour
 
 			// Rows of characterData are indexed by level; each is comma separated, with next-level
 			// cost in fields 4 to 6 (points, stars, gems).
-			string[] charInfo = charttList[curLevel + 1].Split(',');
+			string[] charInfo = charConfig[curLevel + 1].Split(',');
 
 			upgradeLevelPoint = int.Parse(charInfo[4]);
 			starUpgradeRq = int.Parse(charInfo[5]);
@@ -387,10 +387,10 @@ public class CharacterInfosComp : MonoBehaviour
 			priceText.gameObject.SetActive(false);
 		}
 
-		float failedPoints = 0;
+		float nextStarBonus = 0;
 		if (!isMaxLevel)
 		{
-			failedPoints = int.Parse(charttList[curLevel + 1].Split(',')[3]);
+			nextStarBonus = int.Parse(charConfig[curLevel + 1].Split(',')[3]);
 		}
 
 
@@ -399,7 +399,7 @@ public class CharacterInfosComp : MonoBehaviour
 
 			// At level 0 there is no current row, so the next bonus comes from the upgrade row
 			// instead.
-			string[] charInfo = charttList[curLevel].Split(',');
+			string[] charInfo = charConfig[curLevel].Split(',');
 			curLevelPoint = int.Parse(charInfo[3]);
 			nextLevelPoint = int.Parse(charInfo[4]);
 		}
@@ -410,8 +410,8 @@ public class CharacterInfosComp : MonoBehaviour
 
 		if (!isUnlock)
 		{
-			int candyType = int.Parse(charttList[curLevel + 1].Split(',')[1]);
-            int candyAmount = int.Parse(charttList[curLevel + 1].Split(',')[2]);
+			int candyType = int.Parse(charConfig[curLevel + 1].Split(',')[1]);
+            int candyAmount = int.Parse(charConfig[curLevel + 1].Split(',')[2]);
             int candyCollectAmount = PlayerControl.instance.candyData[candyType];
 			candyIcon.sprite = UIController.instance.candyIcon[candyType];
 
@@ -445,7 +445,7 @@ public class CharacterInfosComp : MonoBehaviour
 		// Both stat rows get the same position, so layout is left to the parent.
 		var firstStat = Instantiate(optPrf);
 
-		firstStat.GetComponent<CharacterOptComp>().Init(GameController.instance.bonusName[7], (int)curLevelPoint, (int)failedPoints, UIController.instance.bonusIcon[7]);
+		firstStat.GetComponent<CharacterOptComp>().Init(GameController.instance.bonusName[7], (int)curLevelPoint, (int)nextStarBonus, UIController.instance.bonusIcon[7]);
 
 		firstStat.transform.SetParent(optPos);
 
@@ -474,7 +474,7 @@ public class CharacterInfosComp : MonoBehaviour
 
 		isCharUnlock = isUnlock;
 
-		var charac = PlayerControl.instance.charactersSkin[type.ToString()];
+		var skins = PlayerControl.instance.charactersSkin[type.ToString()];
 
 		sBtnList.Clear();
 
@@ -482,7 +482,7 @@ public class CharacterInfosComp : MonoBehaviour
 
 		SkinBtnComp defaultSkin = null;
 
-		foreach (var chara in charac)
+		foreach (var skin in skins)
 		{
 			var go = Instantiate(skinBtnPrf.gameObject);
 
@@ -492,28 +492,28 @@ public class CharacterInfosComp : MonoBehaviour
 
 			go.transform.localPosition = Vector3.zero;
 
-			var mm = go.GetComponent<SkinBtnComp>();
+			var skinBtn = go.GetComponent<SkinBtnComp>();
 
-			mm.Init(chara.Value);
+			skinBtn.Init(skin.Value);
 
-			if (chara.Value.skinName == "Default")
+			if (skin.Value.skinName == "Default")
 			{
-				defaultSkin = mm;
+				defaultSkin = skinBtn;
 			}
 
 			// Show current skin
-			if (chara.Value.skinName == PlayerPrefs.GetString("CurrentSkin", "Default") &&
+			if (skin.Value.skinName == PlayerPrefs.GetString("CurrentSkin", "Default") &&
 				(int)type == PlayerPrefs.GetInt("CharType", (int)CharacterType.Laku))
 			{
 				// The saved skin is preselected only when the saved character type matches this
 				// character.
-				mm.toggle.isOn = true;
+				skinBtn.toggle.isOn = true;
 
 				checkToggle = true;
 			}
 
 
-			sBtnList.Add(mm);
+			sBtnList.Add(skinBtn);
 		}
 
 		// Falls back to the Default skin when none matches the saved choice.
