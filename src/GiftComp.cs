@@ -36,19 +36,18 @@ public class GiftComp : MonoBehaviour
         this.type = type;
         // Config row is comma separated: index 1 message string id, 2 star amount, 3 action string
         // id, 4 gem amount.
-        string _config = main.configGift[(int)type];
-        string[] x = _config.Split(',');
+        string[] config = main.configGift[(int)type].Split(',');
 
-        int star = int.Parse(x[2]);
-        int gem = int.Parse(x[4]);
+        int star = int.Parse(config[2]);
+        int gem = int.Parse(config[4]);
         // A positive star amount wins; the gem amount is then ignored even if also set.
         IsRewardStar = star > 0;
         rewardAmount = (IsRewardStar) ? star : gem;
         icon.sprite = IsRewardStar ? iconStar : iconGem;
 
         giftAmountText.text = rewardAmount.ToString();
-        mess.text = GameController.instance.configStrings[int.Parse(x[1])];
-        actionText.text = GameController.instance.configStrings[int.Parse(x[3])];
+        mess.text = GameController.instance.configStrings[int.Parse(config[1])];
+        actionText.text = GameController.instance.configStrings[int.Parse(config[3])];
 
 
         // Claimed state comes first, so a claimed gift never shows a take or action button again.

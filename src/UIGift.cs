@@ -70,13 +70,13 @@ public class UIGift : UIDialog
         configGift = CSVReader.instance.ReadCsvFile("ConfigGift");
         for (int i = 0; i < configGift.Count; i++)
         {
-            GameObject skinBtn = Instantiate(giftPrf);
-            skinBtn.transform.SetParent(grid);
-            skinBtn.transform.localPosition = Vector3.zero;
-            skinBtn.transform.localScale = Vector3.one;
+            GameObject giftBtn = Instantiate(giftPrf);
+            giftBtn.transform.SetParent(grid);
+            giftBtn.transform.localPosition = Vector3.zero;
+            giftBtn.transform.localScale = Vector3.one;
             // The row index is cast straight to GiftType, so sheet rows must follow the enum order
             // and there must be no more rows than enum values.
-            skinBtn.GetComponent<GiftComp>().Init((GiftType)i);
+            giftBtn.GetComponent<GiftComp>().Init((GiftType)i);
         }
 
     }
