@@ -259,7 +259,7 @@ public class UIGacha : UIDialog
             }
             else
             {
-                int rw1 = UnityEngine.Random.Range(0, 100);
+                int roll = UnityEngine.Random.Range(0, 100);
                 float rateBonus = 0;
                 foreach (KeyValuePair<int, string> item in configPrizes)
                 {
@@ -274,7 +274,7 @@ public class UIGacha : UIDialog
                     float itemRateBonus = int.Parse(configItemData[3]) * 100f / rateBonus;
                     float totalRate = itemRateBonus + total;
 
-                    if (rw1 >= total && rw1 < totalRate)
+                    if (roll >= total && roll < totalRate)
                     {
                         int rwData = 0;
                         bool isStar = false;
@@ -378,7 +378,7 @@ public class UIGacha : UIDialog
             {
                 // Every prize is a copy of the main reward object, placed at its position and then
                 // parented into slot i. Reset destroys these copies through curRwList.
-                GameObject go = Instantiate(reward) as GameObject;
+                GameObject go = Instantiate(reward);
                 go.SetActive(true);
                 multiRw.GetChild(i).gameObject.SetActive(true);
                 go.transform.SetParent(multiRw.GetChild(i));
@@ -396,7 +396,7 @@ public class UIGacha : UIDialog
             }
             else
             {
-                GameObject go = Instantiate(reward) as GameObject;
+                GameObject go = Instantiate(reward);
                 go.SetActive(true);
                 multiRw.GetChild(i).gameObject.SetActive(true);
                 go.transform.SetParent(multiRw.GetChild(i));
@@ -404,7 +404,7 @@ public class UIGacha : UIDialog
                 go.transform.position = reward.transform.position;
                 go.GetComponent<GachaRewardComp>().isMulti = true;
 
-                int rw1 = UnityEngine.Random.Range(0, 100);
+                int roll = UnityEngine.Random.Range(0, 100);
                 float rateBonus = 0;
                 foreach (KeyValuePair<int, string> item in configPrizes)
                 {
@@ -420,7 +420,7 @@ public class UIGacha : UIDialog
                     float itemRateBonus = float.Parse(configItemData[3]) * 100f / rateBonus;
                     float totalRate = itemRateBonus + total;
 
-                    if (rw1 >= total && rw1 < totalRate)
+                    if (roll >= total && roll < totalRate)
                     {
                         int rwData = 0;
                         bool isStar = false;
@@ -576,7 +576,6 @@ public class UIGacha : UIDialog
 
     private string[] GetPrizesData(string data)
     {
-        string[] emailData = data.Split(',');
-        return emailData;
+        return data.Split(',');
     }
 }
