@@ -62,30 +62,28 @@ public class UITrail : MonoBehaviour {
 				return;
 			}
 
-			var ttgl = trail.GetComponent<Toggle> ();
+			var toggle = trail.GetComponent<Toggle> ();
 			// Toggles fire on both check and uncheck; only the toggle turning on should change the
 			// preview.
-			if (ttgl && !ttgl.isOn) {
+			if (toggle && !toggle.isOn) {
 				return;
 			}
 
 			// Button objects are named by their config key in InitButton, so the name parses back
 			// to the id.
-			var id = int.Parse (trail.name);
-			_currentSelectedId = id;
+			_currentSelectedId = int.Parse (trail.name);
 			Init (_currentSelectedId);
 		}
 
 	public void InitButton(){
 		foreach(var pair in trailConfig){
-			GameObject newTrail = Instantiate(trailBtn) as GameObject;
+			GameObject newTrail = Instantiate(trailBtn);
 			newTrail.transform.SetParent(this.scroll);
 			newTrail.transform.localScale=Vector3.one;
 			newTrail.transform.localPosition=Vector3.zero;
 			newTrail.name=pair.Key.ToString();
 			
-			string data = pair.Value;
-			string [] cfg = data.Split(new char[]{','});
+			string [] cfg = pair.Value.Split(new char[]{','});
 			//Icon load
 			string iconPath = "Texture/TrailIcon/"+cfg[1];
 			Sprite icon = Resources.Load<Sprite>(iconPath);
@@ -196,7 +194,7 @@ public class UITrail : MonoBehaviour {
 			}
 		}
 
-		GameObject obj = Instantiate(Resources.Load(modelPath) as GameObject) as GameObject;
+		GameObject obj = Instantiate(Resources.Load(modelPath) as GameObject);
 		obj.transform.SetParent(this.trailReview);
 		obj.transform.localPosition = Vector3.zero;
 		obj.transform.localScale = Vector3.one;
@@ -213,10 +211,10 @@ public class UITrail : MonoBehaviour {
 			if (isCoin) {
 				if (value > 0) {
 					iconPrice.sprite = UIController.instance.starIcon;
-					priceText.text = price.ToString ();
+					priceText.text = price;
 				} else {
 					iconPrice.sprite = UIController.instance.gemIcon;
-					priceText.text = gem.ToString ();
+					priceText.text = gem;
 				}
 			} else {
 				lblAltText.text = GameController.instance.configStrings [value];
@@ -228,9 +226,9 @@ public class UITrail : MonoBehaviour {
 			PlayerPrefs.SetString("CurrentTrail",name);
 		}
 		
-		bool isRealynew = IsTrailUnlocked (name);
-		btnSelected.SetActive (isRealynew);
-		btnBuy.SetActive (!isRealynew);
+		bool isUnlocked = IsTrailUnlocked (name);
+		btnSelected.SetActive (isUnlocked);
+		btnBuy.SetActive (!isUnlocked);
 
 	}
 
