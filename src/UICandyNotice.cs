@@ -60,11 +60,11 @@ public class UICandyNotice : UIDialog
         // dictionary that Init has just changed.
         if (PlayerControl.instance.candyEatingOnOneRun.Count > 0)
         {
-            foreach (KeyValuePair<int, int> v in PlayerControl.instance.candyEatingOnOneRun)
+            foreach (KeyValuePair<int, int> eatenCandy in PlayerControl.instance.candyEatingOnOneRun)
             {
-                if (PlayerControl.instance.candyAndChar.ContainsKey(v.Key) == true)
+                if (PlayerControl.instance.candyAndChar.ContainsKey(eatenCandy.Key) == true)
                 {
-                    Init(v.Key, PlayerControl.instance.candyAndChar[v.Key]);
+                    Init(eatenCandy.Key, PlayerControl.instance.candyAndChar[eatenCandy.Key]);
                     break;
                 }
             }
@@ -87,11 +87,11 @@ public class UICandyNotice : UIDialog
         {
             // A run's eaten candies that have no candyAndChar entry are never removed, so while
             // they remain the count stays above zero and the dialog stays open.
-            foreach (KeyValuePair<int, int> v in PlayerControl.instance.candyEatingOnOneRun)
+            foreach (KeyValuePair<int, int> eatenCandy in PlayerControl.instance.candyEatingOnOneRun)
             {
-                if (PlayerControl.instance.candyAndChar.ContainsKey(v.Key) == true)
+                if (PlayerControl.instance.candyAndChar.ContainsKey(eatenCandy.Key) == true)
                 {
-                    Init(v.Key, PlayerControl.instance.candyAndChar[v.Key]);
+                    Init(eatenCandy.Key, PlayerControl.instance.candyAndChar[eatenCandy.Key]);
                     break;
                 }
             }
