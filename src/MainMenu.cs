@@ -207,13 +207,13 @@ public class MainMenu : UIDialog, Bee7.Bee7GameWallPlugin.IEventListener
                 if (rs)
                 {
                     UIController.IsLoading = true;
-                    MiteNixModule.UploadGameData((dlRs) =>
+                    MiteNixModule.UploadGameData((upRs) =>
                     {
                         // Clearing happens inside the upload callback. Clearing earlier would drop
                         // the token the upload needs.
                         SGMemorize.ClearRefreshToken();
                         SGMemorize.ClearAuthorizeToken();
-                        if (dlRs.StatusCode == SeltaDor.RestfulClient.ResponseStatus.SUCCESS)
+                        if (upRs.StatusCode == SeltaDor.RestfulClient.ResponseStatus.SUCCESS)
                         {
                             SGStorage.DeleteGameData();
                         }

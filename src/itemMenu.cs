@@ -64,7 +64,7 @@ public class ItemMenu : MonoBehaviour
             prf.transform.SetParent(scrollRect);
             prf.transform.localScale = Vector3.one;
             prf.transform.localPosition = Vector3.zero;
-            Sprite icon = UIController.instance.itemIcon[(int)i];
+            Sprite icon = UIController.instance.itemIcon[i];
             prf.GetComponent<MenuItemComp>().Init(icon, (ItemType)i);
             prf.GetComponent<MenuItemComp>().main = main;
             prf.GetComponent<Animation>().Play();
