@@ -40,7 +40,7 @@ public class IAPPanelComp : MonoBehaviour
         float gem = item.gem;
 
         // iconId is used as an index into icons, so icons must cover every id in the config.
-        icon.sprite = icons[(int)item.iconId];
+        icon.sprite = icons[item.iconId];
         lblTitle.text = GameController.instance.configStrings[item.desc];
         // Price is shown with two decimals and a trailing "$", e.g. 4.99$.
         lblPrice.text = item.price.ToString("0.00") + "$";

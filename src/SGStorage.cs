@@ -274,8 +274,7 @@ public class SGStorage
 
     public static void Save()
     {
-        string rawData = RawData;
-        SecurePlayerPrefs.SetString("SGSDATA", rawData, SHARED_KEY);
+        SecurePlayerPrefs.SetString("SGSDATA", RawData, SHARED_KEY);
         PlayerPrefs.Save();
     }
 

@@ -122,8 +122,7 @@ public class UILeaderBoard : UIDialog
         {
             MiteNixModule.PushScore(total, null);
             UIController.IsLoading = true;
-            var score = total;
-            FBLeaderBoard.SetHighScore(score, (setRs) =>
+            FBLeaderBoard.SetHighScore(total, (setRs) =>
             {
                 UIController.IsLoading = false;
 

@@ -165,8 +165,7 @@ namespace SeltaDor.Encryption
         public static bool HasKey(string key)
         {
             string secureKey = GenerateMD5(key);
-            bool result = PlayerPrefs.HasKey(secureKey);
-            return result;
+            return PlayerPrefs.HasKey(secureKey);
         }
 
         /// <summary>
