@@ -62,7 +62,7 @@ public class MiteNixModule
                     UIController.IsLoading = false;
 
                     // clear chunged flag if upload success
-                    if (dlRs.StatusCode == 0)
+                    if (dlRs.StatusCode == ResponseStatus.SUCCESS)
                     {
                         SGStorage.CHANGED = false;
                     }
@@ -111,7 +111,7 @@ public class MiteNixModule
         {
             SGRestRequestManager.Instance.ValidateToken((rs) =>
             {
-                if (rs.StatusCode == 0)
+                if (rs.StatusCode == ResponseStatus.SUCCESS)
                 {
                     if (callback != null) { callback(); }
                 }
@@ -135,7 +135,7 @@ public class MiteNixModule
                                                                     FB.UserId,
                                                                     (cbRs) =>
                             {
-                                if (cbRs.StatusCode == 0)
+                                if (cbRs.StatusCode == ResponseStatus.SUCCESS)
                                 {
                                     if (callback != null) { callback(); }
                                 }
@@ -171,7 +171,7 @@ public class MiteNixModule
                                                         FB.UserId,
                                                         (cbRs) =>
                 {
-                    if (cbRs.StatusCode == 0)
+                    if (cbRs.StatusCode == ResponseStatus.SUCCESS)
                     {
                         if (callback != null) { callback(); }
                     }

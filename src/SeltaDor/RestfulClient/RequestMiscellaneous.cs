@@ -42,8 +42,8 @@ namespace SeltaDor.RestfulClient
 		[Pathfinding.Serialization.JsonFx.JsonNameAttribute("version")]
 		public string Version{
 			get{
-				// Always sends "1.3", whatever build is running.
-				return "1.3";
+				// Always sends GameConst.GAME_VERSION ("1.3").
+				return GameConst.GAME_VERSION;
 			}
 			private set{}
 		}
