@@ -30,7 +30,7 @@ namespace SeltaDor.RestfulClient
         {
             // The provider argument is not read here, so "username" is always the Facebook name
             // whichever provider is passed.
-            Provider = SNSController.FacebookFullName;
+            UserName = SNSController.FacebookFullName;
             ProviderId = provider_id;
             if(grant_type == Grant.Password)
             {
@@ -56,7 +56,7 @@ namespace SeltaDor.RestfulClient
         public string ClientSecret { get;private set; }
 
         [Pathfinding.Serialization.JsonFx.JsonName("username")]
-        public string Provider { get;private set; }
+        public string UserName { get;private set; }
 
         [Pathfinding.Serialization.JsonFx.JsonName("password")]
         public string ProviderId { get;private set; }

@@ -62,17 +62,17 @@ namespace SeltaDor.RestfulClient
 
         void Log(string inURL, WWWForm wwwForm, Dictionary<string, string> headers)
         {
-            string r    = "SendMessageToServer: " + inURL;
+            string message    = "SendMessageToServer: " + inURL;
             if(wwwForm != null)
             {
-                r   += ", requestData " + wwwForm.data.Length + " bytes";
+                message   += ", requestData " + wwwForm.data.Length + " bytes";
             }
             if(headers != null)
             {
-                r   += "\nHEADERs";
+                message   += "\nHEADERs";
                 foreach(var pair in headers)
                 {
-                    r += '\n' + pair.Key + ": " + pair.Value;
+                    message += '\n' + pair.Key + ": " + pair.Value;
                 }
             }
         }

@@ -85,7 +85,7 @@ namespace SeltaDor.RestfulClient
                 {
                     foreach(var pair in obj.Dictionary)
                     {
-                        var x = string.Empty;
+                        var fieldValue = string.Empty;
 
                         // Every value is sent as a string; nested objects and arrays are sent as
                         // their JSON text.
@@ -94,33 +94,33 @@ namespace SeltaDor.RestfulClient
                         }
                         else if(!string.IsNullOrEmpty(pair.Value.Value))
                         {
-                            x = pair.Value.Value;
+                            fieldValue = pair.Value.Value;
                         }
                         else if(pair.Value.AsObject != null)
                         {
-                            x = pair.Value.AsObject.ToString();
+                            fieldValue = pair.Value.AsObject.ToString();
                         }
                         else if(pair.Value.AsArray != null)
                         {
-                            x = pair.Value.AsArray.ToString();
+                            fieldValue = pair.Value.AsArray.ToString();
                         }
                         else if(pair.Value.AsDouble != 0)
                         {
-                            x = "" + pair.Value.AsDouble;
+                            fieldValue = "" + pair.Value.AsDouble;
                         }
                         else if(pair.Value.AsFloat != 0)
                         {
-                            x = "" + pair.Value.AsFloat;
+                            fieldValue = "" + pair.Value.AsFloat;
                         }
                         else if(pair.Value.AsInt != 0)
                         {
-                            x = "" + pair.Value.AsInt;
+                            fieldValue = "" + pair.Value.AsInt;
                         }
                         else
                         {
-                            x = pair.Value.AsBool + "";
+                            fieldValue = pair.Value.AsBool + "";
                         }
-                        this.Form.AddField(pair.Key, x);
+                        this.Form.AddField(pair.Key, fieldValue);
                     }
                 }
                 else

@@ -12,7 +12,7 @@ namespace SeltaDor.RestfulClient.Game
 		}
 
 		[Pathfinding.Serialization.JsonFx.JsonNameAttribute("game_data")]
-		public SGStorageData Amount{
+		public SGStorageData GameData{
 			get{
 				return SGStorage.Data;
 			}
