@@ -28,23 +28,23 @@ public class SGImageDownloader : SingletonMono<SGImageDownloader>
 		return MapImage.ContainsKey(url) && MapImage[url] != null;
 	}
 
-	public void LoadTextureFromURL (string url, RawImage uiText, bool forceUpdateImage = false)
+	public void LoadTextureFromURL (string url, RawImage uiImage, bool forceUpdateImage = false)
 	{
 		if (url == null) {
 			return;
 		}
 
 		if (ImageCacheExist(url) && !forceUpdateImage) {
-			if (uiText != null) {
-				uiText.texture = MapImage [url];
+			if (uiImage != null) {
+				uiImage.texture = MapImage [url];
 			}
 		} else {
 			// Each forced or uncached call starts its own request, so repeated calls for one URL
 			// download it again.
 			WWW www = new WWW (url);
 			StartCoroutine (WaitReceiveImage (www, url, delegate(Texture2D tex) {
-				if (uiText != null) {
-					uiText.texture = tex;
+				if (uiImage != null) {
+					uiImage.texture = tex;
 				}
 			}));
 		}

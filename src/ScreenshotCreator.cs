@@ -97,13 +97,13 @@ public class ScreenshotCreator : MonoBehaviour
         if (!tex) return;
         if (!autoApplyLogo && !autoResize) return;
         
-        int origSeparator = tex.width;
-        if (origSeparator == newWidth) return; // * Skip if the texture does not need to be scaled!
-        int origOthers = tex.height;
+        int origWidth = tex.width;
+        if (origWidth == newWidth) return; // * Skip if the texture does not need to be scaled!
+        int origHeight = tex.height;
 
         // * Target height of the processed tex...
         int targetHeight = Mathf.RoundToInt(
-            origOthers * (1f/*  ---  ---  */ / origSeparator) *  // + Percent of the unit as the ratio between tex width and height
+            origHeight * (1f/*  ---  ---  */ / origWidth) *  // + Percent of the unit as the ratio between tex width and height
             newWidth// + Multiply with target width to normalize the units
         );
 
