@@ -19,20 +19,20 @@ public class AnalyticsController : MonoBehaviour
     {
         if (IS_BEGIN_GAME)
         {
-            Dictionary<string, object> checkpoint1 = new Dictionary<string, object>();
-            checkpoint1.Add("FirstDialogOpen", dialogName);
+            Dictionary<string, object> eventData = new Dictionary<string, object>();
+            eventData.Add("FirstDialogOpen", dialogName);
             // Shares the "DialogOpen" event name with AnalyticDialogOpen; only the parameter key
             // tells the first open apart.
-            Analytics.CustomEvent("DialogOpen", checkpoint1);
+            Analytics.CustomEvent("DialogOpen", eventData);
             IS_BEGIN_GAME = false;
         }
     }
 
     public static void AnalyticDialogOpen(string dialogName)
     {
-        Dictionary<string, object> checkpoint1 = new Dictionary<string, object>();
-        checkpoint1.Add("DialogOpen", dialogName);
-        Analytics.CustomEvent("DialogOpen", checkpoint1);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("DialogOpen", dialogName);
+        Analytics.CustomEvent("DialogOpen", eventData);
     }
 
 
@@ -87,15 +87,15 @@ public class AnalyticsController : MonoBehaviour
     /// </summary>
     public static void AnalyticsCharUnlockGem(string charName)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("Unlock by gem", charName);
-        Analytics.CustomEvent("Shop", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("Unlock by gem", charName);
+        Analytics.CustomEvent("Shop", eventData);
     }
     public static void AnalyticsCharUnlockCandy(string charName)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("Unlock by candy", charName);
-        Analytics.CustomEvent("Shop", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("Unlock by candy", charName);
+        Analytics.CustomEvent("Shop", eventData);
     }
     /// <summary>
     /// Shares the "Upgrade" key with AnalyticsItemUpgrade, so character and item upgrades are told
@@ -103,27 +103,27 @@ public class AnalyticsController : MonoBehaviour
     /// </summary>
     public static void AnalyticsCharUpgrade(string charName)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("Upgrade", charName);
-        Analytics.CustomEvent("Shop", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("Upgrade", charName);
+        Analytics.CustomEvent("Shop", eventData);
     }
     public static void AnalyticsItemUpgrade(string itemName)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("Upgrade", itemName);
-        Analytics.CustomEvent("Shop", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("Upgrade", itemName);
+        Analytics.CustomEvent("Shop", eventData);
     }
     public static void AnalyticsTrail(string trailName)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("Buy trail", trailName);
-        Analytics.CustomEvent("Shop", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("Buy trail", trailName);
+        Analytics.CustomEvent("Shop", eventData);
     }
     public static void AnalyticsSkin(string skinName)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("Buy skin", skinName);
-        Analytics.CustomEvent("Shop", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("Buy skin", skinName);
+        Analytics.CustomEvent("Shop", eventData);
     }
 
     /// <summary>
@@ -132,23 +132,23 @@ public class AnalyticsController : MonoBehaviour
     /// </summary>
     public static void AnalyticsGachaSpin(int numOfSpin)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("NumOfSpin", numOfSpin);
-        Analytics.CustomEvent("Gacha", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("NumOfSpin", numOfSpin);
+        Analytics.CustomEvent("Gacha", eventData);
     }
 
     public static void AnalyticsGachaSpinFree()
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("UsageOfGacha", "Free Gacha");
-        Analytics.CustomEvent("Gacha", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("UsageOfGacha", "Free Gacha");
+        Analytics.CustomEvent("Gacha", eventData);
     }
 
     public static void AnalyticsGachaSpin(string name)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("UsageOfGacha", name);
-        Analytics.CustomEvent("Gacha", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("UsageOfGacha", name);
+        Analytics.CustomEvent("Gacha", eventData);
     }
 
     /// <summary>
@@ -157,60 +157,60 @@ public class AnalyticsController : MonoBehaviour
     /// </summary>
     public static void AnalyticsGameplay(int distance, string charName, int star, int candy, float timePlay)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("RunDistance", distance);
-        saveme.Add("Character", charName);
-        saveme.Add("Star", star);
-        saveme.Add("Candy", candy);
-        saveme.Add("Time Play", timePlay);
-        Analytics.CustomEvent("Gameplay", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("RunDistance", distance);
+        eventData.Add("Character", charName);
+        eventData.Add("Star", star);
+        eventData.Add("Candy", candy);
+        eventData.Add("Time Play", timePlay);
+        Analytics.CustomEvent("Gameplay", eventData);
     }
 
     public static void AnalyticsDead(string source)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("Dead By", source);
-        Analytics.CustomEvent("Gameplay", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("Dead By", source);
+        Analytics.CustomEvent("Gameplay", eventData);
     }
 
     public static void AnalyticsGemSpending(string source, int amount)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
         // The source is part of the key, so each source becomes its own parameter; e.g. source
         // "Shop" gives key "Gem Spend Shop".
-        saveme.Add("Gem Spend " + source, amount);
-        Analytics.CustomEvent("Currency", saveme);
+        eventData.Add("Gem Spend " + source, amount);
+        Analytics.CustomEvent("Currency", eventData);
     }
 
     public static void AnalyticsGemSeeking(string source, int amount)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
         // Earn keys use lower-case "earn" while spend keys use "Spend"; queries must match this
         // exact casing.
-        saveme.Add("Gem earn " + source, amount);
-        Analytics.CustomEvent("Currency", saveme);
+        eventData.Add("Gem earn " + source, amount);
+        Analytics.CustomEvent("Currency", eventData);
     }
     public static void AnalyticsStarSpending(string source, int amount)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("Star Spend " + source, amount);
-        Analytics.CustomEvent("Currency", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("Star Spend " + source, amount);
+        Analytics.CustomEvent("Currency", eventData);
     }
 
     public static void AnalyticsStarSeeking(string source, int amount)
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("Star earn " + source, amount);
-        Analytics.CustomEvent("Currency", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("Star earn " + source, amount);
+        Analytics.CustomEvent("Currency", eventData);
     }
     /// <summary>
     /// Always sends 1, so totals count completions rather than which quest was done.
     /// </summary>
     public static void AnalyticsDailyQuest()
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("Quest Complete", 1);
-        Analytics.CustomEvent("Gameplay",saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("Quest Complete", 1);
+        Analytics.CustomEvent("Gameplay",eventData);
     }
 
     /// <summary>
@@ -218,15 +218,15 @@ public class AnalyticsController : MonoBehaviour
     /// </summary>
     public static void AnalyticsMultiplayClick()
     {
-        Dictionary<string, object> saveme = new Dictionary<string, object>();
-        saveme.Add("Multiplayer", "click");
-        Analytics.CustomEvent("Gameplay", saveme);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("Multiplayer", "click");
+        Analytics.CustomEvent("Gameplay", eventData);
     }
     public static void AnalyticsMultiplay()
     {
-        Dictionary<string, object> ana = new Dictionary<string, object>();
-        ana.Add("Multiplayer", "play");
-        Analytics.CustomEvent("Gameplay", ana);
+        Dictionary<string, object> eventData = new Dictionary<string, object>();
+        eventData.Add("Multiplayer", "play");
+        Analytics.CustomEvent("Gameplay", eventData);
     }
 
     /// <summary>
