@@ -360,7 +360,7 @@ public class UIDialogManage : UISingleton<UIDialogManage>
             for (var i = rectView.childCount - 1; i >= 0; i--)
             {
                 var child = rectView.GetChild(i);
-                if (hiding && hiding.transform == child && hiding.state == global::DialogState.Hiding)
+                if (hiding && hiding.transform == child && hiding.state == DialogState.Hiding)
                 {
                     continue;
                 }
