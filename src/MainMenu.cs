@@ -658,8 +658,6 @@ public class MainMenu : UIDialog, Bee7.Bee7GameWallPlugin.IEventListener
         if (FB.IsLoggedIn && leaderboardData != null && leaderboardData.data != null && leaderboardData.data.Count > 0)
         {
             List<FBScoreData> dataInUse = new List<FBScoreData>();
-            if (leaderboardData.data.Count > 0)
-            {
 				float min = 0;
 				FBUserData userData = null;
 				foreach (FBScoreData scoreData in leaderboardData.data)
@@ -697,7 +695,6 @@ public class MainMenu : UIDialog, Bee7.Bee7GameWallPlugin.IEventListener
 					// A score of 0 with the default avatar means there is no one left to beat.
 					scoreNotice.Init(0, UIController.instance.defaultAvt);
 				}
-            }
         }
         else
         {

@@ -107,6 +107,15 @@ public class UIDialogController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The dialog this controller shows and hides: its message dialog when it is the message
+    /// controller, else its own dialog.
+    /// </summary>
+    public UIDialog CurrentDialog
+    {
+        get { return dialogName == UIDialogName.MessageDialog ? MessageDialog : Dialog; }
+    }
+
     public void Init(UIDialogManage dialogManage, UIDialogName dlgName)
     {
         _DialogManager = dialogManage;
@@ -299,7 +308,7 @@ public class UIDialogController : MonoBehaviour
     /// </summary>
     public void DoHide()
     {
-        var dlg = dialogName == UIDialogName.MessageDialog ? MessageDialog : Dialog;
+        var dlg = CurrentDialog;
         // Also refused while Showing, so a close that arrives during the show step is dropped.
         if (!dlg
             || dlg.state == DialogState.Hiding

@@ -323,7 +323,7 @@ public class UIDialogManage : UISingleton<UIDialogManage>
             ctl.DoShow(dlgName, ps);
             if (IsModelOverlayVisible && ctl.isModelDialog)
             {
-                ModelOverlayDepth = (dlgName == UIDialogName.MessageDialog ? ctl.MessageDialog : ctl.Dialog).Depth - 1;
+                ModelOverlayDepth = ctl.CurrentDialog.Depth - 1;
             }
         }
     }
@@ -353,7 +353,7 @@ public class UIDialogManage : UISingleton<UIDialogManage>
             ctl = UISingleton<UIDialogManage>.Instance.IndicesDialogControllers[dlgName];
             ctl.messageDialogName = msgName;
             ctl.DoHide();
-            var hiding = dlgName == UIDialogName.MessageDialog ? ctl.MessageDialog : ctl.Dialog;
+            var hiding = ctl.CurrentDialog;
 
             bool modelOverlayVisible = false;
             var modelOverlayDepth = 0;
